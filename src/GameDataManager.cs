@@ -424,7 +424,7 @@ public class GameDataManager : MonoBehaviour {
 	/// Returns true at most once until TodayMissionClear is set back to something other than 1, and
 	/// MissionClearQuery runs only on that clear.
 	/// </summary>
-	public bool SetTodayMissionClear(int nMissionType, int nResultScore)
+	public bool SetTodayMissionClear(int nMissionType, int nResultScore = 0)
 	{
 		
 		if(TodayMissionClear == 1)

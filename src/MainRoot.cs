@@ -118,7 +118,7 @@ public class MainRoot : MonoBehaviour
 		PauseGameMenuScene			,
 		EndGameScene			,
 		PopupEventScene			,
-		
+		SelectFacebook, LogoScene, GoogleConnectScene, ConnectScene, StartRankScene,
 		
 	}
 	

@@ -1,7 +1,6 @@
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
-using SELVARORemoteDataModule;
 
 
 /// <summary>
@@ -93,8 +92,8 @@ public class ProfileImageListScript : MonoBehaviour
     /// </summary>
     public void SetDefaultImageState(string message)
     {
-        SELVAROResultParser _parser =  new SELVAROResultParser(message);
-        SELVARORecordSet _recordSet = _parser.RecordSet;
+        MSWResultParser _parser =  new MSWResultParser(message);
+        MSWRecordSet _recordSet = _parser.RecordSet;
         
         int nPosition = 0;        
         while (_recordSet.Read())

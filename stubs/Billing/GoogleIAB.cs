@@ -1,0 +1,90 @@
+// Stand-in for the Prime31-style Google Play billing plug-in (GoogleIAB, GoogleIABManager, GooglePurchase, GoogleSkuInfo): it answers unpaid.
+using System;
+using System.Collections.Generic;
+using UnityEngine;
+
+public class GooglePurchase
+{
+    public string productId { get; set; }
+}
+
+public class GoogleSkuInfo
+{
+}
+
+public static class GoogleIABManager
+{
+    public static event Action billingSupportedEvent;
+    public static event Action<string> billingNotSupportedEvent;
+    public static event Action<List<GooglePurchase>, List<GoogleSkuInfo>> queryInventorySucceededEvent;
+    public static event Action<string> queryInventoryFailedEvent;
+    public static event Action<string, string> purchaseCompleteAwaitingVerificationEvent;
+    public static event Action<GooglePurchase> purchaseSucceededEvent;
+    public static event Action<string> purchaseFailedEvent;
+    public static event Action<GooglePurchase> consumePurchaseSucceededEvent;
+    public static event Action<string> consumePurchaseFailedEvent;
+
+    internal static bool paid;
+
+    // For tests only: nothing in the program calls it. true makes purchases and consumes succeed.
+    public static void SetPaidForTests(bool value)
+    {
+        paid = value;
+    }
+
+    internal static void RaiseBillingSupported() { billingSupportedEvent?.Invoke(); }
+    internal static void RaiseQueryInventorySucceeded() { queryInventorySucceededEvent?.Invoke(new List<GooglePurchase>(), new List<GoogleSkuInfo>()); }
+    internal static void RaisePurchaseSucceeded(string sku) { purchaseSucceededEvent?.Invoke(new GooglePurchase { productId = sku }); }
+    internal static void RaisePurchaseFailed(string error) { purchaseFailedEvent?.Invoke(error); }
+    internal static void RaiseConsumeSucceeded(string sku) { consumePurchaseSucceededEvent?.Invoke(new GooglePurchase { productId = sku }); }
+    internal static void RaiseConsumeFailed(string error) { consumePurchaseFailedEvent?.Invoke(error); }
+
+    // Declared by the plug-in's API but never raised here (the stand-in always supports billing and lists inventory).
+    static void Unused()
+    {
+        billingNotSupportedEvent?.Invoke(null);
+        queryInventoryFailedEvent?.Invoke(null);
+        purchaseCompleteAwaitingVerificationEvent?.Invoke(null, null);
+    }
+}
+
+// Each call is printed and answered at once through GoogleIABManager's events.
+public static class GoogleIAB
+{
+    public static void init(string publicKey)
+    {
+        Engine.Log("[billing] init -> supported");
+        GoogleIABManager.RaiseBillingSupported();
+    }
+
+    public static void queryInventory(string[] skus)
+    {
+        Engine.Log("[billing] queryInventory " + string.Join(", ", skus ?? new string[0]) + " -> none owned");
+        GoogleIABManager.RaiseQueryInventorySucceeded();
+    }
+
+    public static void purchaseProduct(string sku)
+    {
+        bool paid = GoogleIABManager.paid;
+        Engine.Log("[billing] purchaseProduct " + sku + " -> " + (paid ? "paid" : "unpaid"));
+        if (paid)
+            GoogleIABManager.RaisePurchaseSucceeded(sku);
+        else
+            GoogleIABManager.RaisePurchaseFailed("unpaid");
+    }
+
+    public static void consumeProduct(string sku)
+    {
+        bool paid = GoogleIABManager.paid;
+        Engine.Log("[billing] consumeProduct " + sku + " -> " + (paid ? "consumed" : "unpaid"));
+        if (paid)
+            GoogleIABManager.RaiseConsumeSucceeded(sku);
+        else
+            GoogleIABManager.RaiseConsumeFailed("unpaid");
+    }
+
+    public static void setAutoVerifySignatures(bool verify)
+    {
+        Engine.Log("[billing] setAutoVerifySignatures " + verify);
+    }
+}

@@ -1,0 +1,21 @@
+using System.IO;
+using UnityEngine;
+using Xunit;
+
+[Collection("game")]
+public class StartUpTests
+{
+	[Fact]
+	public void LoadingPageShowsLogoThenTitleAndAsksForTheDatabase()
+	{
+		var game = new GameSession();
+		game.Frame();
+		Assert.True(File.Exists(Path.Combine(game.DataPath, "Compass_BPdataScript.xml")));
+		UISprite back = GameSession.Script<UISprite>("StartBackSprite");
+		Assert.Equal("logo02", back.spriteName);
+
+		game.Until(() => GameSession.Root.MainSceneEventReason == MainRoot.SceneEventChangeReason.ConnectDatabaseScene);
+		Assert.Equal("title", back.spriteName);
+		Assert.Equal(1f, back.alpha, 2);
+	}
+}
