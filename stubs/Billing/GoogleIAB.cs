@@ -15,10 +15,12 @@ public class GoogleSkuInfo
 public static class GoogleIABManager
 {
     public static event Action billingSupportedEvent;
+#pragma warning disable CS0067 // part of the plug-in's API; the stand-in always supports billing, lists inventory and verifies itself
     public static event Action<string> billingNotSupportedEvent;
     public static event Action<List<GooglePurchase>, List<GoogleSkuInfo>> queryInventorySucceededEvent;
     public static event Action<string> queryInventoryFailedEvent;
     public static event Action<string, string> purchaseCompleteAwaitingVerificationEvent;
+#pragma warning restore CS0067
     public static event Action<GooglePurchase> purchaseSucceededEvent;
     public static event Action<string> purchaseFailedEvent;
     public static event Action<GooglePurchase> consumePurchaseSucceededEvent;
@@ -38,14 +40,6 @@ public static class GoogleIABManager
     internal static void RaisePurchaseFailed(string error) { purchaseFailedEvent?.Invoke(error); }
     internal static void RaiseConsumeSucceeded(string sku) { consumePurchaseSucceededEvent?.Invoke(new GooglePurchase { productId = sku }); }
     internal static void RaiseConsumeFailed(string error) { consumePurchaseFailedEvent?.Invoke(error); }
-
-    // Declared by the plug-in's API but never raised here (the stand-in always supports billing and lists inventory).
-    static void Unused()
-    {
-        billingNotSupportedEvent?.Invoke(null);
-        queryInventoryFailedEvent?.Invoke(null);
-        purchaseCompleteAwaitingVerificationEvent?.Invoke(null, null);
-    }
 }
 
 // Each call is printed and answered at once through GoogleIABManager's events.

@@ -83,6 +83,7 @@ namespace UnityEngine
 
     public class MonoBehaviour : Behaviour
     {
+        internal bool awoken;
         internal bool started;
 
         // Runs the routine now up to its first yield; the frame loop resumes it.

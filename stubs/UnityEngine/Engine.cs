@@ -65,7 +65,7 @@ namespace UnityEngine
                 if (go.destroyed || !go.activeInHierarchy)
                     continue;
                 foreach (Component c in go.components.ToArray())
-                    if (c is MonoBehaviour mb && mb.enabled)
+                    if (c is MonoBehaviour mb && mb.enabled && mb.awoken)
                         CallMessage(mb, "OnDisable");
             }
             foreach (GameObject go in allObjects)
@@ -101,6 +101,8 @@ namespace UnityEngine
             {
                 if (mb.started || !Live(mb))
                     continue;
+                if (!mb.awoken)
+                    Wake(mb);
                 mb.started = true;
                 object r = CallMessage(mb, "Start");
                 if (r is System.Collections.IEnumerator routine)
@@ -296,6 +298,18 @@ namespace UnityEngine
             }
             methodCache[(type, name)] = (m0, m1);
             return (m0, m1);
+        }
+
+        // On the script's object becoming active: Awake the first time, then OnEnable if the script is enabled.
+        internal static void Wake(MonoBehaviour mb)
+        {
+            if (!mb.awoken)
+            {
+                mb.awoken = true;
+                CallMessage(mb, "Awake");
+            }
+            if (mb.enabled && !mb.destroyed && mb.gameObject.activeInHierarchy)
+                CallMessage(mb, "OnEnable");
         }
 
         // Calls a parameterless engine message (Awake, Start, Update, OnEnable, OnDisable) if the script has it.

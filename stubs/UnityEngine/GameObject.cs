@@ -75,11 +75,14 @@ namespace UnityEngine
         {
             foreach (Component c in go.components.ToArray())
             {
-                if (c is MonoBehaviour mb && mb.enabled)
+                if (!(c is MonoBehaviour mb))
+                    continue;
+                if (active)
+                    Engine.Wake(mb);
+                else if (mb.enabled)
                 {
-                    if (!active)
-                        mb.StopAllCoroutines();
-                    Engine.CallMessage(mb, active ? "OnEnable" : "OnDisable");
+                    mb.StopAllCoroutines();
+                    Engine.CallMessage(mb, "OnDisable");
                 }
             }
             foreach (Transform child in go.mTransform.children.ToArray())
@@ -109,6 +112,8 @@ namespace UnityEngine
             return (T)AddComponent(typeof(T));
         }
 
+        // Attaches; a script's null public fields of stand-in types get placeholders; on an active object
+        // Awake then OnEnable run now, on an inactive one when it is first activated (as in Unity).
         public Component AddComponent(Type componentType)
         {
             Component c = (Component)Activator.CreateInstance(componentType);
@@ -116,12 +121,8 @@ namespace UnityEngine
             components.Add(c);
             if (!Engine.IsStandIn(componentType))
                 FillPlaceholders(c);
-            if (c is MonoBehaviour mb)
-            {
-                Engine.CallMessage(mb, "Awake");
-                if (mb.enabled && activeInHierarchy && !mb.destroyed)
-                    Engine.CallMessage(mb, "OnEnable");
-            }
+            if (c is MonoBehaviour mb && activeInHierarchy)
+                Engine.Wake(mb);
             return c;
         }
 

@@ -57,14 +57,8 @@ namespace UnityEngine
             foreach (GameObject go in objects)
                 Engine.Register(go, true);
             foreach (Component c in clones)
-            {
-                if (c is MonoBehaviour mb)
-                {
-                    Engine.CallMessage(mb, "Awake");
-                    if (mb.enabled && mb.gameObject.activeInHierarchy)
-                        Engine.CallMessage(mb, "OnEnable");
-                }
-            }
+                if (c is MonoBehaviour mb && mb.gameObject.activeInHierarchy)
+                    Engine.Wake(mb);
             return root;
         }
 
@@ -88,7 +82,7 @@ namespace UnityEngine
                 {
                     clone = (Component)c.MemberwiseCloneObject();
                     if (clone is MonoBehaviour mb)
-                        mb.started = false;
+                        mb.started = mb.awoken = false;
                 }
                 else
                 {
