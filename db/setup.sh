@@ -1,5 +1,5 @@
 #!/usr/bin/env bash
-# Installs (if absent) and starts MariaDB, then loads the game server's schema db/gamedb2012.sql.
+# Installs (if absent) and starts MariaDB, then loads the game server's schema src/gamedb2012.sql.
 # Safe to run repeatedly; meant to be run as root (Debian, no systemd).
 set -euo pipefail
 here="$(cd "$(dirname "${BASH_SOURCE[0]}")" && pwd)"
@@ -23,5 +23,5 @@ if ! mariadb -e 'SELECT 1' >/dev/null 2>&1; then
   mariadb -e 'SELECT 1' >/dev/null
 fi
 
-mariadb < "$here/gamedb2012.sql"
+mariadb < "$here/../src/gamedb2012.sql"
 echo "MariaDB ready; gamedb2012 loaded."

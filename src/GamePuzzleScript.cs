@@ -246,6 +246,7 @@ public class GamePuzzleScript : MonoBehaviour{
 				break;
 			case 4:
 			case 8:
+			case 12:
 				if(PositionID + 1 == checkPosID)
 					SelectedLineBottom.enabled = false;
 				if(PositionID - 4 == checkPosID)
@@ -254,6 +255,7 @@ public class GamePuzzleScript : MonoBehaviour{
 					SelectedLineRight.enabled = false;
 				break;
 			case 7:
+			case 11:
 				if(PositionID - 1 == checkPosID)
 					SelectedLineTop.enabled = false;
 				if(PositionID - 4 == checkPosID)

@@ -123,7 +123,7 @@ public class GameConsole
 			}
 			foreach (UISprite sprite in go.GetComponents<UISprite>())
 			{
-				if (sprite.enabled && !string.IsNullOrEmpty(sprite.spriteName))
+				if (sprite.enabled)
 					Engine.Log("  " + Where(go) + "  [" + sprite.spriteName + "]");
 			}
 		}
