@@ -1,4 +1,4 @@
-// Stand-in for the Prime31-style Google Play billing plug-in (GoogleIAB, GoogleIABManager, GooglePurchase, GoogleSkuInfo): it answers unpaid.
+// Stand-in for the app store's billing plug-in (GoogleIAB, GoogleIABManager, GooglePurchase, GoogleSkuInfo): it answers unpaid.
 using System;
 using System.Collections.Generic;
 using UnityEngine;

@@ -32,9 +32,6 @@ public class BoardTests
 		Data.HelpPage = false;
 		Data.DefaultGameTime = gameTime;
 		GameSession.Root.SetStartGame();
-		// Until the page hub starts the board itself, the test does what it will do.
-		if (Board.HintPuzzleIDList.Count == 0)
-			Board.StartPuzzle();
 		game.Until(() => GameSession.Root.MainGameEventReason == MainRoot.MainGameEventChangeReason.StartGame);
 		game.Frame();
 		return game;

@@ -90,10 +90,14 @@ public sealed class GameSession
 		}
 	}
 
+	/// <summary>The last printed lines other than label changes.</summary>
 	public IEnumerable<string> Tail(int count)
 	{
 		lock (Log)
-			return Log.GetRange(Math.Max(0, Log.Count - count), Math.Min(count, Log.Count));
+		{
+			List<string> lines = Log.FindAll(line => !line.StartsWith("[label]"));
+			return lines.GetRange(Math.Max(0, lines.Count - count), Math.Min(count, lines.Count));
+		}
 	}
 
 	/// <summary>From start-up to the start menu of a connected player.</summary>

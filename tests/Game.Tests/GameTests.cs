@@ -1,0 +1,116 @@
+using System;
+using UnityEngine;
+using Xunit;
+
+/// <summary>A whole game as a player plays it: typed clicks on the start menu, typed links on the board.</summary>
+[Collection("game")]
+public class GameTests
+{
+	static PuzzleManager Board
+	{
+		get { return GameSession.Script<PuzzleManager>("PuzzleManager"); }
+	}
+
+	static GameDataManager Data
+	{
+		get { return GameSession.Script<GameDataManager>("GameDataManager"); }
+	}
+
+	static bool InGame
+	{
+		get { return GameSession.Root.MainGameEventReason == MainRoot.MainGameEventChangeReason.StartGame; }
+	}
+
+	/// <summary>A connected player on the start menu, with the round shortened to this many seconds.</summary>
+	static GameSession Player(int gameTime)
+	{
+		var game = new GameSession();
+		game.ToStartMenu();
+		game.Type("wait 2");
+		Data.DefaultGameTime = gameTime;
+		return game;
+	}
+
+	static void StartGame(GameSession game)
+	{
+		game.Type("StartRankGUI OnStartGameClick");
+		game.Type("wait 0.5");
+		game.Type("StartRankGUI OnStartGameClick");
+		game.Until(() => GameConsole.Resolve("Piece0") != null);
+		game.Type("wait 1");
+		game.Type("MainHelpGUI OnHelpClose");
+		game.Until(() => InGame);
+	}
+
+	static void FillOrder(GameSession game)
+	{
+		game.Until(() => !Board.bDestroyRelease);
+		game.Type("link " + string.Join(" ", Board.HintPuzzlePosIDList.ConvertAll(p => "Piece" + p)));
+	}
+
+	[Fact]
+	public void AGameFromTheStartButtonToTheResultSavesItsScoreAndLevelsUp()
+	{
+		var game = Player(26);
+		ConnectTests.Db("UPDATE BP_UserBaseTableInfo SET CurrentExp = 149 WHERE UniqueName = @p0", game.DeviceId);
+		GameSession.Root.CurrentExp = 149;
+		StartGame(game);
+		Assert.Equal(4, ConnectTests.Db("SELECT TotalHeart FROM BP_UserBaseTableInfo WHERE UniqueName = @p0", game.DeviceId));
+
+		while (InGame || GameSession.Root.MainGameEventReason == MainRoot.MainGameEventChangeReason.LastPangGame)
+		{
+			FillOrder(game);
+			game.Frame();
+		}
+		game.Until(() => GameSession.Root.MainSceneEventReason == MainRoot.SceneEventChangeReason.StartMenuScene, 60);
+		int score = GameSession.Root.CurrentScore;
+		Assert.True(score > 0);
+		game.Until(() => game.Log.Exists(line => line.Contains(": " + score.ToString("#,##0")) || line.EndsWith(": " + score)), 20);
+
+		object saved = ConnectTests.Db("SELECT TotalScore FROM BP_UserBaseTableInfo WHERE UniqueName = @p0", game.DeviceId);
+		Assert.True((int)saved >= score);
+		Assert.Equal(saved, ConnectTests.Db("SELECT TotalScore FROM BP_ScoreTableInfo WHERE UniqueName = @p0", game.DeviceId));
+		Assert.Equal(GameSession.Root.EarnGold, ConnectTests.Db("SELECT TotalGold FROM BP_UserBaseTableInfo WHERE UniqueName = @p0", game.DeviceId));
+		int level = GameSession.Root.CurrentLevel;
+		Assert.True(level > 1);
+		Assert.Equal(level, ConnectTests.Db("SELECT CurrentLevel FROM BP_UserBaseTableInfo WHERE UniqueName = @p0", game.DeviceId));
+
+		game.Type("StartRankGUI OnResultCloseClick");
+		game.Until(() => GameSession.Script<UILabel>("LevelUpUserLabel").text == level.ToString());
+	}
+
+	[Fact]
+	public void WithNoHeartLeftTheGameDoesNotStartAndTheGameSaysSo()
+	{
+		var game = Player(8);
+		ConnectTests.Db("UPDATE BP_UserBaseTableInfo SET TotalHeart = 0 WHERE UniqueName = @p0", game.DeviceId);
+		GameSession.Root.TotalHeart = 0;
+		game.Type("StartRankGUI OnStartGameClick");
+		game.Type("wait 0.5");
+		game.Type("StartRankGUI OnStartGameClick");
+		game.Type("wait 1");
+		Assert.Contains(game.Log, line => line.Contains("버거가 부족합니다"));
+		Assert.Equal(MainRoot.SceneEventChangeReason.StartMenuScene, GameSession.Root.MainSceneEventReason);
+		Assert.Equal(0, ConnectTests.Db("SELECT TotalHeart FROM BP_UserBaseTableInfo WHERE UniqueName = @p0", game.DeviceId));
+	}
+
+	[Fact]
+	public void PauseStopsTheClockResumeRunsItAndQuitGoesBackToTheMenu()
+	{
+		var game = Player(30);
+		StartGame(game);
+		game.Type("MainGameGUI OnPauseClick");
+		string left = GameSession.Script<UILabel>("LeftTimeLabel").text;
+		game.Type("wait 2");
+		Assert.Equal(left, GameSession.Script<UILabel>("LeftTimeLabel").text);
+
+		game.Type("MainMenuGUI OnResumeClick");
+		game.Type("wait 2");
+		Assert.NotEqual(left, GameSession.Script<UILabel>("LeftTimeLabel").text);
+
+		game.Type("MainGameGUI OnPauseClick");
+		game.Type("MainMenuGUI OnSceneClick");
+		game.Until(() => GameSession.Root.MainSceneEventReason == MainRoot.SceneEventChangeReason.StartMenuScene);
+		Assert.False(GameConsole.Resolve("Piece0") != null);
+	}
+}
