@@ -113,4 +113,20 @@ public class GameTests
 		game.Until(() => GameSession.Root.MainSceneEventReason == MainRoot.SceneEventChangeReason.StartMenuScene);
 		Assert.False(GameConsole.Resolve("Piece0") != null);
 	}
+
+	[Fact]
+	public void RestartFromThePauseMenuGoesToTheItemSelectForTheNextGame()
+	{
+		var game = Player(30);
+		StartGame(game);
+		game.Type("MainGameGUI OnPauseClick");
+		game.Type("MainMenuGUI OnRestartClick");
+		game.Until(() => GameSession.Root.MainSceneEventReason == MainRoot.SceneEventChangeReason.StartMenuScene);
+		Assert.Equal(UIStartRank.StartFlag.ItemSelect, GameSession.Script<UIStartRank>("StartRankGUI").enStartFalg);
+
+		game.Type("wait 0.5");
+		game.Type("StartRankGUI OnStartGameClick");
+		game.Until(() => GameSession.Root.MainSceneEventReason == MainRoot.SceneEventChangeReason.MainGameScene);
+		Assert.Equal(3, ConnectTests.Db("SELECT TotalHeart FROM BP_UserBaseTableInfo WHERE UniqueName = @p0", game.DeviceId));
+	}
 }
