@@ -235,6 +235,9 @@ public class GameGUIManager : MonoBehaviour
 		
 		bool bResultPopup = ResultGamePopup;
 		
+		// Today's mission and its reward are picked by the date, each time the menu is entered.
+		DataManagerScript.SetTodayMissionTime();
+		
 		UIStartMenuScript.SetStartMenuPage();
 		bStartMenuPage = true;
 		UIStartRankScript.SetStartRankPage(bResultPopup, StartRankType);

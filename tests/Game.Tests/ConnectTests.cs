@@ -32,8 +32,21 @@ public class ConnectTests
 		Assert.Equal(userId, Db("SELECT UserID FROM BP_ScoreTableInfo WHERE UniqueName = @p0", game.DeviceId));
 		Assert.Equal(System.Convert.ToInt32(userId), GameSession.Root.UserID);
 		Db("UPDATE BP_UserBaseTableInfo SET TotalGold = 1234, TotalCash = 56, TotalHeart = 3 WHERE UniqueName = @p0", game.DeviceId);
-		Db("UPDATE BP_ScoreTableInfo SET userNickName = 'Rival', TotalScore = 2000000000, LastWeekScore = 777 WHERE UniqueName = @p0", other.DeviceId);
+		// Both at the top of the weekly ranking, so both are in the first page that the menu shows.
+		Db("UPDATE BP_ScoreTableInfo SET TotalScore = 2000000001 WHERE UniqueName = @p0", game.DeviceId);
+		Db("UPDATE BP_ScoreTableInfo SET userNickName = 'Rival', TotalScore = 2000000000 WHERE UniqueName = @p0", other.DeviceId);
+		try
+		{
+			StartAgain(game);
+		}
+		finally
+		{
+			Db("DELETE FROM BP_UserBaseTableInfo WHERE UniqueName IN (@p0, @p1)", game.DeviceId, other.DeviceId);
+		}
+	}
 
+	static void StartAgain(GameSession game)
+	{
 		var again = new GameSession(game.DeviceId, game.DataPath);
 		again.ToStartMenu();
 		again.Until(() => GameSession.Script<UILabel>("GoldCountLabel").text == "1,234" || GameSession.Script<UILabel>("GoldCountLabel").text == "1234", 10);

@@ -81,7 +81,6 @@ public class MenuTests
 		var game = Player(0, 1000);
 		game.Type("StartMenuGUI OnUpgradeClick");
 		game.Type("UpgradeGUI OnUpgradeClick1");
-		game.Type("MessagePopupGUI OnMessageYesClick");
 		game.Until(() => Convert.ToInt32(User(game, "FeverUpgradeCount")) == 10, 10);
 		Assert.Equal(0, User(game, "TotalGold"));
 
