@@ -235,8 +235,9 @@ public class GameGUIManager : MonoBehaviour
 		
 		bool bResultPopup = ResultGamePopup;
 		
-		// Today's mission and its reward are picked by the date, each time the menu is entered.
-		DataManagerScript.SetTodayMissionTime();
+		// Today's mission and its reward are picked by the date when the game starts.
+		if(bFirstEntry)
+			DataManagerScript.SetTodayMissionTime();
 		
 		UIStartMenuScript.SetStartMenuPage();
 		bStartMenuPage = true;
@@ -251,6 +252,23 @@ public class GameGUIManager : MonoBehaviour
 		
 		if(bFirstEntry)
 			OpenStartPopup(StartPopupType.Notice);
+	}
+	
+	/// <summary>
+	/// Today's mission when it asks for a game played with an item that was chosen for it (hint 5,
+	/// time 7, fever 9), else -1.
+	/// </summary>
+	private int GetItemMission()
+	{
+		int nMission = DataManagerScript.CurrentMissionPos;
+		foreach(UIItemSelect.ItemType itemType in UIItemSelectScript.GameItemType)
+		{
+			if((itemType == UIItemSelect.ItemType.item_hint && nMission == 5) ||
+				(itemType == UIItemSelect.ItemType.item_time && nMission == 7) ||
+				(itemType == UIItemSelect.ItemType.item_fever && nMission == 9))
+				return nMission;
+		}
+		return -1;
 	}
 	
 	private void SetMainGameScene()
@@ -409,6 +427,7 @@ public class GameGUIManager : MonoBehaviour
 	{
 		MainPopupType enPrevPopup = enMainPopup;
 		enMainPopup = MainPopupType.None;
+		bool bMissionClear = false;
 		
 		switch(enPrevPopup)
 		{
@@ -436,6 +455,9 @@ public class GameGUIManager : MonoBehaviour
 				break;
 			case MainPopupType.Result:
 				UIResultScript.DestroyResultPopupPage();
+				// With the game's gold credited, the game may clear today's mission: by its
+				// score, or by the item it was played with.
+				bMissionClear = DataManagerScript.SetTodayMissionClear(GetItemMission(), MainRootScript.CurrentScore);
 				break;
 			case MainPopupType.LevelUp:
 				UILevelUpScript.DestroyLevelUpPage();
@@ -451,8 +473,9 @@ public class GameGUIManager : MonoBehaviour
 		
 		UIStartRankScript.SetRank();
 		
-		// The review question comes once the result of a game has been closed.
-		if(bReview && (enPrevPopup == MainPopupType.Result || enPrevPopup == MainPopupType.LevelUp))
+		// The review question comes once the result of a game has been closed, unless today's
+		// mission message comes then.
+		if(bReview && !bMissionClear && (enPrevPopup == MainPopupType.Result || enPrevPopup == MainPopupType.LevelUp))
 		{
 			OpenMessagePopup(UIMessagePopup.PopupType.GAME_REVIEW, UIMessagePopup.PopupStyle.POPUP_YESNO, 0, 0,
 				"게임 리뷰를 남겨주시면 2000 코인을 드립니다. 리뷰를 작성하시겠습니까?");

@@ -49,11 +49,13 @@ public class GameTests
 	}
 
 	[Fact]
-	public void AGameFromTheStartButtonToTheResultSavesItsScoreAndLevelsUp()
+	public void AGameFromTheStartButtonToTheResultSavesItsScoreLevelsUpAndClearsTodaysScoreMission()
 	{
 		var game = Player(26);
 		ConnectTests.Db("UPDATE BP_UserBaseTableInfo SET CurrentExp = 149 WHERE UniqueName = @p0", game.DeviceId);
 		GameSession.Root.CurrentExp = 149;
+		Data.CurrentMissionPos = 0;
+		Data.SetMissionType();
 		StartGame(game);
 		Assert.Equal(4, ConnectTests.Db("SELECT TotalHeart FROM BP_UserBaseTableInfo WHERE UniqueName = @p0", game.DeviceId));
 
@@ -77,6 +79,9 @@ public class GameTests
 
 		game.Type("StartRankGUI OnResultCloseClick");
 		game.Until(() => GameSession.Script<UILabel>("LevelUpUserLabel").text == level.ToString());
+		game.Until(() => game.Log.Exists(line => line.Contains("오늘의 미션을 달성하여")));
+		Assert.Equal(1, ConnectTests.Db("SELECT TodayMissionClear FROM BP_UserBaseTableInfo WHERE UniqueName = @p0", game.DeviceId));
+		Assert.Equal(GameSession.Root.EarnGold + 400, ConnectTests.Db("SELECT TotalGold FROM BP_UserBaseTableInfo WHERE UniqueName = @p0", game.DeviceId));
 	}
 
 	[Fact]
