@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using UnityEngine;
 using Xunit;
+using static GameSession;
 
 /// <summary>
 /// The board's rules, played through the game's own code: a connected player starts a round from
@@ -9,16 +10,6 @@ using Xunit;
 [Collection("game")]
 public class BoardTests
 {
-	static PuzzleManager Board
-	{
-		get { return GameSession.Script<PuzzleManager>("PuzzleManager"); }
-	}
-
-	static GameDataManager Data
-	{
-		get { return GameSession.Script<GameDataManager>("GameDataManager"); }
-	}
-
 	static UserScoreTableScript Table
 	{
 		get { return GameSession.Script<UserScoreTableScript>("GameDataManager"); }

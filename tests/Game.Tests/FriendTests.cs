@@ -135,6 +135,30 @@ public class FriendTests
 	}
 
 	[Fact]
+	public void PassingARankedFriendsScoreShowsTheRankChangeAfterTheResult()
+	{
+		string me = Id(), friend = Id();
+		Other(friend, "Lee", 100);
+		var game = Start(me, "Kim", Friend(friend, "Lee"));
+		game.Type("wait 2");
+		GameSession.Data.DefaultGameTime = 26;
+		GameTests.StartGame(game);
+		GameTests.PlayToTheResult(game);
+		Assert.True(GameSession.Root.CurrentScore > 100);
+
+		UIStartRank rank = GameSession.Script<UIStartRank>("StartRankGUI");
+		game.Until(() => rank.bRankChanged, 10);
+		bool levelUp = rank.bLevelUp;
+		game.Type("StartRankGUI OnResultCloseClick");
+		if (levelUp)
+			game.Type("StartRankGUI OnResultCloseClick");
+		UIRankChange popup = GameSession.Script<UIRankChange>("RankChangeGUI");
+		Assert.Equal((me, 1, friend, 2), (popup.nMyUserID, popup.nMyRank, popup.nFriendUserID, popup.nFriendRank));
+		Assert.False(rank.bRankChanged);
+		game.Type("wait 1"); System.IO.File.WriteAllLines("/tmp/rank.log", game.Log);
+	}
+
+	[Fact]
 	public void MyInfoTakesADefaultImageAndTheNameThePhoneAnswers()
 	{
 		var game = new GameSession();

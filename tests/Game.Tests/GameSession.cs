@@ -62,6 +62,16 @@ public sealed class GameSession
 		get { return Script<MainRoot>("MainRoot"); }
 	}
 
+	public static GameDataManager Data
+	{
+		get { return Script<GameDataManager>("GameDataManager"); }
+	}
+
+	public static PuzzleManager Board
+	{
+		get { return Script<PuzzleManager>("PuzzleManager"); }
+	}
+
 	public void Frame()
 	{
 		console.Tick();

@@ -1,21 +1,12 @@
 using System;
 using UnityEngine;
 using Xunit;
+using static GameSession;
 
 /// <summary>A whole game as a player plays it: typed clicks on the start menu, typed links on the board.</summary>
 [Collection("game")]
 public class GameTests
 {
-	static PuzzleManager Board
-	{
-		get { return GameSession.Script<PuzzleManager>("PuzzleManager"); }
-	}
-
-	static GameDataManager Data
-	{
-		get { return GameSession.Script<GameDataManager>("GameDataManager"); }
-	}
-
 	static bool InGame
 	{
 		get { return GameSession.Root.MainGameEventReason == MainRoot.MainGameEventChangeReason.StartGame; }
@@ -31,7 +22,7 @@ public class GameTests
 		return game;
 	}
 
-	static void StartGame(GameSession game)
+	internal static void StartGame(GameSession game)
 	{
 		game.Type("StartRankGUI OnStartGameClick");
 		game.Type("wait 0.5");
@@ -48,6 +39,17 @@ public class GameTests
 		game.Type("link " + string.Join(" ", Board.HintPuzzlePosIDList.ConvertAll(p => "Piece" + p)));
 	}
 
+	/// <summary>Fills orders until the round ends, then waits for the result on the start menu.</summary>
+	internal static void PlayToTheResult(GameSession game)
+	{
+		while (InGame || GameSession.Root.MainGameEventReason == MainRoot.MainGameEventChangeReason.LastPangGame)
+		{
+			FillOrder(game);
+			game.Frame();
+		}
+		game.Until(() => GameSession.Root.MainSceneEventReason == MainRoot.SceneEventChangeReason.StartMenuScene, 60);
+	}
+
 	[Fact]
 	public void AGameFromTheStartButtonToTheResultSavesItsScoreLevelsUpAndClearsTodaysScoreMission()
 	{
@@ -59,12 +61,7 @@ public class GameTests
 		StartGame(game);
 		Assert.Equal(4, ConnectTests.Db("SELECT TotalHeart FROM BP_UserBaseTableInfo WHERE UniqueName = @p0", game.DeviceId));
 
-		while (InGame || GameSession.Root.MainGameEventReason == MainRoot.MainGameEventChangeReason.LastPangGame)
-		{
-			FillOrder(game);
-			game.Frame();
-		}
-		game.Until(() => GameSession.Root.MainSceneEventReason == MainRoot.SceneEventChangeReason.StartMenuScene, 60);
+		PlayToTheResult(game);
 		int score = GameSession.Root.CurrentScore;
 		Assert.True(score > 0);
 		game.Until(() => game.Log.Exists(line => line.Contains(": " + score.ToString("#,##0")) || line.EndsWith(": " + score)), 20);
