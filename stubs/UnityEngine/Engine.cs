@@ -228,18 +228,6 @@ namespace UnityEngine
             Input.keysUp.Add(key);
         }
 
-        // The host's SendMessage: a button click or the phone's UnitySendMessage. A null arg sends without one.
-        // Exceptions are printed, not thrown.
-        public static void Send(GameObject target, string method, string arg)
-        {
-            if (ReferenceEquals(target, null))
-            {
-                Log("[SendMessage] no target for " + method);
-                return;
-            }
-            SendMessage(target, method, arg, arg != null, SendMessageOptions.RequireReceiver);
-        }
-
         internal static void Register(GameObject go, bool findable)
         {
             go.registered = true;

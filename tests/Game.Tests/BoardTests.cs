@@ -28,7 +28,7 @@ public class BoardTests
 		return game;
 	}
 
-	static GamePuzzleScript Piece(int position)
+	internal static GamePuzzleScript Piece(int position)
 	{
 		return GameConsole.Resolve("Piece" + position).GetComponent<GamePuzzleScript>();
 	}

@@ -152,10 +152,12 @@ public class FriendTests
 		game.Type("StartRankGUI OnResultCloseClick");
 		if (levelUp)
 			game.Type("StartRankGUI OnResultCloseClick");
+		// The popup's rows (RankChangeObject, RankChangeObject2) are not in the scene, so the ranks
+		// are read where the popup takes them from; its shine blinks while it is open.
 		UIRankChange popup = GameSession.Script<UIRankChange>("RankChangeGUI");
 		Assert.Equal((me, 1, friend, 2), (popup.nMyUserID, popup.nMyRank, popup.nFriendUserID, popup.nFriendRank));
-		Assert.False(rank.bRankChanged);
-		game.Type("wait 1"); System.IO.File.WriteAllLines("/tmp/rank.log", game.Log);
+		game.Type("wait 0.5");
+		Assert.StartsWith("rank_back", GameSession.Script<UISprite>("RankShineSprite").spriteName);
 	}
 
 	[Fact]

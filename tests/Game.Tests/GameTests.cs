@@ -1,4 +1,6 @@
 using System;
+using System.Collections.Generic;
+using System.Linq;
 using UnityEngine;
 using Xunit;
 using static GameSession;
@@ -22,10 +24,13 @@ public class GameTests
 		return game;
 	}
 
-	internal static void StartGame(GameSession game)
+	/// <summary>From the start menu into the round; the clicks are typed in the item select.</summary>
+	internal static void StartGame(GameSession game, params string[] itemClicks)
 	{
 		game.Type("StartRankGUI OnStartGameClick");
 		game.Type("wait 0.5");
+		foreach (string click in itemClicks)
+			game.Type(click);
 		game.Type("StartRankGUI OnStartGameClick");
 		game.Until(() => GameConsole.Resolve("Piece0") != null);
 		game.Type("wait 1");
@@ -79,6 +84,37 @@ public class GameTests
 		game.Until(() => game.Log.Exists(line => line.Contains("오늘의 미션을 달성하여")));
 		Assert.Equal(1, ConnectTests.Db("SELECT TodayMissionClear FROM BP_UserBaseTableInfo WHERE UniqueName = @p0", game.DeviceId));
 		Assert.Equal(GameSession.Root.EarnGold + 400, ConnectTests.Db("SELECT TotalGold FROM BP_UserBaseTableInfo WHERE UniqueName = @p0", game.DeviceId));
+	}
+
+	[Fact]
+	public void FeverHintAndTimeItemsChosenBeforeTheGameStartInFeverMarkTheWholeHintPathAndAddTime()
+	{
+		var game = Player(80);
+		ConnectTests.Db("UPDATE BP_UserBaseTableInfo SET TotalGold = 1000 WHERE UniqueName = @p0", game.DeviceId);
+		Root.TotalGold = 1000;
+		StartGame(game, "ItemSelectGUI OnItemFeverClick", "ItemSelectGUI OnItemHintClick", "ItemSelectGUI OnItemTimeClick");
+		Func<List<int>> timePieces = () => Enumerable.Range(0, 16).Where(p => BoardTests.Piece(p).TimeItem).ToList();
+		Assert.Single(timePieces());
+
+		// Fever: the round is in the first fever before any order is filled.
+		game.Until(() => Board.bFever, 2);
+		Assert.Equal(1, Board.nFeverType);
+
+		// Hint: when it shows, every piece of the path is marked, not only the first.
+		Func<int, bool> marked = p => new[] { "Top", "Bottom", "Left", "Right" }.Any(side => BoardTests.Piece(p).transform.Find("UISelectedLine" + side).GetComponent<UISprite>().enabled);
+		game.Until(() => Board.HintPuzzlePosIDList.TrueForAll(p => marked(p)), Board.HintCheckSec + 1);
+
+		// Time: an order filled through the time piece adds 5 s, and the refill brings a new one.
+		while (!Board.HintPuzzlePosIDList.Contains(timePieces()[0]))
+		{
+			FillOrder(game);
+			game.Until(() => !Board.bDestroyRelease);
+		}
+		int left = Script<UIMainGame>("MainGameGUI").GameTimer;
+		FillOrder(game);
+		Assert.InRange(Script<UIMainGame>("MainGameGUI").GameTimer - left, 4, 5);
+		game.Until(() => !Board.bDestroyRelease);
+		Assert.Single(timePieces());
 	}
 
 	[Fact]
