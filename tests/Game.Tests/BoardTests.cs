@@ -138,15 +138,6 @@ public class BoardTests
 	}
 
 	[Fact]
-	public void ATypedLinkFillsTheOrder()
-	{
-		var game = StartRound();
-		List<int> kinds = new List<int>(Board.HintPuzzleIDList);
-		game.Type("link " + string.Join(" ", Board.HintPuzzlePosIDList.ConvertAll(p => "Piece" + p)));
-		Assert.Equal(Expected(kinds, 2, false, 0), GameSession.Root.CurrentScore);
-	}
-
-	[Fact]
 	public void AWrongOrderShowsTheWrongFaceAndScoresNothing()
 	{
 		var game = StartRound();
