@@ -88,14 +88,6 @@ public class GameGUIManager : MonoBehaviour
 	private bool bMainMenuPopup = false;
 	private bool bMainHelpPopup = false;
 	private bool bMessagePopup = false;
-	private bool bGiftPopup = false;
-	private bool bProfilePopup = false;
-	private bool bLastWeekPopup = false;
-	private bool bRankChangePopup = false;
-	private bool bNoticePage = false;
-	private bool bNoticeImagePage = false;
-	private bool bConditionPage = false;
-	private bool bAttendancePage = false;
 	
 	void Awake()
 	{
@@ -357,7 +349,6 @@ public class GameGUIManager : MonoBehaviour
 					if(MainRootScript.strNoticeInfo.Length > 0 && DataManagerScript.NoticeDay != nToday)
 					{
 						UINoticeScript.SetNoticePage();
-						bNoticePage = true;
 						return;
 					}
 					break;
@@ -366,22 +357,18 @@ public class GameGUIManager : MonoBehaviour
 					{
 						UINoticeImageScript.SetNoticeImagePage();
 						bImageNoticePopup = true;
-						bNoticeImagePage = true;
 						return;
 					}
 					break;
 				case StartPopupType.Condition:
+					// The terms page stands in the scene until its own click closes it.
 					if(DataManagerScript.ConditionPage)
-					{
-						bConditionPage = true;
 						return;
-					}
 					break;
 				case StartPopupType.Attendance:
 					if(DataManagerScript.AttendanceCount > 0)
 					{
 						UIAttendanceScript.SetAttendancePage();
-						bAttendancePage = true;
 						return;
 					}
 					break;
@@ -392,27 +379,23 @@ public class GameGUIManager : MonoBehaviour
 	public void OnDestroyNoticePopup()
 	{
 		UINoticeScript.DestroyNoticePage();
-		bNoticePage = false;
 		OpenStartPopup(StartPopupType.NoticeImage);
 	}
 	
 	public void OnDestroyNoticeImagePopup()
 	{
 		UINoticeImageScript.DestroyNoticeImagePage();
-		bNoticeImagePage = false;
 		OpenStartPopup(StartPopupType.Condition);
 	}
 	
 	public void OnDestroyConditionPopup()
 	{
-		bConditionPage = false;
 		OpenStartPopup(StartPopupType.Attendance);
 	}
 	
 	public void OnDestroyAttendancePopup()
 	{
 		UIAttendanceScript.DestroyAttendancePage();
-		bAttendancePage = false;
 	}
 	
 	//---------------------------------------------------------------------------------
@@ -612,13 +595,11 @@ public class GameGUIManager : MonoBehaviour
 	public void OpenUIGiftPopup(string strFriendID)
 	{
 		UIGiftScript.SetGiftPopupPage(strFriendID);
-		bGiftPopup = true;
 	}
 	
 	public void OnDestroyGiftPopup()
 	{
 		UIGiftScript.DestroyGiftPage();
-		bGiftPopup = false;
 	}
 	
 	/// <summary>
@@ -627,13 +608,11 @@ public class GameGUIManager : MonoBehaviour
 	public void OpenMyInfoPopup()
 	{
 		UIMyInfoScript.SetMyInfoPage();
-		bProfilePopup = true;
 	}
 	
 	public void OnDestroyProfilePopup()
 	{
 		UIMyInfoScript.DestroyMyInfoPage();
-		bProfilePopup = false;
 	}
 	
 	/// <summary>
@@ -642,25 +621,21 @@ public class GameGUIManager : MonoBehaviour
 	public void OpenLastWeekPopup()
 	{
 		UILastWeekScript.SetLastRankPage();
-		bLastWeekPopup = true;
 	}
 	
 	public void OnDestroyLastWeekPopup()
 	{
 		UILastWeekScript.DestroyLastRankPage();
-		bLastWeekPopup = false;
 	}
 	
 	public void OpenUIRankChangePopup()
 	{
 		UIRankChangeScript.SetRankChangePage();
-		bRankChangePopup = true;
 	}
 	
 	public void OnDestroyRankChangePopup()
 	{
 		UIRankChangeScript.DestroyRankChangePage();
-		bRankChangePopup = false;
 	}
 	
 	/// <summary>
