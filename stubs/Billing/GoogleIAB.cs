@@ -15,30 +15,20 @@ public class GoogleSkuInfo
 public static class GoogleIABManager
 {
     public static event Action billingSupportedEvent;
-#pragma warning disable CS0067 // part of the plug-in's API; the stand-in always supports billing, lists inventory and verifies itself
-    public static event Action<string> billingNotSupportedEvent;
     public static event Action<List<GooglePurchase>, List<GoogleSkuInfo>> queryInventorySucceededEvent;
+    public static event Action<string> purchaseFailedEvent;
+    public static event Action<string> consumePurchaseFailedEvent;
+#pragma warning disable CS0067 // part of the plug-in's API; the stand-in never answers paid
+    public static event Action<string> billingNotSupportedEvent;
     public static event Action<string> queryInventoryFailedEvent;
     public static event Action<string, string> purchaseCompleteAwaitingVerificationEvent;
-#pragma warning restore CS0067
     public static event Action<GooglePurchase> purchaseSucceededEvent;
-    public static event Action<string> purchaseFailedEvent;
     public static event Action<GooglePurchase> consumePurchaseSucceededEvent;
-    public static event Action<string> consumePurchaseFailedEvent;
-
-    internal static bool paid;
-
-    // For tests only: nothing in the program calls it. true makes purchases and consumes succeed.
-    public static void SetPaidForTests(bool value)
-    {
-        paid = value;
-    }
+#pragma warning restore CS0067
 
     internal static void RaiseBillingSupported() { billingSupportedEvent?.Invoke(); }
     internal static void RaiseQueryInventorySucceeded() { queryInventorySucceededEvent?.Invoke(new List<GooglePurchase>(), new List<GoogleSkuInfo>()); }
-    internal static void RaisePurchaseSucceeded(string sku) { purchaseSucceededEvent?.Invoke(new GooglePurchase { productId = sku }); }
     internal static void RaisePurchaseFailed(string error) { purchaseFailedEvent?.Invoke(error); }
-    internal static void RaiseConsumeSucceeded(string sku) { consumePurchaseSucceededEvent?.Invoke(new GooglePurchase { productId = sku }); }
     internal static void RaiseConsumeFailed(string error) { consumePurchaseFailedEvent?.Invoke(error); }
 }
 
@@ -59,22 +49,14 @@ public static class GoogleIAB
 
     public static void purchaseProduct(string sku)
     {
-        bool paid = GoogleIABManager.paid;
-        Engine.Log("[billing] purchaseProduct " + sku + " -> " + (paid ? "paid" : "unpaid"));
-        if (paid)
-            GoogleIABManager.RaisePurchaseSucceeded(sku);
-        else
-            GoogleIABManager.RaisePurchaseFailed("unpaid");
+        Engine.Log("[billing] purchaseProduct " + sku + " -> unpaid");
+        GoogleIABManager.RaisePurchaseFailed("unpaid");
     }
 
     public static void consumeProduct(string sku)
     {
-        bool paid = GoogleIABManager.paid;
-        Engine.Log("[billing] consumeProduct " + sku + " -> " + (paid ? "consumed" : "unpaid"));
-        if (paid)
-            GoogleIABManager.RaiseConsumeSucceeded(sku);
-        else
-            GoogleIABManager.RaiseConsumeFailed("unpaid");
+        Engine.Log("[billing] consumeProduct " + sku + " -> unpaid");
+        GoogleIABManager.RaiseConsumeFailed("unpaid");
     }
 
     public static void setAutoVerifySignatures(bool verify)
