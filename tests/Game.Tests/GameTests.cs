@@ -64,26 +64,26 @@ public class GameTests
 		Data.CurrentMissionPos = 0;
 		Data.SetMissionType();
 		StartGame(game);
-		Assert.Equal(4, ConnectTests.Db("SELECT TotalHeart FROM BP_UserBaseTableInfo WHERE UniqueName = @p0", game.DeviceId));
+		Assert.Equal(4, MenuTests.User(game, "TotalHeart"));
 
 		PlayToTheResult(game);
 		int score = GameSession.Root.CurrentScore;
 		Assert.True(score > 0);
 		game.Until(() => game.Log.Exists(line => line.Contains(": " + score.ToString("#,##0")) || line.EndsWith(": " + score)), 20);
 
-		object saved = ConnectTests.Db("SELECT TotalScore FROM BP_UserBaseTableInfo WHERE UniqueName = @p0", game.DeviceId);
+		object saved = MenuTests.User(game, "TotalScore");
 		Assert.True((int)saved >= score);
 		Assert.Equal(saved, ConnectTests.Db("SELECT TotalScore FROM BP_ScoreTableInfo WHERE UniqueName = @p0", game.DeviceId));
-		Assert.Equal(GameSession.Root.EarnGold, ConnectTests.Db("SELECT TotalGold FROM BP_UserBaseTableInfo WHERE UniqueName = @p0", game.DeviceId));
+		Assert.Equal(GameSession.Root.EarnGold, MenuTests.User(game, "TotalGold"));
 		int level = GameSession.Root.CurrentLevel;
 		Assert.True(level > 1);
-		Assert.Equal(level, ConnectTests.Db("SELECT CurrentLevel FROM BP_UserBaseTableInfo WHERE UniqueName = @p0", game.DeviceId));
+		Assert.Equal(level, MenuTests.User(game, "CurrentLevel"));
 
 		game.Type("StartRankGUI OnResultCloseClick");
 		game.Until(() => GameSession.Script<UILabel>("LevelUpUserLabel").text == level.ToString());
 		game.Until(() => game.Log.Exists(line => line.Contains("오늘의 미션을 달성하여")));
-		Assert.Equal(1, ConnectTests.Db("SELECT TodayMissionClear FROM BP_UserBaseTableInfo WHERE UniqueName = @p0", game.DeviceId));
-		Assert.Equal(GameSession.Root.EarnGold + 400, ConnectTests.Db("SELECT TotalGold FROM BP_UserBaseTableInfo WHERE UniqueName = @p0", game.DeviceId));
+		Assert.Equal(1, MenuTests.User(game, "TodayMissionClear"));
+		Assert.Equal(GameSession.Root.EarnGold + 400, MenuTests.User(game, "TotalGold"));
 	}
 
 	[Fact]
@@ -129,7 +129,7 @@ public class GameTests
 		game.Type("wait 1");
 		Assert.Contains(game.Log, line => line.Contains("버거가 부족합니다"));
 		Assert.Equal(MainRoot.SceneEventChangeReason.StartMenuScene, GameSession.Root.MainSceneEventReason);
-		Assert.Equal(0, ConnectTests.Db("SELECT TotalHeart FROM BP_UserBaseTableInfo WHERE UniqueName = @p0", game.DeviceId));
+		Assert.Equal(0, MenuTests.User(game, "TotalHeart"));
 	}
 
 	[Fact]
@@ -165,6 +165,6 @@ public class GameTests
 		game.Type("wait 0.5");
 		game.Type("StartRankGUI OnStartGameClick");
 		game.Until(() => GameSession.Root.MainSceneEventReason == MainRoot.SceneEventChangeReason.MainGameScene);
-		Assert.Equal(3, ConnectTests.Db("SELECT TotalHeart FROM BP_UserBaseTableInfo WHERE UniqueName = @p0", game.DeviceId));
+		Assert.Equal(3, MenuTests.User(game, "TotalHeart"));
 	}
 }
