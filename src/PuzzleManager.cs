@@ -69,16 +69,7 @@ public class PuzzleManager : MonoBehaviour
 	//------------------------------------------------------------------------------
 	//------------------------------------------------------------------------------
 	
-	private enum PuzzleTextureNameList
-	{
-		menu_Burger,			// 0
-		menu_Coke,				// 1
-		menu_Frenchfries,		// 2
-		menu_OnionRings,		// 3
-		menu_Chicken,			// 4
-		menu_IceCream,			// 5
-		TotalCount
-	};
+	private const int				PuzzleKindCount		= 6;	// GamePuzzleScript's PuzzleTextureNameList 
 	
 	private const int				PuzzleCount			= 16;
 	private GamePuzzleScript[]		PuzzleList			= new GamePuzzleScript[PuzzleCount];
@@ -280,7 +271,7 @@ public class PuzzleManager : MonoBehaviour
 			
 			GamePuzzleScript PuzzleScript = PuzzleObject.GetComponent<GamePuzzleScript>();
 			PuzzleScript.PositionID = nPos;
-			PuzzleScript.PuzzleID = Random.Range(0, (int)PuzzleTextureNameList.TotalCount);
+			PuzzleScript.PuzzleID = Random.Range(0, PuzzleKindCount);
 			PuzzleScript.GoldItem = (Random.Range(0.0f, 1.0f) < GoldItemRate);
 			PuzzleList[nPos] = PuzzleScript;
 		}
@@ -819,7 +810,7 @@ public class PuzzleManager : MonoBehaviour
 		for(int n = 0; n < DestroyPositionIDList.Count; n++)
 		{
 			GamePuzzleScript PuzzleScript = PuzzleList[DestroyPositionIDList[n]];
-			PuzzleScript.SetPuzzleID(Random.Range(0, (int)PuzzleTextureNameList.TotalCount));
+			PuzzleScript.SetPuzzleID(Random.Range(0, PuzzleKindCount));
 			if(Random.Range(0.0f, 1.0f) < GoldItemRate)
 			{
 				PuzzleScript.SetGoldItem();
