@@ -79,7 +79,6 @@ namespace UnityEngine
             Time.frameCount = 0;
             Input.mousePosition = Vector3.zero;
             Input.held = Input.down = Input.up = false;
-            Input.keysUp.Clear();
         }
 
         // One frame: Start (once, before the first Update), Update, coroutines, pending Destroy, then the
@@ -126,7 +125,6 @@ namespace UnityEngine
             DestroyPending();
 
             Input.down = Input.up = false;
-            Input.keysUp.Clear();
         }
 
         static bool Live(MonoBehaviour mb)
@@ -221,11 +219,6 @@ namespace UnityEngine
         {
             Input.held = false;
             Input.up = true;
-        }
-
-        public static void KeyUp(KeyCode key)
-        {
-            Input.keysUp.Add(key);
         }
 
         internal static void Register(GameObject go, bool findable)

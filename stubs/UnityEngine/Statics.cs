@@ -79,16 +79,13 @@ namespace UnityEngine
     public enum KeyCode
     {
         None = 0,
-        Return = 13,
         Escape = 27,
-        Space = 32,
     }
 
-    // Set by Engine.PointerDown/PointerMove/PointerUp/KeyUp; the one-frame flags clear at the end of Engine.Step.
+    // Set by Engine.PointerDown/PointerMove/PointerUp; the one-frame flags clear at the end of Engine.Step.
     public static class Input
     {
         internal static bool down, held, up;
-        internal static readonly HashSet<KeyCode> keysUp = new HashSet<KeyCode>();
 
         public static Vector3 mousePosition { get; internal set; }
 
@@ -107,9 +104,10 @@ namespace UnityEngine
             return button == 0 && up;
         }
 
+        // The phone's keys are not pressed here.
         public static bool GetKeyUp(KeyCode key)
         {
-            return keysUp.Contains(key);
+            return false;
         }
     }
 }
