@@ -1,5 +1,4 @@
 // Stand-in for the Unity engine's static services (Time, Random, Debug, Screen, Application, SystemInfo, Input, KeyCode in UnityEngine).
-using System.Collections.Generic;
 
 namespace UnityEngine
 {
