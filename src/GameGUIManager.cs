@@ -242,8 +242,25 @@ public class GameGUIManager : MonoBehaviour
 		if(!bResultPopup)
 			MainRootScript.PlayBGM(true, 0.4f);
 		
-		if(bFirstEntry)
+		if(bFirstEntry && !OpenEntryCheckPopup())
 			OpenStartPopup(StartPopupType.Notice);
+	}
+	
+	/// <summary>
+	/// The server's entry checks: inspection, else another game version, else a blocked player.
+	/// The popup's OK ends the game, so the entry popups do not open.
+	/// </summary>
+	private bool OpenEntryCheckPopup()
+	{
+		if(MainRootScript.Inspect)
+			OpenMessagePopup(UIMessagePopup.PopupType.INSPECT, UIMessagePopup.PopupStyle.POPUP_OK, 0, 0, "서버 점검 중입니다. 잠시 후 다시 접속해 주세요.");
+		else if(MainRootScript.ServerGameVersion != MainRootScript.CurrentGameVersion)
+			OpenMessagePopup(UIMessagePopup.PopupType.DIFGAMEVERSION, UIMessagePopup.PopupStyle.POPUP_OK, 0, 0, "새로운 버전이 있습니다. 업데이트 후 이용해 주세요.");
+		else if(MainRootScript.BlockUser != 0)
+			OpenMessagePopup(UIMessagePopup.PopupType.BLOCKUSER, UIMessagePopup.PopupStyle.POPUP_OK, 0, 0, "이용이 제한된 사용자입니다.");
+		else
+			return false;
+		return true;
 	}
 	
 	/// <summary>

@@ -5,9 +5,9 @@ using UnityEngine;
 
 /// <summary>
 /// Carries a player's typed lines to the game: `<object> <method> [text]` (a button click or the
-/// phone's message), `link <piece> <piece> ...` (a touch pressed on the first piece, moved over
-/// the next and released), `screen`, `wait <seconds>` and `quit`. An object is named as `screen`
-/// shows it: its name, or name#n for the n-th object of that name.
+/// phone's message, never a paid answer), `link <piece> <piece> ...` (a touch pressed on the first
+/// piece, moved over the next and released), `screen`, `wait <seconds>` and `quit`. An object is
+/// named as `screen` shows it: its name, or name#n for the n-th object of that name.
 /// </summary>
 public class GameConsole
 {
@@ -50,11 +50,19 @@ public class GameConsole
 			Engine.Log("no object " + words[0]);
 		else if (words.Length < 2)
 			Engine.Log("usage: <object> <method> [text]");
+		else if (IsPayment(words[1]))
+			Engine.Log("not typed: the phone's and the store's payments answer unpaid");
 		else if (words.Length == 2)
 			target.SendMessage(words[1]);
 		else
 			target.SendMessage(words[1], words[2]);
 		return 0;
+	}
+
+	/// <summary>A paid answer of the phone or the store, or a query that books one.</summary>
+	static bool IsPayment(string method)
+	{
+		return method == "OnPhrchaseCompleteSendMessage" || method == "SetPurchaseitem" || method.StartsWith("purchase", StringComparison.OrdinalIgnoreCase);
 	}
 
 	void Link(string[] pieces)

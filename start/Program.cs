@@ -33,6 +33,8 @@ public static class Program
 			console.Tick();
 			Engine.Step((float)Math.Min(now - last, 0.1));
 			last = now;
+			if (Engine.Exited)
+				return 0;
 
 			if (!console.Busy && now >= resume)
 			{

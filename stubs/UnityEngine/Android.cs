@@ -1,4 +1,5 @@
-// Stand-in for the Unity engine's Android bridge (AndroidJavaClass, AndroidJavaObject in UnityEngine): the phone only prints what it is asked.
+// Stand-in for the Unity engine's Android bridge (AndroidJavaClass, AndroidJavaObject in UnityEngine): the phone prints what it is
+// asked, answers a payment question unpaid and closes on SetExitGame.
 namespace UnityEngine
 {
     public class AndroidJavaObject
@@ -10,13 +11,17 @@ namespace UnityEngine
             this.javaName = javaName;
         }
 
-        // e.g. "[phone] currentActivity.ShowDefaultPopup(text)"; the phone's answers are typed in at the start.
+        // e.g. "[phone] currentActivity.ShowDefaultPopup(text)"; the phone's other answers are typed in at the start.
         public void Call(string methodName, params object[] args)
         {
             string[] parts = new string[args == null ? 0 : args.Length];
             for (int i = 0; i < parts.Length; i++)
                 parts[i] = args[i] == null ? "null" : args[i].ToString();
             Engine.Log("[phone] " + javaName + "." + methodName + "(" + string.Join(", ", parts) + ")");
+            if (methodName == "SetPurchaseQuestion")
+                GameObject.Find("JavaManager").SendMessage("OnPurchaseCancelSendMessage");
+            else if (methodName == "SetExitGame")
+                Engine.Exited = true;
         }
 
         // For T = AndroidJavaObject: an object standing for that static field (e.g. currentActivity).

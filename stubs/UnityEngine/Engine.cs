@@ -13,6 +13,9 @@ namespace UnityEngine
         // Every print of the stand-ins goes through here.
         public static Action<string> Log = Console.WriteLine;
 
+        // Set when the phone's activity closes (SetExitGame): the start's frame loop stops.
+        public static bool Exited;
+
         static string dataPath;
         static string deviceId;
 
@@ -57,7 +60,7 @@ namespace UnityEngine
         }
 
         // Destroys every object (running OnDisable on the live scripts), forgets templates, sets time to 0
-        // and clears input, coroutines and pending destroys.
+        // and clears the exit, input, coroutines and pending destroys.
         public static void Reset()
         {
             foreach (GameObject go in scene.ToArray())
@@ -77,6 +80,7 @@ namespace UnityEngine
             Time.time = 0f;
             Time.deltaTime = 0f;
             Time.frameCount = 0;
+            Exited = false;
             Input.mousePosition = Vector3.zero;
             Input.held = Input.down = Input.up = false;
         }

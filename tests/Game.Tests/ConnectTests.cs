@@ -45,6 +45,21 @@ public class ConnectTests
 		}
 	}
 
+	[Fact]
+	public void BlockedPlayerGetsOnlyTheBlockedPopupWhoseOkClosesTheGame()
+	{
+		var game = new GameSession();
+		object id = Db("INSERT INTO BP_UserBaseTableInfo (userName, UniqueName, BlockUser, AttendanceCount) VALUES ('GuestPlayer', @p0, 1, 1); SELECT LAST_INSERT_ID()", game.DeviceId);
+		Db("INSERT INTO BP_ScoreTableInfo (UserID, UniqueName, userNickName) VALUES (@p0, @p1, 'GuestPlayer')", id, game.DeviceId);
+		game.ToStartMenu();
+		MenuTests.Shows(game, "이용이 제한된 사용자입니다.");
+		Assert.True(string.IsNullOrEmpty(GameSession.Script<UILabel>("AttendanceCheckLabel").text));
+
+		game.Type("MessagePopupGUI OnMessageOkClick");
+		MenuTests.Shows(game, "SetExitGame()");
+		Assert.True(UnityEngine.Engine.Exited);
+	}
+
 	static void StartAgain(GameSession game)
 	{
 		var again = new GameSession(game.DeviceId, game.DataPath);

@@ -112,7 +112,6 @@ public class FriendTests
 		game.Type(RowOf(friend) + " OnGiftClick");
 		game.Type("GiftGUI OnCashGiftClick2");
 		MenuTests.Shows(game, "SetPurchaseQuestion(0901213741, 5500)");
-		game.Type("JavaManager OnPurchaseCancelSendMessage");
 		MenuTests.Shows(game, "결제 요청을 처리할 수 없습니다. 잠시 후 다시 시도해 주세요.");
 		Assert.Equal(0L, Count("UniqueName = @p0", friend));
 	}

@@ -76,7 +76,7 @@ public class MenuTests
 	}
 
 	[Fact]
-	public void UpgradeSpendsGoldAndWeekPassIsSavedWhenThePhoneAnswersPaid()
+	public void UpgradeSpendsGoldAndWeekPassIsSavedOnlyWhenThePhoneAnswersPaid()
 	{
 		var game = Player(0, 1000);
 		game.Type("StartMenuGUI OnUpgradeClick");
@@ -84,8 +84,13 @@ public class MenuTests
 		game.Until(() => Convert.ToInt32(User(game, "FeverUpgradeCount")) == 10, 10);
 		Assert.Equal(0, User(game, "TotalGold"));
 
+		// The phone answers unpaid, and a typed paid answer is refused; only the test's own call pays.
 		game.Type("UpgradeGUI OnWeekFreePassClick");
+		Shows(game, "결제 요청을 처리할 수 없습니다. 잠시 후 다시 시도해 주세요.");
 		game.Type("JavaManager OnPhrchaseCompleteSendMessage 0901206961");
+		game.Type("wait 1");
+		Assert.Equal(0L, User(game, "LeftWeekFreepassTime"));
+		GameSession.Script<JavaManager>("JavaManager").OnPhrchaseCompleteSendMessage("0901206961");
 		Shows(game, "일주일 무제한 이용권을 구매하였습니다.");
 		Assert.NotEqual(0L, User(game, "LeftWeekFreepassTime"));
 	}
