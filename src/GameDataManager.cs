@@ -281,6 +281,9 @@ public class GameDataManager : MonoBehaviour {
 				UIStartRankScript.SetFreepass();
 			}
 		}
+		
+		if(MissionTotalSeconds > 0)
+			MissionTotalSeconds -= Time.smoothDeltaTime;
 	}
 	
 	/// <summary>

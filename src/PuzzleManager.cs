@@ -72,6 +72,7 @@ public class PuzzleManager : MonoBehaviour
 	private const int				PuzzleKindCount		= 6;	// GamePuzzleScript's PuzzleTextureNameList 
 	
 	private const int				PuzzleCount			= 16;
+	private const int				TimeItemTotal		= 3;	// The time item's pieces a round (UIItemSelect's text) 
 	private GamePuzzleScript[]		PuzzleList			= new GamePuzzleScript[PuzzleCount];
 	private UILabel					InGameEarnGoldLabel;
 	
@@ -80,6 +81,7 @@ public class PuzzleManager : MonoBehaviour
 	private bool					bHintPuzzle;			// The hint is showing 
 	private bool					bTimeItem;				// The time item keeps a time piece on the board 
 	private bool					bTimeItemRefill;		// The next refill brings a time piece 
+	private int						nTimeItemCount;			// Time pieces brought this round 
 	private bool					bLastOrder;				// SetLastOrder has run 
 	private bool					bEndGame;				// SetEndGame has been called 
 	private bool					bComboLink;				// The last order was right and in time 
@@ -279,6 +281,7 @@ public class PuzzleManager : MonoBehaviour
 		if(bTimeItem == true)
 		{
 			PuzzleList[Random.Range(0, PuzzleCount)].TimeItem = true;
+			nTimeItemCount = 1;
 		}
 		
 		UIMainGameScript.SetBoomGage(nBoomScore);
@@ -711,7 +714,7 @@ public class PuzzleManager : MonoBehaviour
 			{
 				UIMainGameScript.IncreaseGameTime();
 				SetItemEffect(PuzzleScript, false);
-				bTimeItemRefill = bTimeItem;
+				bTimeItemRefill = bTimeItem && nTimeItemCount < TimeItemTotal;
 			}
 			if(PuzzleScript.GoldItem == true)
 			{
@@ -818,6 +821,7 @@ public class PuzzleManager : MonoBehaviour
 			if(bTimeItemRefill == true)
 			{
 				bTimeItemRefill = false;
+				nTimeItemCount++;
 				PuzzleScript.SetTimeItem();
 			}
 		}

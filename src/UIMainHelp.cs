@@ -58,11 +58,15 @@ public class UIMainHelp : MonoBehaviour
 	}
 	public void OnNextClick()
 	{	
-
+		if(nCurrentPage < 2)
+			nCurrentPage++;
+		SetHelp();
 	}
 	public void OnPrevClick()
 	{
-	
+		if(nCurrentPage > 0)
+			nCurrentPage--;
+		SetHelp();
 	}
 	
 	/// <summary>

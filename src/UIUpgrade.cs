@@ -535,7 +535,7 @@ public class UIUpgrade : MonoBehaviour
 			else
 			{
 				UpgradeBuyObject[1].collider.enabled = true;
-				string SeldomCountText = string.Format("1000 Gold", DataManagerScript.HintUpgradeCount.ToString());
+				string SeldomCountText = string.Format("1200 Gold", DataManagerScript.HintUpgradeCount.ToString());
 				HintCountLabel.text = SeldomCountText;
 				HintCountLabel.enabled = true;
 			}
@@ -553,7 +553,7 @@ public class UIUpgrade : MonoBehaviour
 			else
 			{
 				UpgradeBuyObject[2].collider.enabled = true;
-				string SeldomCountText = string.Format("1200 Gold", DataManagerScript.GoldUpgradeCount.ToString());
+				string SeldomCountText = string.Format("1000 Gold", DataManagerScript.GoldUpgradeCount.ToString());
 				GoldUpgradeCountLabel.text = SeldomCountText;
 				GoldUpgradeCountLabel.enabled = true;
 			}

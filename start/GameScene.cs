@@ -8,8 +8,8 @@ using UnityEngine;
 
 /// <summary>
 /// Builds the scene the game's scripts look for, as the engine's scene load would: the named
-/// objects with their scripts, the inspector values and the prefab templates, all read from
-/// InspectorValues.json beside the game's scripts.
+/// objects with their scripts or child widgets, the inspector values and the prefab templates,
+/// all read from InspectorValues.json beside the game's scripts.
 /// </summary>
 public static class GameScene
 {
@@ -33,6 +33,10 @@ public static class GameScene
 			Engine.MakeTemplate(go);
 			templates[template.Key] = go;
 		}
+
+		// Scene objects that only hold named child widgets, such as the rank-change popup's rows.
+		foreach (var widgets in data["widgets"].AsObject())
+			BuildObject(widgets.Key, widgets.Value.AsObject());
 
 		// Every object exists, inactive, before any script wakes, so each Awake finds the others.
 		var objects = new List<GameObject>();

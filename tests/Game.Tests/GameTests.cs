@@ -104,17 +104,21 @@ public class GameTests
 		Func<int, bool> marked = p => new[] { "Top", "Bottom", "Left", "Right" }.Any(side => BoardTests.Piece(p).transform.Find("UISelectedLine" + side).GetComponent<UISprite>().enabled);
 		game.Until(() => Board.HintPuzzlePosIDList.TrueForAll(p => marked(p)), Board.HintCheckSec + 1);
 
-		// Time: an order filled through the time piece adds 5 s, and the refill brings a new one.
-		while (!Board.HintPuzzlePosIDList.Contains(timePieces()[0]))
+		// Time: an order filled through the time piece adds 5 s, and the refill brings a new one,
+		// three time pieces in a round.
+		for (int count = 1; count <= 3; count++)
 		{
+			while (!Board.HintPuzzlePosIDList.Contains(timePieces()[0]))
+			{
+				FillOrder(game);
+				game.Until(() => !Board.bDestroyRelease);
+			}
+			int left = Script<UIMainGame>("MainGameGUI").GameTimer;
 			FillOrder(game);
+			Assert.InRange(Script<UIMainGame>("MainGameGUI").GameTimer - left, 4, 5);
 			game.Until(() => !Board.bDestroyRelease);
+			Assert.Equal(count < 3 ? 1 : 0, timePieces().Count);
 		}
-		int left = Script<UIMainGame>("MainGameGUI").GameTimer;
-		FillOrder(game);
-		Assert.InRange(Script<UIMainGame>("MainGameGUI").GameTimer - left, 4, 5);
-		game.Until(() => !Board.bDestroyRelease);
-		Assert.Single(timePieces());
 	}
 
 	[Fact]

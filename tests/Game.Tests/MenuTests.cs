@@ -108,13 +108,16 @@ public class MenuTests
 	}
 
 	[Fact]
-	public void HelpShowsBeforeTheFirstGameAndClosesIntoTheGame()
+	public void HelpShowsItsPagesBeforeTheFirstGameAndClosesIntoTheGame()
 	{
 		var game = Player(0, 0);
 		game.Type("StartRankGUI OnStartGameClick");
 		game.Type("StartRankGUI OnStartGameClick");
 		game.Until(() => GameSession.Script<UISprite>("MainHelpSprite").spriteName == "help01", 10);
 		Assert.Equal(MainRoot.SceneEventChangeReason.PauseGameMenuScene, GameSession.Root.MainSceneEventReason);
+		foreach (string click in new[] { "OnNextClick", "OnNextClick", "OnNextClick", "OnPrevClick" })
+			game.Type("MainHelpGUI " + click);
+		Assert.Equal("help02", GameSession.Script<UISprite>("MainHelpSprite").spriteName);
 		game.Type("MainHelpGUI OnHelpClose");
 		Assert.Equal(MainRoot.SceneEventChangeReason.MainGameScene, GameSession.Root.MainSceneEventReason);
 		Assert.Contains("<HELP>0</HELP>", File.ReadAllText(Path.Combine(game.DataPath, "Compass_BPdataScript.xml")));
@@ -146,7 +149,7 @@ public class MenuTests
 	}
 
 	[Fact]
-	public void TodaysMissionShowsTheRewardOfTodaysMission()
+	public void TodaysMissionShowsTheRewardAndTheTimeLeftOfTodaysMission()
 	{
 		var game = Player(0, 0);
 		game.Type("StartMenuGUI OnMissionClick");
@@ -154,6 +157,9 @@ public class MenuTests
 		int[] rewards = { 400, 500, 150, 400, 950, 100, 350, 250, 600, 350, 700, 800 };
 		int day = (DateTime.Now - new DateTime(2013, 3, 9)).Days % 12;
 		Assert.EndsWith("(보상 " + rewards[day] + "코인)", GameSession.Script<UILabel>("MissionPopupLabel").text);
+		string left = GameSession.Script<UILabel>("MissionLeftTimeLabel").text;
+		game.Type("wait 2");
+		Assert.NotEqual(left, GameSession.Script<UILabel>("MissionLeftTimeLabel").text);
 	}
 
 	[Fact]
