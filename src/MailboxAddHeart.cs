@@ -63,10 +63,7 @@ public class MailboxAddHeart : MonoBehaviour
 						// sender.
 						if( ScoreTableScript.dicFriendTableList.ContainsKey(UserTableInfo.SendUniqueName) )
 						{
-							// This branch tests dicFriendTableList but indexes dicScoreTableList,
-							// so the key must exist in both or the indexer throws
-							// KeyNotFoundException.
-							stUserScoreTable	scoreTableInfo	= ScoreTableScript.dicScoreTableList[UserTableInfo.SendUniqueName];
+							stUserScoreTable	scoreTableInfo	= ScoreTableScript.dicFriendTableList[UserTableInfo.SendUniqueName];
 							strNickName			= scoreTableInfo.userName;	
 						}
 						else if( ScoreTableScript.dicScoreTableList.ContainsKey(UserTableInfo.SendUniqueName) )
@@ -99,7 +96,7 @@ public class MailboxAddHeart : MonoBehaviour
 					}
 					else if( ScoreTableScript.dicFriendTableList.ContainsKey(UserTableInfo.SendUniqueName))
 					{
-						stUserScoreTable	scoreTableInfo	= ScoreTableScript.dicScoreTableList[UserTableInfo.SendUniqueName];
+						stUserScoreTable	scoreTableInfo	= ScoreTableScript.dicFriendTableList[UserTableInfo.SendUniqueName];
 						string	message	= string.Format("{0}님이 선물한 버거가 도착했습니다.", scoreTableInfo.userName);
 						heartMessageLabel.text		= message;
 					}

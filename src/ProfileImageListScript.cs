@@ -57,11 +57,9 @@ public class ProfileImageListScript : MonoBehaviour
     public IEnumerator SetGalleryTexture(string path) //갤러리 이미지 가져오기
     {
         WWW wwwRequest = new WWW(path);
-        // Nothing is checked for a download error, so on a bad path the texture from the request
-        // is still passed on.
         yield return wwwRequest;
 
-        if(wwwRequest.isDone)
+        if(wwwRequest.isDone && wwwRequest.error == null)
         {
             GalleryImageTexture = wwwRequest.texture;        //갤러리 사진 가져오기
             // The profile panel is refreshed before the score table gets the texture, and it must

@@ -202,6 +202,8 @@ public class SqlTableEditor : MonoBehaviour
 		{
 	        if(WWWRequest.error != null)
 	        {
+				UIConnectScript.isWaitingQuery = false;
+				UIConnectScript.isCalculating = false;
 				yield break;
 	        }
 			else
@@ -465,7 +467,7 @@ public class SqlTableEditor : MonoBehaviour
 					string UniqueName = ReadData.Fields[((SqlTableEditor.BP_ScoreTableInfo)(BP_ScoreTableInfo.UniqueName)).ToString()].ToString();
 					if(UserScoreTable.dicFriendTableList.ContainsKey(UniqueName) == true)
 					{
-						stUserScoreTable OrgValue = UserScoreTable.dicScoreTableList[UniqueName];
+						stUserScoreTable OrgValue = UserScoreTable.dicFriendTableList[UniqueName];
 						
 						OrgValue.UserID = System.Convert.ToInt32(ReadData.Fields[((SqlTableEditor.BP_ScoreTableInfo)(BP_ScoreTableInfo.UserID)).ToString()]);
 						OrgValue.userLevel = System.Convert.ToInt32(ReadData.Fields[((SqlTableEditor.BP_ScoreTableInfo)(BP_ScoreTableInfo.userLevel)).ToString()]);

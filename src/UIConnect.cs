@@ -792,6 +792,7 @@ public class UIConnect : MonoBehaviour
 			if (MainRootScript.HighScore < nTotalScore)
 			{
 				MainRootScript.HighScore = nTotalScore;
+				strQuery = strQuery + ", BP_UserBaseTableInfo.HighScore=" + nTotalScore;
 				if (true == MainRootScript.bGameCenterUser)
 				{
 					string _leaderBoard = "HighScore";
@@ -803,8 +804,6 @@ public class UIConnect : MonoBehaviour
 					        new object[3]
 					        { _leaderBoard, IosLeaderBoardState, false }
 					);
-					
-					strQuery = strQuery + ", BP_UserBaseTableInfo.HighScore=" + nTotalScore;
 				}
 			}
 		}

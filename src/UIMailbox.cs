@@ -165,10 +165,11 @@ public class UIMailbox : MonoBehaviour {
 	public IEnumerator SetUserSendMessageQuery()
 	{
 		// Query 1
+		long nInviteID = InviteID;
 		string RemoteScriptUrl = "http://www.gameserver.example/xe/BPGame/v10/selectupdatequerywrapper.php";
 		WWWForm PostForm = new WWWForm();
 		
-		string query = string.Format("DELETE FROM BP_InviteFriendTableInfo WHERE InviteCountID={0}", InviteID);
+		string query = string.Format("DELETE FROM BP_InviteFriendTableInfo WHERE InviteCountID={0}", nInviteID);
 		
 		PostForm.AddField("mswtype", "singlequery");
         PostForm.AddField("mswdatabase", "gamedb2012");
@@ -182,11 +183,11 @@ public class UIMailbox : MonoBehaviour {
 
 		if(wwwRequest.isDone)
 		{
-			if(HeartMessageTableScript.dicMailboxTableList.ContainsKey(InviteID) == true)
+			if(HeartMessageTableScript.dicMailboxTableList.ContainsKey(nInviteID) == true)
 			{
 				// 리워드를 얻은 후 맵에서 삭제한다.
-				HeartMessageTableScript.dicMailboxTableList[InviteID].Release();
-				HeartMessageTableScript.dicMailboxTableList.Remove(InviteID);
+				HeartMessageTableScript.dicMailboxTableList[nInviteID].Release();
+				HeartMessageTableScript.dicMailboxTableList.Remove(nInviteID);
 			}
 			
 			// 지워진 메세지를 해제한다.

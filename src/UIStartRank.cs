@@ -124,7 +124,10 @@ public class UIStartRank : MonoBehaviour {
 				{
 					int nAddHeart = nCurrentHeart-MainRootScript.TotalHeart;
 					MainRootScript.TotalHeart = 5;
-					CoinLeftTimeLabel.text = "MAX";
+					if(CoinLeftTimeLabel != null)
+					{
+						CoinLeftTimeLabel.text = "MAX";
+					}
 					
 					MainRootScript.strLeftHeartTime = "0";
 					StartCoroutine(LeftTimeHeartQuery());
@@ -136,7 +139,7 @@ public class UIStartRank : MonoBehaviour {
 						MainRootScript.TotalHeart = nTotalHeart+((int)nIncreaseHeart);
 						nCoinExpirySecond -= CoinExpiryMinute*60*((int)nIncreaseHeart);
 						difTotalSeconds = CoinExpiryMinute*60 - nCoinExpirySecond;
-						TimeSpan FinalSpan = new TimeSpan(0, 0, (int)difTotalSeconds);
+						TimeSpan FinalSpan = new TimeSpan(0, 0, (int)nCoinExpirySecond);
 						DateTime totalTimeValue = nLeftTime - FinalSpan;
 						MainRootScript.strLeftHeartTime = totalTimeValue.ToBinary().ToString();
 						StartCoroutine(LeftTimeHeartQuery());
@@ -1461,7 +1464,7 @@ public class UIStartRank : MonoBehaviour {
 						MainRootScript.TotalHeart = nTotalHeart+((int)nIncreaseHeart);
 						nCoinExpirySecond -= CoinExpiryMinute*60*((int)nIncreaseHeart);
 						difTotalSeconds = CoinExpiryMinute*60 - nCoinExpirySecond;
-						TimeSpan FinalSpan = new TimeSpan(0, 0, (int)difTotalSeconds);
+						TimeSpan FinalSpan = new TimeSpan(0, 0, (int)nCoinExpirySecond);
 						DateTime totalTimeValue = nLeftTime - FinalSpan;
 						MainRootScript.strLeftHeartTime = totalTimeValue.ToBinary().ToString();
 						StartCoroutine(LeftTimeHeartQuery());

@@ -32,7 +32,7 @@ public class stUserScoreTable{
 		{
 			WWW wwwRequest = new WWW(userImageURL);
 			yield return wwwRequest;
-			if(wwwRequest.isDone)
+			if(wwwRequest.isDone && wwwRequest.error == null)
 			{
 				UserImageTexture = wwwRequest.texture;
 				if(UIUserRankScript != null)
@@ -40,6 +40,7 @@ public class stUserScoreTable{
 					UIUserRankScript.SetTextureImage();
 				}
 			}
+			wwwRequest.Dispose();
 		}
 	}
 	

@@ -56,10 +56,9 @@ public class FriendTests
 		return "acc-" + Guid.NewGuid().ToString("N").Substring(0, 10);
 	}
 
-	[Fact]
-	public void HeartSentToARankedFriendArrivesInTheFriendsMailbox()
+	/// <summary>Kim, with the ranked friend Lee, asks the phone to send Lee a heart.</summary>
+	static GameSession AskToSendAHeart(string me, string friend)
 	{
-		string me = Id(), friend = Id();
 		Other(friend, "Lee", 1000);
 		var game = Start(me, "Kim", Friend(friend, "Lee"));
 		game.Type("StartRankGUI OnRankFriendClick");
@@ -68,6 +67,14 @@ public class FriendTests
 		MenuTests.Shows(game, "Lee님에게 버거를 보내시겠습니까?");
 		game.Type("MessagePopupGUI OnMessageYesClick");
 		MenuTests.Shows(game, "SetSendMessageFriend(" + friend + ", 011, 버거배달 왔어요~!)");
+		return game;
+	}
+
+	[Fact]
+	public void HeartSentToARankedFriendArrivesInTheFriendsMailbox()
+	{
+		string me = Id(), friend = Id();
+		var game = AskToSendAHeart(me, friend);
 		game.Type("JavaManager SendFriendMessage " + friend);
 		MenuTests.Shows(game, "친구에게 버거 1개를 선물하였습니다.");
 		Assert.Equal(1L, Count("UniqueName = @p0 AND SendUniqueName = @p1 AND Invited = 0", me, friend));
@@ -76,6 +83,24 @@ public class FriendTests
 		var other = Start(friend, "Lee");
 		other.Type("StartMenuGUI OnMailBoxClick");
 		MenuTests.Shows(other, "heartMessageLabel: Kim님이 선물한 버거가 도착했습니다.");
+	}
+
+	[Fact]
+	public void HeartLostOnTheWayToTheServerIsReportedAsNotSent()
+	{
+		string me = Id(), friend = Id();
+		var game = AskToSendAHeart(me, friend);
+		string proxy = Environment.GetEnvironmentVariable("http_proxy");
+		Environment.SetEnvironmentVariable("http_proxy", "http://localhost:9");
+		try
+		{
+			game.Type("JavaManager SendFriendMessage " + friend);
+			MenuTests.Shows(game, "친구에게 메세지 전송을 할 수 없습니다.");
+		}
+		finally
+		{
+			Environment.SetEnvironmentVariable("http_proxy", proxy);
+		}
 	}
 
 	[Fact]
@@ -99,6 +124,24 @@ public class FriendTests
 		MenuTests.Shows(game, "메세지함에서 모든 메세지를 받았습니다.");
 		Assert.Equal(0L, Count("UniqueName = @p0", me));
 		Assert.Equal(12, ConnectTests.Db("SELECT TotalCash FROM BP_UserBaseTableInfo WHERE UniqueName = @p0", me));
+	}
+
+	[Fact]
+	public void TwoHeartsTakenBeforeTheServerAnswersBothLeaveTheMailbox()
+	{
+		string me = Id();
+		Other(me, "Park", 0);
+		ConnectTests.Db("INSERT INTO BP_InviteFriendTableInfo (UniqueName, SendUniqueName, Invited) VALUES (@p0, 'x', 1), (@p0, 'y', 1)", me);
+		var game = Start(me, "Park");
+		game.Type("StartMenuGUI OnMailBoxClick");
+		MenuTests.Shows(game, "heartMessageLabel: y님이 선물한 버거가 도착했습니다.");
+		MailboxAddHeart first = GameConsole.Resolve("HeartMessageRow(Clone)#1").GetComponent<MailboxAddHeart>();
+		MailboxAddHeart second = GameConsole.Resolve("HeartMessageRow(Clone)#2").GetComponent<MailboxAddHeart>();
+		first.OnMailboxAddHeart();
+		second.OnMailboxAddHeart();
+		game.Until(() => (long)Count("UniqueName = @p0", me) == 0, 5);
+		game.Type("wait 1");
+		Assert.Null(GameConsole.Resolve("HeartMessageRow(Clone)"));
 	}
 
 	[Fact]

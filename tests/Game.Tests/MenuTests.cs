@@ -124,6 +124,25 @@ public class MenuTests
 	}
 
 	[Fact]
+	public void HeartsGrownWhileAwayKeepTheTimeAlreadyWaitedTowardTheNextHeart()
+	{
+		var game = new GameSession();
+		long since = DateTime.Now.AddSeconds(-150).ToBinary();
+		object id = ConnectTests.Db("INSERT INTO BP_UserBaseTableInfo (userName, UniqueName, TotalHeart, LeftHeartTime) VALUES ('GuestPlayer', @p0, 2, @p1); SELECT LAST_INSERT_ID()", game.DeviceId, since);
+		ConnectTests.Db("INSERT INTO BP_ScoreTableInfo (UserID, UniqueName, userNickName) VALUES (@p0, @p1, 'GuestPlayer')", id, game.DeviceId);
+		game.ToStartMenu();
+		// A heart comes every two minutes: the 30 seconds past the last one count toward the next.
+		game.Until(() => Convert.ToInt32(User(game, "TotalHeart")) == 3, 10);
+		Assert.InRange((DateTime.FromBinary(Convert.ToInt64(User(game, "LeftHeartTime"))) - DateTime.FromBinary(since)).TotalSeconds, 120, 121);
+
+		since = DateTime.Now.AddSeconds(-150).ToBinary();
+		GameSession.Root.strLeftHeartTime = since.ToString();
+		GameObject.Find("StartRankGUI").SendMessage("OnApplicationPause", false);
+		Assert.Equal(4, GameSession.Root.TotalHeart);
+		Assert.InRange((DateTime.FromBinary(Convert.ToInt64(GameSession.Root.strLeftHeartTime)) - DateTime.FromBinary(since)).TotalSeconds, 120, 121);
+	}
+
+	[Fact]
 	public void OptionsSaveMusicAndEffectsInTheOptionFile()
 	{
 		var game = Player(0, 0);
