@@ -210,12 +210,14 @@ public class UILastWeek : MonoBehaviour {
 			LastGroupTitleStarSprite.enabled = true;
 			LastGroupBackSprite.enabled = true;
 			LastWeekAllSprite.spriteName = "allrank_tab_on";
+			LastWeekFriendSprite.spriteName = "friendrank_tab";
 		}
 		else
 		{
 			LastGroupTitleSprite.enabled = false;
 			LastGroupTitleStarSprite.enabled = false;
 			LastGroupBackSprite.enabled = false;
+			LastWeekAllSprite.spriteName = "allrank_tab";
 			LastWeekFriendSprite.spriteName = "friendrank_tab_on";
 		}
 		

@@ -194,5 +194,11 @@ public class MenuTests
 		game.ToStartMenu();
 		game.Type("BugerpangGUIManager OpenLastWeekPopup");
 		Shows(game, "UserScoreLabel: 2,147,483,000");
+
+		// Only the tab shown is on.
+		game.Type("LastWeekGUI OnRankFriendClick");
+		Assert.Equal("allrank_tab", GameSession.Script<UISprite>("LastWeekAllSprite").spriteName);
+		game.Type("LastWeekGUI OnRankAllClick");
+		Assert.Equal("friendrank_tab", GameSession.Script<UISprite>("LastWeekFriendSprite").spriteName);
 	}
 }
