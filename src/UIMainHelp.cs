@@ -114,6 +114,7 @@ public class UIMainHelp : MonoBehaviour
 		// Exactly one marker is shown as selected, the one at nCurrentPage.
 		for (int i=0;i<3;i++)
 		{
+			MainHelpPage[i].enabled = true;
 			if (i == nCurrentPage)
 			{
 				MainHelpPage[i].spriteName = "help_inpage";

@@ -118,6 +118,8 @@ public class MenuTests
 		foreach (string click in new[] { "OnNextClick", "OnNextClick", "OnNextClick", "OnPrevClick" })
 			game.Type("MainHelpGUI " + click);
 		Assert.Equal("help02", GameSession.Script<UISprite>("MainHelpSprite").spriteName);
+		UISprite marker = GameSession.Script<UISprite>("MainHelpPage1");
+		Assert.True(marker.enabled && marker.spriteName == "help_inpage");
 		game.Type("MainHelpGUI OnHelpClose");
 		Assert.Equal(MainRoot.SceneEventChangeReason.MainGameScene, GameSession.Root.MainSceneEventReason);
 		Assert.Contains("<HELP>0</HELP>", File.ReadAllText(Path.Combine(game.DataPath, "Compass_BPdataScript.xml")));
