@@ -110,7 +110,7 @@ public class UINotice : MonoBehaviour {
 		NoticeInfoLabel.enabled = false;
 		
 		// The GUI manager's flag makes the open animation play only once. After that the popup
-		// stays at its scene scale, and OnSetNotice, which shows the label, is not called again.
+		// is set to full scale and the label is shown at once.
 		bNoticePopup = GUIManagerScript.bNoticePopup;
 		NoticePopupObject = GameObject.Find("NoticePopupObject");
 		if(bNoticePopup == false)
@@ -121,6 +121,11 @@ public class UINotice : MonoBehaviour {
 			TScale.callWhenFinished = "OnSetNotice";	
 
 			GUIManagerScript.bNoticePopup = true;	
+		}
+		else
+		{
+			NoticePopupObject.transform.localScale = new Vector3(1f, 1f, 1f);
+			OnSetNotice();
 		}
 	}
 }

@@ -126,6 +126,22 @@ public class MenuTests
 	}
 
 	[Fact]
+	public void NoticeShowsItsTextEachTimeItOpens()
+	{
+		var game = Player(0, 0);
+		GameSession.Root.strNoticeInfo = "공지";
+		for (int open = 0; open < 2; open++)
+		{
+			game.Type("NoticeGUI SetNoticePage");
+			game.Type("wait 0.5");
+			Assert.True(GameSession.Script<UILabel>("NoticeInfoLabel").enabled);
+			Assert.Equal(1f, GameObject.Find("NoticePopupObject").transform.localScale.x);
+			game.Type("NoticeGUI OnNoticeClick");
+			game.Type("wait 0.5");
+		}
+	}
+
+	[Fact]
 	public void OptionsSaveMusicAndEffectsInTheOptionFile()
 	{
 		var game = Player(0, 0);
