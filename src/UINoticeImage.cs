@@ -157,13 +157,19 @@ public class UINoticeImage : MonoBehaviour {
 		}
 			
 		// Unlike the text notice, this method never sets the manager's bImageNoticePopup flag, so
-		// whether the animation plays depends on what the manager holds.
+		// whether the animation plays depends on what the manager holds. Without it the popup is
+		// set to full scale and the image loads at once.
 		if(bImageNoticePopup == false)
 		{
 			TweenScale TScale = TweenScale.Begin(NoticeImagePopupObject, 0.15f, new Vector3(1f, 1f, 1f));
 			TScale.method = UITweener.Method.EaseOut;
 			TScale.eventReceiver = this.transform.gameObject;
 			TScale.callWhenFinished = "OnSetImageNotice";		
+		}
+		else
+		{
+			NoticeImagePopupObject.transform.localScale = new Vector3(1f, 1f, 1f);
+			OnSetImageNotice();
 		}
 	}
 }
