@@ -501,7 +501,7 @@ public class UIResult : MonoBehaviour
 		}
 		 
 		DrawCurrentScore		= 0;
-		TotalScoreLabel.text	= DrawCurrentScore.ToString();;
+		TotalScoreLabel.text	= BuilderString.ToString();
 		
 		LevelBonusScore			= 0;
 		// The bonus applies only when the percentage is at least 1% after truncation. For example,

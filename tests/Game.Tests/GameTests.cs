@@ -70,6 +70,8 @@ public class GameTests
 		int score = GameSession.Root.CurrentScore;
 		Assert.True(score > 0);
 		game.Until(() => game.Log.Exists(line => line.Contains(": " + score.ToString("#,##0")) || line.EndsWith(": " + score)), 20);
+		// The total starts at the game's score and counts up by the level bonus.
+		Assert.Equal("[label] TotalScoreLabel: " + score.ToString("#,##0"), game.Log.Find(line => line.StartsWith("[label] TotalScoreLabel")));
 
 		object saved = MenuTests.User(game, "TotalScore");
 		Assert.True((int)saved >= score);
