@@ -304,7 +304,7 @@ public class GameGUIManager : MonoBehaviour
 	private void DestroyStartLoading()
 	{
 		UIStartLoadingScript.DestroyStartLoadingPage();
-		// The page's own Update would start its sequence over, so its object goes with it.
+		// The page's object goes with it until the next start-up.
 		StartLoadingObject.SetActive(false);
 		bStartLoadingPage = false;
 	}

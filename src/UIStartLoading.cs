@@ -191,7 +191,7 @@ public class UIStartLoading : MonoBehaviour {
 			LoadingSpriteSprite.enabled = false;
 		
 		fStartLoadingSec = 2.0f;
-		bStartLoadingFlag = false;
+		bStartLoadingFlag = true;
 		bStartLoading = false;
 	}
 	

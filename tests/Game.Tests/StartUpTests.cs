@@ -17,5 +17,11 @@ public class StartUpTests
 		game.Until(() => GameSession.Root.MainSceneEventReason == MainRoot.SceneEventChangeReason.ConnectDatabaseScene);
 		Assert.Equal("title", back.spriteName);
 		Assert.Equal(1f, back.alpha, 2);
+
+		// Taken down at the start menu, the page stays down even with its object shown again.
+		game.ToStartMenu();
+		GameObject.Find("StartLoadingGUI").SetActive(true);
+		game.Type("wait 6");
+		Assert.False(GameSession.Script<UISprite>("LoadingSpriteSprite").enabled);
 	}
 }
