@@ -195,7 +195,7 @@ public class GUISound : MonoBehaviour {
 			// Any count not listed, including 0, 1 or a large count, falls to FourReleaseClip.
 			switch(nCount)
 			{
-				case 2: { audioSource.clip = ThreeReleaseClip; } break;
+				case 2: { audioSource.clip = TwoReleaseClip; } break;
 				case 3: { audioSource.clip = ThreeReleaseClip; } break;
 				default : { audioSource.clip = FourReleaseClip; } break;
 				
