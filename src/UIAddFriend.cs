@@ -37,7 +37,7 @@ public class UIAddFriend : MonoBehaviour {
         if (nTemp != nCurrentListPos) {
             if (nTemp < 0) return;
             if (nTemp > nCurrentListPos) {
-                nCurrentListPos = nTemp;
+                nCurrentListPos++;
                 int nCurrentEnd = 20 + (nCurrentListPos-1) * 10;
                 int nListEnd = nCurrentEnd + 10;
                 int nCurrentStart = (nCurrentListPos-1) * 10;
@@ -75,10 +75,11 @@ public class UIAddFriend : MonoBehaviour {
                 }
             }
             else if (nTemp < nCurrentListPos) {
-                nCurrentListPos = nTemp;
+                nCurrentListPos--;
                 int nListStart = nCurrentListPos * 10;
                 int nListEnd = nListStart + 10;
                 if (nListStart < 0) nListStart = 0;
+                if (nListEnd > TotalInviteFriendList.Count) nListEnd = TotalInviteFriendList.Count;
 
                 int nCurrentStart = 20 + nCurrentListPos * 10;
                 int nCurrentEnd = nCurrentStart + 10;

@@ -73,7 +73,7 @@ public class UILastWeek : MonoBehaviour {
 			
 			if(TempListPos > nCurrentListPos)
 			{
-				nCurrentListPos = TempListPos;
+				nCurrentListPos++;
 			
 				// 10개씩 한꺼번에 넣는다.
 				int nTotalCount = 20 + (nCurrentListPos-1)*10;
@@ -132,7 +132,7 @@ public class UILastWeek : MonoBehaviour {
 			}
 			else if(TempListPos < nCurrentListPos)
 			{
-				nCurrentListPos = TempListPos;
+				nCurrentListPos--;
 				
 				int nTotalCount = nCurrentListPos*10;
 				int nAddCount = nTotalCount + 10;
@@ -140,6 +140,11 @@ public class UILastWeek : MonoBehaviour {
 				if(nTotalCount < 0)
 				{
 					nTotalCount = 0;
+				}
+				
+				if(nAddCount > TotalUserRankObjectList.Count)
+				{
+					nAddCount = TotalUserRankObjectList.Count;
 				}
 				
 				int nDelCount = 20 + nCurrentListPos*10;
