@@ -270,10 +270,10 @@ public class UIResult : MonoBehaviour
 				TweenComponent.eventReceiver = transform.gameObject;
 			}
 			
-			fAddLevelBonusScoreUpdateDeltaTime += Time.smoothDeltaTime;
-			if( fAddLevelBonusScoreUpdateDeltaTime > 0.02f )
+			fAddHighScoreUpdateDeltaTime += Time.smoothDeltaTime;
+			if( fAddHighScoreUpdateDeltaTime > 0.02f )
 			{
-				fAddLevelBonusScoreUpdateDeltaTime = 0;
+				fAddHighScoreUpdateDeltaTime = 0;
 				
 				int nCalc = MainRootScript.CurrentScore - MainRootScript.TotalScore;
 				
