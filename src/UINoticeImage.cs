@@ -110,20 +110,22 @@ public class UINoticeImage : MonoBehaviour {
 	}
 	
 	/// <summary>
-	/// After the yield, isDone is always true, so even a failed request reaches the texture
-	/// assignment. The texture's pixel size is used as the widget's local scale, so an image of
-	/// 300x200 is drawn 300 by 200 units.
+	/// A failed request leaves the popup as it was. The texture's pixel size is used as the
+	/// widget's local scale, so an image of 300x200 is drawn 300 by 200 units. The previous open's
+	/// texture and each request are released.
 	/// </summary>
 	public  IEnumerator SetNoticeTexture(){
        WWW wwwRequest = new WWW(NoticeImageURL);
  
       yield return wwwRequest;
  
-       if (wwwRequest.isDone) {
+       if (wwwRequest.isDone && wwwRequest.error == null) {
+			Destroy(NoticeImage);
 			NoticeImage = wwwRequest.texture;
 			NoticeImageSprite.transform.localScale = new Vector3(NoticeImage.width, NoticeImage.height, 0);
 			NoticeImageSprite.mainTexture = NoticeImage;
 		}
+		wwwRequest.Dispose();
 	}
 		
 	
@@ -137,7 +139,7 @@ public class UINoticeImage : MonoBehaviour {
 		bImageNoticePopup = GUIManagerScript.bImageNoticePopup;
 		NoticeImagePopupObject = GameObject.Find("NoticeImagePopupObject");
 		
-		// Both branches pick strImageNoticeUrl; RandUrl only flips between 0 and 1 here.
+		// With both addresses set, the opens take turns, from a random one; RandUrl flips between 0 and 1.
 		if(MainRootScript.strImageNoticeUrl.Length > 1 && MainRootScript.strImageNoticeUrl1.Length > 1)
 		{
 			if(RandUrl == 0)
@@ -148,7 +150,7 @@ public class UINoticeImage : MonoBehaviour {
 			else
 			{
 				RandUrl = 0;
-				NoticeImageURL = MainRootScript.strImageNoticeUrl;
+				NoticeImageURL = MainRootScript.strImageNoticeUrl1;
 			}
 		}
 		else
