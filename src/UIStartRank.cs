@@ -324,7 +324,7 @@ public class UIStartRank : MonoBehaviour {
 			
 			if(nUpdatePos > nCurrentListPos)
 			{
-				nCurrentListPos = nUpdatePos;
+				nCurrentListPos++;
 				int nStartPos = 20+(nCurrentListPos-1)*10;
 				int nEndPos = nStartPos+10;
 				
@@ -374,11 +374,13 @@ public class UIStartRank : MonoBehaviour {
 			}
 			else if(nUpdatePos < nCurrentListPos)
 			{
-				nCurrentListPos = nUpdatePos;
+				nCurrentListPos--;
 				int nStartPos = nCurrentListPos*10;
 				int nEndPos = nStartPos+10;
 				if(nStartPos < 0)
 					nStartPos = 0;
+				if(nEndPos > TotalUserRankObjectList.Count)
+					nEndPos = TotalUserRankObjectList.Count;
 
 				int nRemovePos = 20+(nCurrentListPos)*10;
 				int nRemoveEndPos = nRemovePos+10;

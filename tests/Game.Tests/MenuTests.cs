@@ -118,6 +118,8 @@ public class MenuTests
 		foreach (string click in new[] { "OnNextClick", "OnNextClick", "OnNextClick", "OnPrevClick" })
 			game.Type("MainHelpGUI " + click);
 		Assert.Equal("help02", GameSession.Script<UISprite>("MainHelpSprite").spriteName);
+		UISprite marker = GameSession.Script<UISprite>("MainHelpPage1");
+		Assert.True(marker.enabled && marker.spriteName == "help_inpage");
 		game.Type("MainHelpGUI OnHelpClose");
 		Assert.Equal(MainRoot.SceneEventChangeReason.MainGameScene, GameSession.Root.MainSceneEventReason);
 		Assert.Contains("<HELP>0</HELP>", File.ReadAllText(Path.Combine(game.DataPath, "Compass_BPdataScript.xml")));
@@ -140,6 +142,22 @@ public class MenuTests
 		GameObject.Find("StartRankGUI").SendMessage("OnApplicationPause", false);
 		Assert.Equal(4, GameSession.Root.TotalHeart);
 		Assert.InRange((DateTime.FromBinary(Convert.ToInt64(GameSession.Root.strLeftHeartTime)) - DateTime.FromBinary(since)).TotalSeconds, 120, 121);
+	}
+
+	[Fact]
+	public void NoticeShowsItsTextEachTimeItOpens()
+	{
+		var game = Player(0, 0);
+		GameSession.Root.strNoticeInfo = "공지";
+		for (int open = 0; open < 2; open++)
+		{
+			game.Type("NoticeGUI SetNoticePage");
+			game.Type("wait 0.5");
+			Assert.True(GameSession.Script<UILabel>("NoticeInfoLabel").enabled);
+			Assert.Equal(1f, GameObject.Find("NoticePopupObject").transform.localScale.x);
+			game.Type("NoticeGUI OnNoticeClick");
+			game.Type("wait 0.5");
+		}
 	}
 
 	[Fact]
@@ -213,5 +231,11 @@ public class MenuTests
 		game.ToStartMenu();
 		game.Type("BugerpangGUIManager OpenLastWeekPopup");
 		Shows(game, "UserScoreLabel: 2,147,483,000");
+
+		// Only the tab shown is on.
+		game.Type("LastWeekGUI OnRankFriendClick");
+		Assert.Equal("allrank_tab", GameSession.Script<UISprite>("LastWeekAllSprite").spriteName);
+		game.Type("LastWeekGUI OnRankAllClick");
+		Assert.Equal("friendrank_tab", GameSession.Script<UISprite>("LastWeekFriendSprite").spriteName);
 	}
 }
