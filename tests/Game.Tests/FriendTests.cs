@@ -56,13 +56,20 @@ public class FriendTests
 		return "acc-" + Guid.NewGuid().ToString("N").Substring(0, 10);
 	}
 
-	/// <summary>Kim, with the ranked friend Lee, asks the phone to send Lee a heart.</summary>
-	static GameSession AskToSendAHeart(string me, string friend)
+	/// <summary>Kim on the start menu, showing the friends' ranking with the ranked friend Lee.</summary>
+	static GameSession WithRankedFriend(string me, string friend)
 	{
 		Other(friend, "Lee", 1000);
 		var game = Start(me, "Kim", Friend(friend, "Lee"));
 		game.Type("StartRankGUI OnRankFriendClick");
 		game.Until(() => RowOf(friend) != null, 5);
+		return game;
+	}
+
+	/// <summary>Kim, with the ranked friend Lee, asks the phone to send Lee a heart.</summary>
+	static GameSession AskToSendAHeart(string me, string friend)
+	{
+		var game = WithRankedFriend(me, friend);
 		game.Type(RowOf(friend) + " OnInviteClick");
 		MenuTests.Shows(game, "Lee님에게 버거를 보내시겠습니까?");
 		game.Type("MessagePopupGUI OnMessageYesClick");
@@ -148,10 +155,7 @@ public class FriendTests
 	public void CashGiftRefusedByThePhonesPaymentSaysSoAndSendsNothing()
 	{
 		string me = Id(), friend = Id();
-		Other(friend, "Lee", 1000);
-		var game = Start(me, "Kim", Friend(friend, "Lee"));
-		game.Type("StartRankGUI OnRankFriendClick");
-		game.Until(() => RowOf(friend) != null, 5);
+		var game = WithRankedFriend(me, friend);
 		game.Type(RowOf(friend) + " OnGiftClick");
 		game.Type("GiftGUI OnCashGiftClick2");
 		MenuTests.Shows(game, "SetPurchaseQuestion(0901213741, 5500)");
