@@ -245,17 +245,17 @@ public class SqlTableEditor : MonoBehaviour
 				
 				while(ReadData.Read() != false)
 				{
-					MainRootScript.strNoticeInfo = ReadData.Fields[((SqlTableEditor.BP_GameBaseTableInfo)(BP_GameBaseTableInfo.NoticeInfo)).ToString()].ToString();
-					MainRootScript.strImageNoticeUrl = ReadData.Fields[((SqlTableEditor.BP_GameBaseTableInfo)(BP_GameBaseTableInfo.ImageNoticeUrl)).ToString()].ToString();
-					MainRootScript.strImageNoticeUrl1 = ReadData.Fields[((SqlTableEditor.BP_GameBaseTableInfo)(BP_GameBaseTableInfo.ImageNoticeUrl1)).ToString()].ToString();
+					MainRootScript.strNoticeInfo = ReadData.Fields[BP_GameBaseTableInfo.NoticeInfo.ToString()].ToString();
+					MainRootScript.strImageNoticeUrl = ReadData.Fields[BP_GameBaseTableInfo.ImageNoticeUrl.ToString()].ToString();
+					MainRootScript.strImageNoticeUrl1 = ReadData.Fields[BP_GameBaseTableInfo.ImageNoticeUrl1.ToString()].ToString();
 					
-					int nValue = System.Convert.ToInt32(ReadData.Fields[((SqlTableEditor.BP_GameBaseTableInfo)(BP_GameBaseTableInfo.Inspect)).ToString()].ToString());
+					int nValue = System.Convert.ToInt32(ReadData.Fields[BP_GameBaseTableInfo.Inspect.ToString()].ToString());
 					MainRootScript.Inspect = (nValue == 1) ? true : false;
 					
-					nValue = System.Convert.ToInt32(ReadData.Fields[((SqlTableEditor.BP_GameBaseTableInfo)(BP_GameBaseTableInfo.GameVersion)).ToString()].ToString());
+					nValue = System.Convert.ToInt32(ReadData.Fields[BP_GameBaseTableInfo.GameVersion.ToString()].ToString());
 					MainRootScript.ServerGameVersion = nValue;
 					
-					nValue = System.Convert.ToInt32(ReadData.Fields[((SqlTableEditor.BP_GameBaseTableInfo)(BP_GameBaseTableInfo.GameTestState)).ToString()].ToString());
+					nValue = System.Convert.ToInt32(ReadData.Fields[BP_GameBaseTableInfo.GameTestState.ToString()].ToString());
 					MainRootScript.GameTestState = nValue;
 				}
 				
@@ -282,75 +282,75 @@ public class SqlTableEditor : MonoBehaviour
 				
 				while(ReadData.Read() != false)
 				{
-					MainRootScript.UserID = System.Convert.ToInt32(ReadData.Fields[((SqlTableEditor.BP_UserBaseTableInfo)(BP_UserBaseTableInfo.UserID)).ToString()].ToString());
+					MainRootScript.UserID = System.Convert.ToInt32(ReadData.Fields[BP_UserBaseTableInfo.UserID.ToString()].ToString());
 					if(MainRootScript.UniqueName.Length <= 0)
 					{
-						MainRootScript.UniqueName = ReadData.Fields[((SqlTableEditor.BP_UserBaseTableInfo)(BP_UserBaseTableInfo.UniqueName)).ToString()].ToString();
+						MainRootScript.UniqueName = ReadData.Fields[BP_UserBaseTableInfo.UniqueName.ToString()].ToString();
 					}
 					
-					MainRootScript.strLeftGameTime = ReadData.Fields[((SqlTableEditor.BP_UserBaseTableInfo)(BP_UserBaseTableInfo.LeftGameTime)).ToString()].ToString();
-					MainRootScript.strLeftHeartTime = ReadData.Fields[((SqlTableEditor.BP_UserBaseTableInfo)(BP_UserBaseTableInfo.LeftHeartTime)).ToString()].ToString();
+					MainRootScript.strLeftGameTime = ReadData.Fields[BP_UserBaseTableInfo.LeftGameTime.ToString()].ToString();
+					MainRootScript.strLeftHeartTime = ReadData.Fields[BP_UserBaseTableInfo.LeftHeartTime.ToString()].ToString();
 					DataManagerScript.LeftTodayFreepassTime = ReadData.Fields[((SqlTableEditor.BP_UserBaseTableInfo)(BP_UserBaseTableInfo.LeftTodayFreepassTime)).ToString()].ToString();
 					DataManagerScript.LeftWeekFreepassTime = ReadData.Fields[((SqlTableEditor.BP_UserBaseTableInfo)(BP_UserBaseTableInfo.LeftWeekFreepassTime)).ToString()].ToString();
 					
-					int nValue = System.Convert.ToInt32(ReadData.Fields[((SqlTableEditor.BP_UserBaseTableInfo)(BP_UserBaseTableInfo.HighScore)).ToString()].ToString());
+					int nValue = System.Convert.ToInt32(ReadData.Fields[BP_UserBaseTableInfo.HighScore.ToString()].ToString());
 					MainRootScript.HighScore = nValue;
 					
-					nValue = System.Convert.ToInt32(ReadData.Fields[((SqlTableEditor.BP_UserBaseTableInfo)(BP_UserBaseTableInfo.TotalScore)).ToString()].ToString());
+					nValue = System.Convert.ToInt32(ReadData.Fields[BP_UserBaseTableInfo.TotalScore.ToString()].ToString());
 					MainRootScript.TotalScore = nValue;
 					
-					nValue = System.Convert.ToInt32(ReadData.Fields[((SqlTableEditor.BP_UserBaseTableInfo)(BP_UserBaseTableInfo.TotalHeart)).ToString()].ToString());
+					nValue = System.Convert.ToInt32(ReadData.Fields[BP_UserBaseTableInfo.TotalHeart.ToString()].ToString());
 					MainRootScript.TotalHeart = nValue;
 					
-					nValue = System.Convert.ToInt32(ReadData.Fields[((SqlTableEditor.BP_UserBaseTableInfo)(BP_UserBaseTableInfo.CurrentLevel)).ToString()].ToString());
+					nValue = System.Convert.ToInt32(ReadData.Fields[BP_UserBaseTableInfo.CurrentLevel.ToString()].ToString());
 					MainRootScript.CurrentLevel = nValue;
 					
-					nValue = System.Convert.ToInt32(ReadData.Fields[((SqlTableEditor.BP_UserBaseTableInfo)(BP_UserBaseTableInfo.CurrentExp)).ToString()].ToString());
+					nValue = System.Convert.ToInt32(ReadData.Fields[BP_UserBaseTableInfo.CurrentExp.ToString()].ToString());
 					MainRootScript.CurrentExp = nValue;
 					
-					nValue = System.Convert.ToInt32(ReadData.Fields[((SqlTableEditor.BP_UserBaseTableInfo)(BP_UserBaseTableInfo.AttendanceCount)).ToString()].ToString());
+					nValue = System.Convert.ToInt32(ReadData.Fields[BP_UserBaseTableInfo.AttendanceCount.ToString()].ToString());
 					DataManagerScript.AttendanceCount = nValue;
 					
-					nValue = System.Convert.ToInt32(ReadData.Fields[((SqlTableEditor.BP_UserBaseTableInfo)(BP_UserBaseTableInfo.FeverUpgradeCount)).ToString()].ToString());
+					nValue = System.Convert.ToInt32(ReadData.Fields[BP_UserBaseTableInfo.FeverUpgradeCount.ToString()].ToString());
 					DataManagerScript.FeverUpgradeCount = nValue;
 					
-					nValue = System.Convert.ToInt32(ReadData.Fields[((SqlTableEditor.BP_UserBaseTableInfo)(BP_UserBaseTableInfo.HintUpgradeCount)).ToString()].ToString());
+					nValue = System.Convert.ToInt32(ReadData.Fields[BP_UserBaseTableInfo.HintUpgradeCount.ToString()].ToString());
 					DataManagerScript.HintUpgradeCount = nValue;
 					
-					nValue = System.Convert.ToInt32(ReadData.Fields[((SqlTableEditor.BP_UserBaseTableInfo)(BP_UserBaseTableInfo.GoldUpgradeCount)).ToString()].ToString());
+					nValue = System.Convert.ToInt32(ReadData.Fields[BP_UserBaseTableInfo.GoldUpgradeCount.ToString()].ToString());
 					DataManagerScript.GoldUpgradeCount = nValue;
 					
-					nValue = System.Convert.ToInt32(ReadData.Fields[((SqlTableEditor.BP_UserBaseTableInfo)(BP_UserBaseTableInfo.ScoreUpgradeCount)).ToString()].ToString());
+					nValue = System.Convert.ToInt32(ReadData.Fields[BP_UserBaseTableInfo.ScoreUpgradeCount.ToString()].ToString());
 					DataManagerScript.ScoreUpgradeCount = nValue;
 					
-					nValue = System.Convert.ToInt32(ReadData.Fields[((SqlTableEditor.BP_UserBaseTableInfo)(BP_UserBaseTableInfo.ExpUpgradeCount)).ToString()].ToString());
+					nValue = System.Convert.ToInt32(ReadData.Fields[BP_UserBaseTableInfo.ExpUpgradeCount.ToString()].ToString());
 					DataManagerScript.ExpUpgradeCount = nValue;
 					
-					nValue = System.Convert.ToInt32(ReadData.Fields[((SqlTableEditor.BP_UserBaseTableInfo)(BP_UserBaseTableInfo.GameTimeUpgradeCount)).ToString()].ToString());
+					nValue = System.Convert.ToInt32(ReadData.Fields[BP_UserBaseTableInfo.GameTimeUpgradeCount.ToString()].ToString());
 					DataManagerScript.GameTimeUpgradeCount = nValue;
 					
-					nValue = System.Convert.ToInt32(ReadData.Fields[((BP_UserBaseTableInfo)(BP_UserBaseTableInfo.ScorePlusUpgradeCount)).ToString()].ToString());
+					nValue = System.Convert.ToInt32(ReadData.Fields[BP_UserBaseTableInfo.ScorePlusUpgradeCount.ToString()].ToString());
 					DataManagerScript.ScorePlusUpgradeCount = nValue;
 					
-					nValue = System.Convert.ToInt32(ReadData.Fields[((SqlTableEditor.BP_UserBaseTableInfo)(BP_UserBaseTableInfo.TodayMissionClear)).ToString()].ToString());
+					nValue = System.Convert.ToInt32(ReadData.Fields[BP_UserBaseTableInfo.TodayMissionClear.ToString()].ToString());
 					DataManagerScript.TodayMissionClear = nValue;
 
-					nValue = System.Convert.ToInt32(ReadData.Fields[((SqlTableEditor.BP_UserBaseTableInfo)(BP_UserBaseTableInfo.TotalGold)).ToString()].ToString());
+					nValue = System.Convert.ToInt32(ReadData.Fields[BP_UserBaseTableInfo.TotalGold.ToString()].ToString());
 					MainRootScript.TotalGold = nValue;
 					
-					nValue = System.Convert.ToInt32(ReadData.Fields[((SqlTableEditor.BP_UserBaseTableInfo)(BP_UserBaseTableInfo.TotalCash)).ToString()].ToString());
+					nValue = System.Convert.ToInt32(ReadData.Fields[BP_UserBaseTableInfo.TotalCash.ToString()].ToString());
 					MainRootScript.TotalCash = nValue;
 					
-					nValue = System.Convert.ToInt32(ReadData.Fields[((SqlTableEditor.BP_UserBaseTableInfo)(BP_UserBaseTableInfo.BlockUser)).ToString()].ToString());
+					nValue = System.Convert.ToInt32(ReadData.Fields[BP_UserBaseTableInfo.BlockUser.ToString()].ToString());
 					MainRootScript.BlockUser = nValue;
 					
-					nValue = System.Convert.ToInt32(ReadData.Fields[((SqlTableEditor.BP_UserBaseTableInfo)(BP_UserBaseTableInfo.GameReview)).ToString()].ToString());
+					nValue = System.Convert.ToInt32(ReadData.Fields[BP_UserBaseTableInfo.GameReview.ToString()].ToString());
 					MainRootScript.GameReview = nValue;
 					
-					nValue = System.Convert.ToInt32(ReadData.Fields[((SqlTableEditor.BP_UserBaseTableInfo)(BP_UserBaseTableInfo.PlayGameCount)).ToString()].ToString());
+					nValue = System.Convert.ToInt32(ReadData.Fields[BP_UserBaseTableInfo.PlayGameCount.ToString()].ToString());
 					MainRootScript.PlayGameCount = nValue;
 				
-					nValue = System.Convert.ToInt32(ReadData.Fields[((SqlTableEditor.BP_UserBaseTableInfo)(BP_UserBaseTableInfo.InviteCount)).ToString()].ToString());
+					nValue = System.Convert.ToInt32(ReadData.Fields[BP_UserBaseTableInfo.InviteCount.ToString()].ToString());
 					MainRootScript.InviteCount = nValue;
 
 					nValue = System.Convert.ToInt32(ReadData.Fields[((SqlTableEditor.BP_UserBaseTableInfo)(BP_UserBaseTableInfo.PurchaseCash)).ToString()].ToString());
@@ -394,16 +394,16 @@ public class SqlTableEditor : MonoBehaviour
 				
 				while(ReadData.Read() != false)
 				{
-					string UniqueName = ReadData.Fields[((SqlTableEditor.BP_ScoreTableInfo)(BP_ScoreTableInfo.UniqueName)).ToString()].ToString();
+					string UniqueName = ReadData.Fields[BP_ScoreTableInfo.UniqueName.ToString()].ToString();
 					if(UserScoreTable.dicScoreTableList.ContainsKey(UniqueName) == true)
 					{
 						stUserScoreTable OrgValue = UserScoreTable.dicScoreTableList[UniqueName];
 						
-						OrgValue.UserID = System.Convert.ToInt32(ReadData.Fields[((SqlTableEditor.BP_ScoreTableInfo)(BP_ScoreTableInfo.UserID)).ToString()]);
-						OrgValue.userLevel = System.Convert.ToInt32(ReadData.Fields[((SqlTableEditor.BP_ScoreTableInfo)(BP_ScoreTableInfo.userLevel)).ToString()]);
-						OrgValue.TotalScore = System.Convert.ToInt32(ReadData.Fields[((SqlTableEditor.BP_ScoreTableInfo)(BP_ScoreTableInfo.TotalScore)).ToString()]);
-						OrgValue.LastWeekScore = System.Convert.ToInt32(ReadData.Fields[((SqlTableEditor.BP_ScoreTableInfo)(BP_ScoreTableInfo.LastWeekScore)).ToString()]);
-						OrgValue.LeftGameTime = ReadData.Fields[((SqlTableEditor.BP_ScoreTableInfo)(BP_ScoreTableInfo.LeftGameTime)).ToString()].ToString();
+						OrgValue.UserID = System.Convert.ToInt32(ReadData.Fields[BP_ScoreTableInfo.UserID.ToString()]);
+						OrgValue.userLevel = System.Convert.ToInt32(ReadData.Fields[BP_ScoreTableInfo.userLevel.ToString()]);
+						OrgValue.TotalScore = System.Convert.ToInt32(ReadData.Fields[BP_ScoreTableInfo.TotalScore.ToString()]);
+						OrgValue.LastWeekScore = System.Convert.ToInt32(ReadData.Fields[BP_ScoreTableInfo.LastWeekScore.ToString()]);
+						OrgValue.LeftGameTime = ReadData.Fields[BP_ScoreTableInfo.LeftGameTime.ToString()].ToString();
 						
 						if(UserScoreTable.dicFriendTableList.ContainsKey(UniqueName) == false)
 						{
@@ -414,13 +414,13 @@ public class SqlTableEditor : MonoBehaviour
 					{
 						stUserScoreTable scoreTable = new stUserScoreTable();
 						
-						scoreTable.UserID = System.Convert.ToInt32(ReadData.Fields[((SqlTableEditor.BP_ScoreTableInfo)(BP_ScoreTableInfo.UserID)).ToString()]);
-						scoreTable.userAccountID = ReadData.Fields[((SqlTableEditor.BP_ScoreTableInfo)(BP_ScoreTableInfo.UniqueName)).ToString()].ToString();
-						scoreTable.userNickName = ReadData.Fields[((SqlTableEditor.BP_ScoreTableInfo)(BP_ScoreTableInfo.userNickName)).ToString()].ToString();
-						scoreTable.userLevel = System.Convert.ToInt32(ReadData.Fields[((SqlTableEditor.BP_ScoreTableInfo)(BP_ScoreTableInfo.userLevel)).ToString()]);
-						scoreTable.TotalScore = System.Convert.ToInt32(ReadData.Fields[((SqlTableEditor.BP_ScoreTableInfo)(BP_ScoreTableInfo.TotalScore)).ToString()]);
-						scoreTable.LastWeekScore = System.Convert.ToInt32(ReadData.Fields[((SqlTableEditor.BP_ScoreTableInfo)(BP_ScoreTableInfo.LastWeekScore)).ToString()]);
-						scoreTable.LeftGameTime = ReadData.Fields[((SqlTableEditor.BP_ScoreTableInfo)(BP_ScoreTableInfo.LeftGameTime)).ToString()].ToString();
+						scoreTable.UserID = System.Convert.ToInt32(ReadData.Fields[BP_ScoreTableInfo.UserID.ToString()]);
+						scoreTable.userAccountID = ReadData.Fields[BP_ScoreTableInfo.UniqueName.ToString()].ToString();
+						scoreTable.userNickName = ReadData.Fields[BP_ScoreTableInfo.userNickName.ToString()].ToString();
+						scoreTable.userLevel = System.Convert.ToInt32(ReadData.Fields[BP_ScoreTableInfo.userLevel.ToString()]);
+						scoreTable.TotalScore = System.Convert.ToInt32(ReadData.Fields[BP_ScoreTableInfo.TotalScore.ToString()]);
+						scoreTable.LastWeekScore = System.Convert.ToInt32(ReadData.Fields[BP_ScoreTableInfo.LastWeekScore.ToString()]);
+						scoreTable.LeftGameTime = ReadData.Fields[BP_ScoreTableInfo.LeftGameTime.ToString()].ToString();
 						scoreTable.bFriend = false;
 						
 						if((scoreTable.UserID == MainRootScript.UserID) && (UserScoreTable.dicFriendTableList.ContainsKey(UniqueName) == false))
@@ -464,16 +464,16 @@ public class SqlTableEditor : MonoBehaviour
 				
 				while(ReadData.Read() != false)
 				{
-					string UniqueName = ReadData.Fields[((SqlTableEditor.BP_ScoreTableInfo)(BP_ScoreTableInfo.UniqueName)).ToString()].ToString();
+					string UniqueName = ReadData.Fields[BP_ScoreTableInfo.UniqueName.ToString()].ToString();
 					if(UserScoreTable.dicFriendTableList.ContainsKey(UniqueName) == true)
 					{
 						stUserScoreTable OrgValue = UserScoreTable.dicFriendTableList[UniqueName];
 						
-						OrgValue.UserID = System.Convert.ToInt32(ReadData.Fields[((SqlTableEditor.BP_ScoreTableInfo)(BP_ScoreTableInfo.UserID)).ToString()]);
-						OrgValue.userLevel = System.Convert.ToInt32(ReadData.Fields[((SqlTableEditor.BP_ScoreTableInfo)(BP_ScoreTableInfo.userLevel)).ToString()]);
-						OrgValue.TotalScore = System.Convert.ToInt32(ReadData.Fields[((SqlTableEditor.BP_ScoreTableInfo)(BP_ScoreTableInfo.TotalScore)).ToString()]);
-						OrgValue.LastWeekScore = System.Convert.ToInt32(ReadData.Fields[((SqlTableEditor.BP_ScoreTableInfo)(BP_ScoreTableInfo.LastWeekScore)).ToString()]);
-						OrgValue.LeftGameTime = ReadData.Fields[((SqlTableEditor.BP_ScoreTableInfo)(BP_ScoreTableInfo.LeftGameTime)).ToString()].ToString();
+						OrgValue.UserID = System.Convert.ToInt32(ReadData.Fields[BP_ScoreTableInfo.UserID.ToString()]);
+						OrgValue.userLevel = System.Convert.ToInt32(ReadData.Fields[BP_ScoreTableInfo.userLevel.ToString()]);
+						OrgValue.TotalScore = System.Convert.ToInt32(ReadData.Fields[BP_ScoreTableInfo.TotalScore.ToString()]);
+						OrgValue.LastWeekScore = System.Convert.ToInt32(ReadData.Fields[BP_ScoreTableInfo.LastWeekScore.ToString()]);
+						OrgValue.LeftGameTime = ReadData.Fields[BP_ScoreTableInfo.LeftGameTime.ToString()].ToString();
 						
 						if(UserScoreTable.dicFriendTableList.ContainsKey(UniqueName) == false)
 						{
@@ -484,13 +484,13 @@ public class SqlTableEditor : MonoBehaviour
 					{
 						stUserScoreTable scoreTable = new stUserScoreTable();
 						
-						scoreTable.UserID = System.Convert.ToInt32(ReadData.Fields[((SqlTableEditor.BP_ScoreTableInfo)(BP_ScoreTableInfo.UserID)).ToString()]);
-						scoreTable.userAccountID = ReadData.Fields[((SqlTableEditor.BP_ScoreTableInfo)(BP_ScoreTableInfo.UniqueName)).ToString()].ToString();
-						scoreTable.userNickName = ReadData.Fields[((SqlTableEditor.BP_ScoreTableInfo)(BP_ScoreTableInfo.userNickName)).ToString()].ToString();
-						scoreTable.userLevel = System.Convert.ToInt32(ReadData.Fields[((SqlTableEditor.BP_ScoreTableInfo)(BP_ScoreTableInfo.userLevel)).ToString()]);
-						scoreTable.TotalScore = System.Convert.ToInt32(ReadData.Fields[((SqlTableEditor.BP_ScoreTableInfo)(BP_ScoreTableInfo.TotalScore)).ToString()]);
-						scoreTable.LastWeekScore = System.Convert.ToInt32(ReadData.Fields[((SqlTableEditor.BP_ScoreTableInfo)(BP_ScoreTableInfo.LastWeekScore)).ToString()]);
-						scoreTable.LeftGameTime = ReadData.Fields[((SqlTableEditor.BP_ScoreTableInfo)(BP_ScoreTableInfo.LeftGameTime)).ToString()].ToString();
+						scoreTable.UserID = System.Convert.ToInt32(ReadData.Fields[BP_ScoreTableInfo.UserID.ToString()]);
+						scoreTable.userAccountID = ReadData.Fields[BP_ScoreTableInfo.UniqueName.ToString()].ToString();
+						scoreTable.userNickName = ReadData.Fields[BP_ScoreTableInfo.userNickName.ToString()].ToString();
+						scoreTable.userLevel = System.Convert.ToInt32(ReadData.Fields[BP_ScoreTableInfo.userLevel.ToString()]);
+						scoreTable.TotalScore = System.Convert.ToInt32(ReadData.Fields[BP_ScoreTableInfo.TotalScore.ToString()]);
+						scoreTable.LastWeekScore = System.Convert.ToInt32(ReadData.Fields[BP_ScoreTableInfo.LastWeekScore.ToString()]);
+						scoreTable.LeftGameTime = ReadData.Fields[BP_ScoreTableInfo.LeftGameTime.ToString()].ToString();
 						scoreTable.bFriend = true;
 						
 						if(UserScoreTable.dicFriendTableList.ContainsKey(UniqueName) == false)
@@ -559,7 +559,7 @@ public class SqlTableEditor : MonoBehaviour
 
 				while(ReadData.Read() != false)
 				{
-					string UniqueName = ReadData.Fields[((SqlTableEditor.BP_InviteFriendTableInfo)(BP_InviteFriendTableInfo.UniqueName)).ToString()].ToString();
+					string UniqueName = ReadData.Fields[BP_InviteFriendTableInfo.UniqueName.ToString()].ToString();
 					
 					// Filtering wrong data !!
 					if(UniqueName != MainRootScript.UniqueName)
@@ -567,25 +567,25 @@ public class SqlTableEditor : MonoBehaviour
 						continue;
 					}
 					
-					int nInvited = System.Convert.ToInt32(ReadData.Fields[((SqlTableEditor.BP_InviteFriendTableInfo)(BP_InviteFriendTableInfo.Invited)).ToString()]);
+					int nInvited = System.Convert.ToInt32(ReadData.Fields[BP_InviteFriendTableInfo.Invited.ToString()]);
 					
 					// To Client User
 					if((nInvited == 1) || (nInvited == 2)
 						|| (nInvited == 3))
 					{
-						long InviteCountID = System.Convert.ToInt64(ReadData.Fields[((SqlTableEditor.BP_InviteFriendTableInfo)(BP_InviteFriendTableInfo.InviteCountID)).ToString()]);
+						long InviteCountID = System.Convert.ToInt64(ReadData.Fields[BP_InviteFriendTableInfo.InviteCountID.ToString()]);
 					
 						if(HeartMessageTableScript.dicMailboxTableList.ContainsKey(InviteCountID) == false)
 						{
 							UserMailboxTable MailboxTable = new UserMailboxTable();
 							
 							MailboxTable.InviteCountID = InviteCountID;
-							MailboxTable.GiftCashType = System.Convert.ToInt32(ReadData.Fields[((SqlTableEditor.BP_InviteFriendTableInfo)(BP_InviteFriendTableInfo.CashCount)).ToString()]);
-							MailboxTable.SendUniqueName = ReadData.Fields[((SqlTableEditor.BP_InviteFriendTableInfo)(BP_InviteFriendTableInfo.SendUniqueName)).ToString()].ToString();
-							MailboxTable.LeftInviteTime = ReadData.Fields[((SqlTableEditor.BP_InviteFriendTableInfo)(BP_InviteFriendTableInfo.LeftInviteTime)).ToString()].ToString();
-							MailboxTable.GiftCash = System.Convert.ToInt32(ReadData.Fields[((SqlTableEditor.BP_InviteFriendTableInfo)(BP_InviteFriendTableInfo.GiftCash)).ToString()]);
-							MailboxTable.GiftGold = System.Convert.ToInt32(ReadData.Fields[((SqlTableEditor.BP_InviteFriendTableInfo)(BP_InviteFriendTableInfo.GiftGold)).ToString()]);
-							MailboxTable.GiftCoin = System.Convert.ToInt32(ReadData.Fields[((SqlTableEditor.BP_InviteFriendTableInfo)(BP_InviteFriendTableInfo.GiftCoin)).ToString()]);
+							MailboxTable.GiftCashType = System.Convert.ToInt32(ReadData.Fields[BP_InviteFriendTableInfo.CashCount.ToString()]);
+							MailboxTable.SendUniqueName = ReadData.Fields[BP_InviteFriendTableInfo.SendUniqueName.ToString()].ToString();
+							MailboxTable.LeftInviteTime = ReadData.Fields[BP_InviteFriendTableInfo.LeftInviteTime.ToString()].ToString();
+							MailboxTable.GiftCash = System.Convert.ToInt32(ReadData.Fields[BP_InviteFriendTableInfo.GiftCash.ToString()]);
+							MailboxTable.GiftGold = System.Convert.ToInt32(ReadData.Fields[BP_InviteFriendTableInfo.GiftGold.ToString()]);
+							MailboxTable.GiftCoin = System.Convert.ToInt32(ReadData.Fields[BP_InviteFriendTableInfo.GiftCoin.ToString()]);
 							MailboxTable.Invited = nInvited;
 							
 							HeartMessageTableScript.dicMailboxTableList.Add(MailboxTable.InviteCountID, MailboxTable);
@@ -593,14 +593,14 @@ public class SqlTableEditor : MonoBehaviour
 					}
 					else	// From Server User
 					{
-						string friendUniqueName = ReadData.Fields[((SqlTableEditor.BP_InviteFriendTableInfo)(BP_InviteFriendTableInfo.SendUniqueName)).ToString()].ToString();
+						string friendUniqueName = ReadData.Fields[BP_InviteFriendTableInfo.SendUniqueName.ToString()].ToString();
 						
 						if(UserScoreTable.dicScoreTableList.ContainsKey(friendUniqueName) == true)
 						{
 							stUserScoreTable OrgValue = UserScoreTable.dicScoreTableList[friendUniqueName];
 							
-							OrgValue.AutoID = System.Convert.ToInt64(ReadData.Fields[((SqlTableEditor.BP_InviteFriendTableInfo)(BP_InviteFriendTableInfo.InviteCountID)).ToString()]);
-							OrgValue.LeftInviteTime = ReadData.Fields[((SqlTableEditor.BP_InviteFriendTableInfo)(BP_InviteFriendTableInfo.LeftInviteTime)).ToString()].ToString();
+							OrgValue.AutoID = System.Convert.ToInt64(ReadData.Fields[BP_InviteFriendTableInfo.InviteCountID.ToString()]);
+							OrgValue.LeftInviteTime = ReadData.Fields[BP_InviteFriendTableInfo.LeftInviteTime.ToString()].ToString();
 							OrgValue.Invited = true;
 						}
 					}
@@ -654,12 +654,12 @@ public class SqlTableEditor : MonoBehaviour
 		
 		string _sendquery;
 		if(MainRootScript.UniqueName.Length < 1){
-			_sendquery =  "SELECT COUNT(" + ((SqlTableEditor.BP_UserBaseTableInfo)(BP_UserBaseTableInfo.UniqueName)).ToString() + ") FROM gamedb2012." + _formName + " WHERE " +
-									((SqlTableEditor.BP_UserBaseTableInfo)(BP_UserBaseTableInfo.UniqueName)).ToString() + " = '" + EscapeSqlValue(SystemInfo.deviceUniqueIdentifier) + "'";
+			_sendquery =  "SELECT COUNT(" + BP_UserBaseTableInfo.UniqueName.ToString() + ") FROM gamedb2012." + _formName + " WHERE " +
+									BP_UserBaseTableInfo.UniqueName.ToString() + " = '" + EscapeSqlValue(SystemInfo.deviceUniqueIdentifier) + "'";
 		}
 		else{
-			_sendquery =  "SELECT COUNT(" + ((SqlTableEditor.BP_UserBaseTableInfo)(BP_UserBaseTableInfo.UniqueName)).ToString() + ") FROM gamedb2012." + _formName + " WHERE " +
-									((SqlTableEditor.BP_UserBaseTableInfo)(BP_UserBaseTableInfo.UniqueName)).ToString() + " = '" + EscapeSqlValue(MainRootScript.UniqueName) + "'";
+			_sendquery =  "SELECT COUNT(" + BP_UserBaseTableInfo.UniqueName.ToString() + ") FROM gamedb2012." + _formName + " WHERE " +
+									BP_UserBaseTableInfo.UniqueName.ToString() + " = '" + EscapeSqlValue(MainRootScript.UniqueName) + "'";
 		}
 
 		
@@ -688,12 +688,12 @@ public class SqlTableEditor : MonoBehaviour
 		string _createquery = "INSERT INTO gamedb2012.{0} ({1}, {2}) VALUES('{3}', '{4}')";
 		string _sendquery;
 		if(MainRootScript.UniqueName.Length < 1){
-			_sendquery =  string.Format(_createquery, _formName, ((SqlTableEditor.BP_UserBaseTableInfo)(BP_UserBaseTableInfo.userName)).ToString(),
-								((SqlTableEditor.BP_UserBaseTableInfo)(BP_UserBaseTableInfo.UniqueName)).ToString(), EscapeSqlValue(MainRootScript.userName), EscapeSqlValue(SystemInfo.deviceUniqueIdentifier));
+			_sendquery =  string.Format(_createquery, _formName, BP_UserBaseTableInfo.userName.ToString(),
+								BP_UserBaseTableInfo.UniqueName.ToString(), EscapeSqlValue(MainRootScript.userName), EscapeSqlValue(SystemInfo.deviceUniqueIdentifier));
 		}
 		else{
-			_sendquery =  string.Format(_createquery, _formName, ((SqlTableEditor.BP_UserBaseTableInfo)(BP_UserBaseTableInfo.userName)).ToString(),
-								((SqlTableEditor.BP_UserBaseTableInfo)(BP_UserBaseTableInfo.UniqueName)).ToString(), EscapeSqlValue(MainRootScript.userName), EscapeSqlValue(MainRootScript.UniqueName));
+			_sendquery =  string.Format(_createquery, _formName, BP_UserBaseTableInfo.userName.ToString(),
+								BP_UserBaseTableInfo.UniqueName.ToString(), EscapeSqlValue(MainRootScript.userName), EscapeSqlValue(MainRootScript.UniqueName));
 		}
 		
 		_postForm.AddField("mswtype", "singlequery");
@@ -725,7 +725,7 @@ public class SqlTableEditor : MonoBehaviour
 		string _formName = "BP_GameBaseTableInfo";
 		
 		string _selectquery = "SELECT * FROM gamedb2012.{0} WHERE {1} = '{2}'";
-		string _sendquery = string.Format(_selectquery, _formName, ((SqlTableEditor.BP_GameBaseTableInfo)(BP_GameBaseTableInfo.GameID)).ToString(), 1);
+		string _sendquery = string.Format(_selectquery, _formName, BP_GameBaseTableInfo.GameID.ToString(), 1);
 
 		_postForm.AddField("mswtype", "singlequery");
 		_postForm.AddField("mswdatabase", "gamedb2012");
@@ -753,10 +753,10 @@ public class SqlTableEditor : MonoBehaviour
 		string _sendquery;
 		
 		if(MainRootScript.UniqueName.Length < 1){
-			_sendquery = string.Format(_selectquery, _formName, ((SqlTableEditor.BP_UserBaseTableInfo)(BP_UserBaseTableInfo.UniqueName)).ToString(), EscapeSqlValue(SystemInfo.deviceUniqueIdentifier));
+			_sendquery = string.Format(_selectquery, _formName, BP_UserBaseTableInfo.UniqueName.ToString(), EscapeSqlValue(SystemInfo.deviceUniqueIdentifier));
 		}
 		else{
-			_sendquery = string.Format(_selectquery, _formName, ((SqlTableEditor.BP_UserBaseTableInfo)(BP_UserBaseTableInfo.UniqueName)).ToString(), EscapeSqlValue(MainRootScript.UniqueName));
+			_sendquery = string.Format(_selectquery, _formName, BP_UserBaseTableInfo.UniqueName.ToString(), EscapeSqlValue(MainRootScript.UniqueName));
 		}
 		
 		
@@ -822,11 +822,11 @@ public class SqlTableEditor : MonoBehaviour
 		{
 			if(i == 0)
 			{
-				_conditionquery = _conditionquery + " WHERE " + _formName + "." + ((SqlTableEditor.BP_ScoreTableInfo)(BP_ScoreTableInfo.UserID)).ToString() + "=" + dicvalue.Value.UserID.ToString();
+				_conditionquery = _conditionquery + " WHERE " + _formName + "." + BP_ScoreTableInfo.UserID.ToString() + "=" + dicvalue.Value.UserID.ToString();
 			}
 			else
 			{
-				_conditionquery = _conditionquery + " OR " + _formName + "." + ((SqlTableEditor.BP_ScoreTableInfo)(BP_ScoreTableInfo.UserID)).ToString() + "=" + dicvalue.Value.UserID.ToString();
+				_conditionquery = _conditionquery + " OR " + _formName + "." + BP_ScoreTableInfo.UserID.ToString() + "=" + dicvalue.Value.UserID.ToString();
 			}
 			i++;
 		}
@@ -857,7 +857,7 @@ public class SqlTableEditor : MonoBehaviour
 		
 		string _selectquery = "SELECT * FROM gamedb2012.{0} WHERE {1} = '{2}'";
 		
-		string _sendquery = string.Format(_selectquery, _formName, ((SqlTableEditor.BP_InviteFriendTableInfo)(BP_InviteFriendTableInfo.UniqueName)).ToString(), EscapeSqlValue(MainRootScript.UniqueName));
+		string _sendquery = string.Format(_selectquery, _formName, BP_InviteFriendTableInfo.UniqueName.ToString(), EscapeSqlValue(MainRootScript.UniqueName));
 
 		_postForm.AddField("mswtype", "singlequery");
 		_postForm.AddField("mswdatabase", "gamedb2012");
