@@ -42,13 +42,13 @@ public class UserScoreTableScript : MonoBehaviour
 	/// </summary>
 	void Awake()
 	{
-		GameObject tObj = (GameObject)GameObject.Find ("MainRoot");		
+		GameObject tObj = GameObject.Find ("MainRoot");		
         MainRootScript = (MainRoot)tObj.GetComponent("MainRoot");
 
-		GameObject RankObj = (GameObject)GameObject.Find ("StartRankGUI");
+		GameObject RankObj = GameObject.Find ("StartRankGUI");
 		UIStartRankScript = (UIStartRank)RankObj.GetComponent ("UIStartRank");
 
-		GameObject DataManagerObj = (GameObject)GameObject.Find ("GameDataManager");
+		GameObject DataManagerObj = GameObject.Find ("GameDataManager");
 		DataManagerScript = (GameDataManager)DataManagerObj.GetComponent("GameDataManager");
 	}
 		
@@ -164,7 +164,7 @@ public class UserScoreTableScript : MonoBehaviour
 		// Rows are looked up by UniqueName here, whereas the sorting code matches rows by UserID.
 		if(dicScoreTableList.ContainsKey(MainRootScript.UniqueName))
 		{
-			stUserScoreTable tTableInfo =  (stUserScoreTable)dicScoreTableList[MainRootScript.UniqueName];
+			stUserScoreTable tTableInfo =  dicScoreTableList[MainRootScript.UniqueName];
 			tTableInfo.userImageURL 	= MainRootScript.userURL;	
 			tTableInfo.userName 		= MainRootScript.userName	;
 		}
@@ -174,7 +174,7 @@ public class UserScoreTableScript : MonoBehaviour
 	{
 		if(dicScoreTableList.ContainsKey(MainRootScript.UniqueName)) 
 		{
-			stUserScoreTable tTableInfo =  (stUserScoreTable)dicScoreTableList[MainRootScript.UniqueName];	
+			stUserScoreTable tTableInfo =  dicScoreTableList[MainRootScript.UniqueName];	
 			return tTableInfo.userNickName;
 		}		 
 		
@@ -186,14 +186,14 @@ public class UserScoreTableScript : MonoBehaviour
 	{
 		if(dicScoreTableList.ContainsKey(MainRootScript.UniqueName)) 
 		{
-			stUserScoreTable tTableInfo =  (stUserScoreTable)dicScoreTableList[MainRootScript.UniqueName];	
+			stUserScoreTable tTableInfo =  dicScoreTableList[MainRootScript.UniqueName];	
 			tTableInfo.userName = MainRootScript.userName;
 			tTableInfo.userNickName = MainRootScript.userName;
 		}
 		
 		if(dicFriendTableList.ContainsKey(MainRootScript.UniqueName)) 
 		{
-			stUserScoreTable tTableInfo =  (stUserScoreTable)dicFriendTableList[MainRootScript.UniqueName];	
+			stUserScoreTable tTableInfo =  dicFriendTableList[MainRootScript.UniqueName];	
 			tTableInfo.userName = MainRootScript.userName;
 			tTableInfo.userNickName = MainRootScript.userName;
 		}
@@ -203,13 +203,13 @@ public class UserScoreTableScript : MonoBehaviour
 	{
 		if(dicScoreTableList.ContainsKey(MainRootScript.UniqueName)) 
 		{
-			stUserScoreTable tTableInfo =  (stUserScoreTable)dicScoreTableList[MainRootScript.UniqueName];	
+			stUserScoreTable tTableInfo =  dicScoreTableList[MainRootScript.UniqueName];	
 			tTableInfo.UserImageTexture = UserImage;
 		}
 		
 		if(dicFriendTableList.ContainsKey(MainRootScript.UniqueName)) 
 		{
-			stUserScoreTable tTableInfo =  (stUserScoreTable)dicFriendTableList[MainRootScript.UniqueName];	
+			stUserScoreTable tTableInfo =  dicFriendTableList[MainRootScript.UniqueName];	
 			tTableInfo.UserImageTexture = UserImage;
 		}		
 	}
@@ -220,7 +220,7 @@ public class UserScoreTableScript : MonoBehaviour
 		// not among friends.
 		if(dicFriendTableList.ContainsKey(MainRootScript.UniqueName)) 
 		{
-			stUserScoreTable tTableInfo =  (stUserScoreTable)dicFriendTableList[MainRootScript.UniqueName];
+			stUserScoreTable tTableInfo =  dicFriendTableList[MainRootScript.UniqueName];
 			return tTableInfo.UserImageTexture;
 		}
 		
@@ -249,7 +249,7 @@ public class UserScoreTableScript : MonoBehaviour
 			string strHashKey = recordSet.Fields["id"].ToString();			
 			if(dicScoreTableList.ContainsKey(strHashKey))
 			{
-				stUserScoreTable MyUserScore = (stUserScoreTable)dicScoreTableList[strHashKey];
+				stUserScoreTable MyUserScore = dicScoreTableList[strHashKey];
 				MyUserScore.userName = recordSet.Fields["name"].ToString();
 				MyUserScore.UserMDN = recordSet.Fields["mdn"].ToString();
 				MyUserScore.userNickName = string.Empty;
@@ -303,7 +303,7 @@ public class UserScoreTableScript : MonoBehaviour
 				TimeSpan span = dtTempDateTime.Subtract(LastWeekMonday);
 				double nTotalSecond = span.TotalSeconds;
 				
-				if (nTotalSecond < (double)0)
+				if (nTotalSecond < 0)
 		        {
 					DateTime BeforeLastWeekMonday = LastWeekMonday.AddDays(-7);
 					
@@ -312,7 +312,7 @@ public class UserScoreTableScript : MonoBehaviour
 					
 					// When the last play came before the previous boundary, both this week's and
 					// last week's scores are reset to zero.
-					if (nTotalSecond < (double)0)
+					if (nTotalSecond < 0)
 					{					
 						//2주 이상 게임안함
 						tTableInfo.LastWeekScore = 0;
@@ -359,7 +359,7 @@ public class UserScoreTableScript : MonoBehaviour
 	{
 		if(dicScoreTableList.ContainsKey(MainRootScript.UniqueName)) 
 		{
-			stUserScoreTable tTableInfo =  (stUserScoreTable)dicScoreTableList[MainRootScript.UniqueName];	
+			stUserScoreTable tTableInfo =  dicScoreTableList[MainRootScript.UniqueName];	
 			return tTableInfo.LastWeekScore;				
 		}		 
 		return 0;		
