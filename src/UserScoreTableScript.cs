@@ -174,8 +174,7 @@ public class UserScoreTableScript : MonoBehaviour
 	{
 		if(dicScoreTableList.ContainsKey(MainRootScript.UniqueName)) 
 		{
-			stUserScoreTable tTableInfo =  dicScoreTableList[MainRootScript.UniqueName];	
-			return tTableInfo.userNickName;
+			return dicScoreTableList[MainRootScript.UniqueName].userNickName;
 		}		 
 		
 		// Falls back to this name when the player has no row.
@@ -220,8 +219,7 @@ public class UserScoreTableScript : MonoBehaviour
 		// not among friends.
 		if(dicFriendTableList.ContainsKey(MainRootScript.UniqueName)) 
 		{
-			stUserScoreTable tTableInfo =  dicFriendTableList[MainRootScript.UniqueName];
-			return tTableInfo.UserImageTexture;
+			return dicFriendTableList[MainRootScript.UniqueName].UserImageTexture;
 		}
 		
 		return null;
@@ -296,9 +294,8 @@ public class UserScoreTableScript : MonoBehaviour
 			// Rows with a time string of two characters or fewer keep their scores untouched.
 			if(tTableInfo.LeftGameTime.Length>2)
 			{	
-				long l = Convert.ToInt64(tTableInfo.LeftGameTime);
 				// The stored string has to be a DateTime.ToBinary value.
-				DateTime dtTempDateTime = DateTime.FromBinary(l);
+				DateTime dtTempDateTime = DateTime.FromBinary(Convert.ToInt64(tTableInfo.LeftGameTime));
 					
 				TimeSpan span = dtTempDateTime.Subtract(LastWeekMonday);
 				double nTotalSecond = span.TotalSeconds;
@@ -359,8 +356,7 @@ public class UserScoreTableScript : MonoBehaviour
 	{
 		if(dicScoreTableList.ContainsKey(MainRootScript.UniqueName)) 
 		{
-			stUserScoreTable tTableInfo =  dicScoreTableList[MainRootScript.UniqueName];	
-			return tTableInfo.LastWeekScore;				
+			return dicScoreTableList[MainRootScript.UniqueName].LastWeekScore;				
 		}		 
 		return 0;		
 	}
