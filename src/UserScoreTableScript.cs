@@ -42,8 +42,8 @@ public class UserScoreTableScript : MonoBehaviour
 	/// </summary>
 	void Awake()
 	{
-		GameObject tObj = GameObject.Find ("MainRoot");		
-        MainRootScript = (MainRoot)tObj.GetComponent("MainRoot");
+		GameObject MainRootObj = GameObject.Find ("MainRoot");		
+        MainRootScript = (MainRoot)MainRootObj.GetComponent("MainRoot");
 
 		GameObject RankObj = GameObject.Find ("StartRankGUI");
 		UIStartRankScript = (UIStartRank)RankObj.GetComponent ("UIStartRank");
@@ -283,9 +283,8 @@ public class UserScoreTableScript : MonoBehaviour
             nDayOrder += 7;
         
 		DateTime NextFirday = today.AddDays(nDayOrder);
-        // The week boundary is the Friday that falls seven days before the next Friday, even
-        // though the variable is named for Monday.
-        DateTime LastWeekMonday = NextFirday.AddDays(-7);
+        // The week boundary is the Friday that falls seven days before the next Friday.
+        DateTime LastWeekFriday = NextFirday.AddDays(-7);
         
 		foreach( KeyValuePair< string , stUserScoreTable> kvp in dicScoreTableList)
 		{                      
@@ -297,14 +296,14 @@ public class UserScoreTableScript : MonoBehaviour
 				// The stored string has to be a DateTime.ToBinary value.
 				DateTime dtTempDateTime = DateTime.FromBinary(Convert.ToInt64(tTableInfo.LeftGameTime));
 					
-				TimeSpan span = dtTempDateTime.Subtract(LastWeekMonday);
+				TimeSpan span = dtTempDateTime.Subtract(LastWeekFriday);
 				double nTotalSecond = span.TotalSeconds;
 				
 				if (nTotalSecond < 0)
 		        {
-					DateTime BeforeLastWeekMonday = LastWeekMonday.AddDays(-7);
+					DateTime BeforeLastWeekFriday = LastWeekFriday.AddDays(-7);
 					
-					span = dtTempDateTime.Subtract(BeforeLastWeekMonday);
+					span = dtTempDateTime.Subtract(BeforeLastWeekFriday);
 					nTotalSecond = span.TotalSeconds;
 					
 					// When the last play came before the previous boundary, both this week's and
