@@ -67,7 +67,7 @@ public class UserFriendTableScript : MonoBehaviour {
 			foreach (KeyValuePair<string, UserFriendTable> kvp in dicFriendTableList)
 			{
 				UserFriendTable TableInfo;
-				TableInfo = (UserFriendTable)kvp.Value;
+				TableInfo = kvp.Value;
 				
 				TableInfo.Release();
 			}
@@ -83,7 +83,7 @@ public class UserFriendTableScript : MonoBehaviour {
 			foreach (KeyValuePair<string, UserFriendTable> kvp in dicFriendTableList)
 			{
 				UserFriendTable FriendTable;
-				FriendTable = (UserFriendTable)kvp.Value;
+				FriendTable = kvp.Value;
 				
 				StartCoroutine(FriendTable.SetUserTexture());
 			}

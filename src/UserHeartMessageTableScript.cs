@@ -51,7 +51,7 @@ public class UserHeartMessageTableScript : MonoBehaviour {
 			foreach (KeyValuePair<long, UserMailboxTable> kvp in dicMailboxTableList)
 			{
 				UserMailboxTable TableInfo;
-				TableInfo = (UserMailboxTable)kvp.Value;
+				TableInfo = kvp.Value;
 				
 				TableInfo.Release();
 			}
