@@ -77,8 +77,7 @@ public class ProfileImageListScript : MonoBehaviour
         {
             foreach(KeyValuePair<int,DefaultUserImage> DefaultImage in dicImageTableList)
             {
-                DefaultUserImage _DefaultImage = DefaultImage.Value;
-                StartCoroutine(_DefaultImage.SetUserTexture());      //각종 유저 프로필 이미지 가져오기
+                StartCoroutine(DefaultImage.Value.SetUserTexture());      //각종 유저 프로필 이미지 가져오기
             }
         }
     }

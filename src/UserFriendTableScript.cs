@@ -66,10 +66,7 @@ public class UserFriendTableScript : MonoBehaviour {
 		{
 			foreach (KeyValuePair<string, UserFriendTable> kvp in dicFriendTableList)
 			{
-				UserFriendTable TableInfo;
-				TableInfo = kvp.Value;
-				
-				TableInfo.Release();
+				kvp.Value.Release();
 			}
 		}
 		
@@ -82,10 +79,7 @@ public class UserFriendTableScript : MonoBehaviour {
 		{
 			foreach (KeyValuePair<string, UserFriendTable> kvp in dicFriendTableList)
 			{
-				UserFriendTable FriendTable;
-				FriendTable = kvp.Value;
-				
-				StartCoroutine(FriendTable.SetUserTexture());
+				StartCoroutine(kvp.Value.SetUserTexture());
 			}
 		}
 	}

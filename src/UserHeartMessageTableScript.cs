@@ -50,10 +50,7 @@ public class UserHeartMessageTableScript : MonoBehaviour {
 		{
 			foreach (KeyValuePair<long, UserMailboxTable> kvp in dicMailboxTableList)
 			{
-				UserMailboxTable TableInfo;
-				TableInfo = kvp.Value;
-				
-				TableInfo.Release();
+				kvp.Value.Release();
 			}
 		}
 		

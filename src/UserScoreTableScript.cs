@@ -229,10 +229,9 @@ public class UserScoreTableScript : MonoBehaviour
 	{
 		foreach( KeyValuePair< string , stUserScoreTable> kvp in dicScoreTableList)
 		{                                               
-			stUserScoreTable tScoreTable = kvp.Value;
 			// Starts one coroutine per row, so each texture loads separately and finishes in no
 			// set order.
-			StartCoroutine( tScoreTable.SetUserTexture() );
+			StartCoroutine( kvp.Value.SetUserTexture() );
 		}		
 	}
 	
