@@ -503,9 +503,7 @@ public class MainRoot : MonoBehaviour
 		
 	string GetDataPath()
 	{
-		string str = string.Empty;
-		str = Application.persistentDataPath + "/Compass_BPdataScript.xml";
-		return str;
+		return Application.persistentDataPath + "/Compass_BPdataScript.xml";
 	}
 		
 	void CreateXml()
@@ -553,10 +551,9 @@ public class MainRoot : MonoBehaviour
 				{
 				if(ele.Name == "BGM")
 				{
-					string strTemp	= ele.InnerText;
 					// int.Parse throws FormatException on a non-numeric value, which aborts the
 					// rest of the read.
-					int nBGM		= int.Parse(strTemp);
+					int nBGM		= int.Parse(ele.InnerText);
 					
 					if(nBGM == 1)
 						DataManagerScript.BGM_Play		= true;
@@ -565,8 +562,7 @@ public class MainRoot : MonoBehaviour
 				}
 				else if(ele.Name == "FX")
 				{
-					string strTemp	= ele.InnerText;
-					int nFX		= int.Parse(strTemp);
+					int nFX		= int.Parse(ele.InnerText);
 					
 					if(nFX == 1)
 						DataManagerScript.FX_Play		= true;
@@ -575,8 +571,7 @@ public class MainRoot : MonoBehaviour
 				}
 				else if(ele.Name == "HELP")
 				{
-					string strTemp	= ele.InnerText;
-					int nHELP		= int.Parse(strTemp);
+					int nHELP		= int.Parse(ele.InnerText);
 					
 					if(nHELP == 1)
 						DataManagerScript.HelpPage		= true;
@@ -585,8 +580,7 @@ public class MainRoot : MonoBehaviour
 				}
 				else if(ele.Name == "Condition")
 				{
-					string strTemp	= ele.InnerText;
-					int nHELP		= int.Parse(strTemp);
+					int nHELP		= int.Parse(ele.InnerText);
 					
 					if(nHELP == 1)
 						DataManagerScript.ConditionPage		= true;
@@ -598,15 +592,11 @@ public class MainRoot : MonoBehaviour
 				}
 				else if(ele.Name == "NoticeDay")
 				{
-					string strTemp	= ele.InnerText;
-					int nNotice		= int.Parse(strTemp);
-					DataManagerScript.NoticeDay		= nNotice;
+					DataManagerScript.NoticeDay		= int.Parse(ele.InnerText);
 				}
 				else if(ele.Name == "ImageNoticeDay")
 				{
-					string strTemp	= ele.InnerText;
-					int nNotice		= int.Parse(strTemp);
-					DataManagerScript.ImageNoticeDay		= nNotice;
+					DataManagerScript.ImageNoticeDay		= int.Parse(ele.InnerText);
 				}
 			}
 		}
