@@ -580,9 +580,9 @@ public class MainRoot : MonoBehaviour
 				}
 				else if(ele.Name == "Condition")
 				{
-					int nHELP		= int.Parse(ele.InnerText);
+					int nCondition		= int.Parse(ele.InnerText);
 					
-					if(nHELP == 1)
+					if(nCondition == 1)
 						DataManagerScript.ConditionPage		= true;
 					else
 						DataManagerScript.ConditionPage		= false;
