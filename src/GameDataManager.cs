@@ -625,22 +625,19 @@ public class GameDataManager : MonoBehaviour {
 	public int CurrentLevelExp()
 	{
 		int nLevel = MainRootScript.CurrentLevel;
-		int nExp = ScoreTableScript.LevelExpList[nLevel].LevelExp;
-		return nExp;
+		return ScoreTableScript.LevelExpList[nLevel].LevelExp;
 	}
 
 	public float CurrentLevelExpBonus()
 	{
 		int nLevel = MainRootScript.CurrentLevel;
-		float fExpBonus = ScoreTableScript.LevelExpList[nLevel].PercentBonus;
-		return fExpBonus;				
+		return ScoreTableScript.LevelExpList[nLevel].PercentBonus;				
 	}
 	
 	//레벨 테이블에서 지정한 레벨의 경험치를 구해낸다
 	public int PrevLevelExp(int nLevel) 
 	{
-		int nExp = ScoreTableScript.LevelExpList[nLevel].LevelExp;
-		return nExp;
+		return ScoreTableScript.LevelExpList[nLevel].LevelExp;
 	}
 	
 	/// <summary>
@@ -649,8 +646,7 @@ public class GameDataManager : MonoBehaviour {
 	public int OneLevelAddExp()
 	{
 		int nLevel = MainRootScript.CurrentLevel;
-		int nExp = ScoreTableScript.LevelExpList[nLevel].LevelExp + ScoreTableScript.LevelExpList[nLevel - 1].LevelExp;
-		return nExp;				
+		return ScoreTableScript.LevelExpList[nLevel].LevelExp + ScoreTableScript.LevelExpList[nLevel - 1].LevelExp;				
 	}	
 	
 	public float CurrentBonusPercent()
@@ -684,9 +680,7 @@ public class GameDataManager : MonoBehaviour {
 			fScore *= 2;	
 		}
 		
-		int nExp = (int)fScore;
-		
-		return nExp;
+		return (int)fScore;
 	}
 
 	public int EarnGoldbyAttendance(int nAttendanceCount)
