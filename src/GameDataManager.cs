@@ -92,8 +92,8 @@ public class GameDataManager : MonoBehaviour {
 		GameObject objScoreTable = GameObject.Find("GameDataManager");
 		ScoreTableScript = objScoreTable.GetComponent<UserScoreTableScript>();
 		
-		GameObject objScoreComboTable = GameObject.Find("PuzzleManager");
-		PuzzleManagerScript = objScoreComboTable.GetComponent<PuzzleManager>();
+		GameObject objPuzzleManager = GameObject.Find("PuzzleManager");
+		PuzzleManagerScript = objPuzzleManager.GetComponent<PuzzleManager>();
 		
 		GameObject GUIManager = GameObject.Find("BugerpangGUIManager");
 		GUIManagerScript = GUIManager.GetComponent<GameGUIManager>();
