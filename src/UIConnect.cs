@@ -798,9 +798,9 @@ public class UIConnect : MonoBehaviour
 					string _leaderBoard = "HighScore";
 					string IosLeaderBoardState = MainRootScript.HighScore.ToString();
 					
-					AndroidJavaClass jo = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
-					AndroidJavaObject jc = jo.GetStatic<AndroidJavaObject>("currentActivity");
-					jc.Call("SetLeaderBoard", 
+					AndroidJavaClass jcUPlayer = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
+					AndroidJavaObject joActivity = jcUPlayer.GetStatic<AndroidJavaObject>("currentActivity");
+					joActivity.Call("SetLeaderBoard", 
 					        new object[3]
 					        { _leaderBoard, IosLeaderBoardState, false }
 					);
