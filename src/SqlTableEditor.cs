@@ -101,24 +101,24 @@ public class SqlTableEditor : MonoBehaviour
 	
 	void Awake()
     {
-		GameObject MainRootObj = GameObject.Find("MainRoot") as GameObject;
+		GameObject MainRootObj = GameObject.Find("MainRoot");
 		MainRootScript = MainRootObj.GetComponent<MainRoot>();
 		
-		GameObject GameDataManagerObj = GameObject.Find("GameDataManager") as GameObject;
+		GameObject GameDataManagerObj = GameObject.Find("GameDataManager");
 		DataManagerScript = GameDataManagerObj.GetComponent<GameDataManager>();
 		UserScoreTable = GameDataManagerObj.GetComponent<UserScoreTableScript>();
 		HeartMessageTableScript = GameDataManagerObj.GetComponent<UserHeartMessageTableScript>();
 		
-		GameObject StartMenuGUIObj = GameObject.Find("StartMenuGUI") as GameObject;
+		GameObject StartMenuGUIObj = GameObject.Find("StartMenuGUI");
 		UIStartMenuScript = StartMenuGUIObj.GetComponent<UIStartMenu>();
 		
-		GameObject RankChangeGUIObj = GameObject.Find("RankChangeGUI") as GameObject;
+		GameObject RankChangeGUIObj = GameObject.Find("RankChangeGUI");
 		UIRankChangeScript = RankChangeGUIObj.GetComponent<UIRankChange>();
 		
-		GameObject ConnectGUIObj = GameObject.Find("ConnectGUI") as GameObject;
+		GameObject ConnectGUIObj = GameObject.Find("ConnectGUI");
 		UIConnectScript = ConnectGUIObj.GetComponent<UIConnect>();
 		
-		GameObject StartRankGUIObj = GameObject.Find("StartRankGUI") as GameObject;
+		GameObject StartRankGUIObj = GameObject.Find("StartRankGUI");
 		UIStartRankScript = StartRankGUIObj.GetComponent<UIStartRank>();
     }
 
