@@ -218,8 +218,8 @@ public class MainRoot : MonoBehaviour
 		// Every native call goes through the current Unity activity, so the named Java methods
 		// must exist on that activity class.
 		AndroidJavaClass jcUPlayer		= new		AndroidJavaClass("com.unity3d.player.UnityPlayer");
-		AndroidJavaObject jo2			= jcUPlayer.GetStatic<AndroidJavaObject>("currentActivity");
-		jo2.Call("StartAdMob");
+		AndroidJavaObject joActivity	= jcUPlayer.GetStatic<AndroidJavaObject>("currentActivity");
+		joActivity.Call("StartAdMob");
 	}
 
 	void StartTStoreIAP()
@@ -242,43 +242,43 @@ public class MainRoot : MonoBehaviour
 	public void StartUserInfo()
 	{
 		AndroidJavaClass jcUPlayer		= new		AndroidJavaClass("com.unity3d.player.UnityPlayer");
-		AndroidJavaObject jo2			= jcUPlayer.GetStatic<AndroidJavaObject>("currentActivity");
-		jo2.Call("SetRequestGetUserInfo");
+		AndroidJavaObject joActivity	= jcUPlayer.GetStatic<AndroidJavaObject>("currentActivity");
+		joActivity.Call("SetRequestGetUserInfo");
 	}
 	public void StartRequestFriend()
 	{
 		AndroidJavaClass jcUPlayer		= new		AndroidJavaClass("com.unity3d.player.UnityPlayer");
-		AndroidJavaObject jo2			= jcUPlayer.GetStatic<AndroidJavaObject>("currentActivity");
-		jo2.Call("SetFriendRankingList");
+		AndroidJavaObject joActivity	= jcUPlayer.GetStatic<AndroidJavaObject>("currentActivity");
+		joActivity.Call("SetFriendRankingList");
 	
 	}
 	
 	public void StartInviteFriend()
 	{
 		AndroidJavaClass jcUPlayer		= new		AndroidJavaClass("com.unity3d.player.UnityPlayer");
-		AndroidJavaObject jo2			= jcUPlayer.GetStatic<AndroidJavaObject>("currentActivity");
-		jo2.Call("SetInviteTargetList");
+		AndroidJavaObject joActivity	= jcUPlayer.GetStatic<AndroidJavaObject>("currentActivity");
+		joActivity.Call("SetInviteTargetList");
 	}
 	
 	public void SetBasicImageList()
 	{
 		AndroidJavaClass jcUPlayer		= new		AndroidJavaClass("com.unity3d.player.UnityPlayer");
-		AndroidJavaObject jo2			= jcUPlayer.GetStatic<AndroidJavaObject>("currentActivity");
-		jo2.Call("SetBasicImageList");
+		AndroidJavaObject joActivity	= jcUPlayer.GetStatic<AndroidJavaObject>("currentActivity");
+		joActivity.Call("SetBasicImageList");
 	}
 
 	public void StartInviteFriendMessage(string id, string mdn)
 	{
 		AndroidJavaClass jcUPlayer		= new		AndroidJavaClass("com.unity3d.player.UnityPlayer");
-		AndroidJavaObject jo2			= jcUPlayer.GetStatic<AndroidJavaObject>("currentActivity");
-		jo2.Call("SetInviteTargetFriend", id, mdn);
+		AndroidJavaObject joActivity	= jcUPlayer.GetStatic<AndroidJavaObject>("currentActivity");
+		joActivity.Call("SetInviteTargetFriend", id, mdn);
 	}
 	
 	public void StartSendMessageFriend(string id, string mdn, string message)
 	{
 		AndroidJavaClass jcUPlayer		= new		AndroidJavaClass("com.unity3d.player.UnityPlayer");
-		AndroidJavaObject jo2			= jcUPlayer.GetStatic<AndroidJavaObject>("currentActivity");
-		jo2.Call("SetSendMessageFriend", id, mdn, message);
+		AndroidJavaObject joActivity	= jcUPlayer.GetStatic<AndroidJavaObject>("currentActivity");
+		joActivity.Call("SetSendMessageFriend", id, mdn, message);
 	}
 
 	/// <summary>
