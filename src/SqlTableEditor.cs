@@ -212,16 +212,16 @@ public class SqlTableEditor : MonoBehaviour
 				
 				MSWResultParser Parser = new MSWResultParser(WWWRequest.text);
 				MSWRecordSet ReadData = Parser.RecordSet;
-				int UserAutoID = 0;
+				int nInviteCountID = 0;
 				while(ReadData.Read() != false)
 				{
-					UserAutoID = System.Convert.ToInt32(ReadData.Fields["InviteCountID"].ToString());
+					nInviteCountID = System.Convert.ToInt32(ReadData.Fields["InviteCountID"].ToString());
 				}
 				
 				if(UserScoreTable.dicScoreTableList.ContainsKey(UserScoreTable.SendMessageFriendID) == true)
 				{
 					stUserScoreTable ScoreTable = UserScoreTable.dicScoreTableList[UserScoreTable.SendMessageFriendID];
-					ScoreTable.AutoID = UserAutoID;
+					ScoreTable.AutoID = nInviteCountID;
 				}
 			}
 		}
