@@ -107,27 +107,23 @@ public class UIUpgrade : MonoBehaviour
             {
 	                if(Days > 0)
 	                {
-			                string SeldomCountText = string.Format("{0}일 {1}시간", Days, Hours);
-			                DayFreePassCountLabel.text = SeldomCountText;
+			                DayFreePassCountLabel.text = string.Format("{0}일 {1}시간", Days, Hours);
 	                }
 	                else
 	                {
 		                if(Hours > 0)                   
 		                {
-				                string SeldomCountText = string.Format("{0}시간 {1}분", Hours, Minutes);
-				                DayFreePassCountLabel.text = SeldomCountText;
+				                DayFreePassCountLabel.text = string.Format("{0}시간 {1}분", Hours, Minutes);
 		                }
 		                else
 		                {
 			                if(Minutes > 0)
 					                {
-					                string SeldomCountText = string.Format("{0}분 {1}초", Minutes, Seconds);
-					                DayFreePassCountLabel.text = SeldomCountText;
+					                DayFreePassCountLabel.text = string.Format("{0}분 {1}초", Minutes, Seconds);
 			                }
 				                else
 				                {
-					                string SeldomCountText = string.Format("{0}초 남음", Seconds);
-					                DayFreePassCountLabel.text = SeldomCountText;
+					                DayFreePassCountLabel.text = string.Format("{0}초 남음", Seconds);
 				                }
 		                }
 	                }
@@ -146,27 +142,23 @@ public class UIUpgrade : MonoBehaviour
             {
             if(Days > 0)
             {
-                    string SeldomCountText = string.Format("{0}일 {1}시간", Days, Hours);
-	                    WeekFreePassCountLabel.text = SeldomCountText;
+	                    WeekFreePassCountLabel.text = string.Format("{0}일 {1}시간", Days, Hours);
             }
             else
             {
                     if(Hours > 0)                   
                     {
-                            string SeldomCountText = string.Format("{0}시간 {1}분", Hours, Minutes);
-                            WeekFreePassCountLabel.text = SeldomCountText;
+                            WeekFreePassCountLabel.text = string.Format("{0}시간 {1}분", Hours, Minutes);
                     }
                     else
                     {
                             if(Minutes > 0)
                             {
-                                    string SeldomCountText = string.Format("{0}분 {1}초", Minutes, Seconds);
-                                    WeekFreePassCountLabel.text = SeldomCountText;
+                                    WeekFreePassCountLabel.text = string.Format("{0}분 {1}초", Minutes, Seconds);
                             }
                             else
                             {
-                                    string SeldomCountText = string.Format("{0}초 남음", Seconds);
-                                    WeekFreePassCountLabel.text = SeldomCountText;
+                                    WeekFreePassCountLabel.text = string.Format("{0}초 남음", Seconds);
                             }
                     }
             }
