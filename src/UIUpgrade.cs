@@ -498,9 +498,7 @@ public class UIUpgrade : MonoBehaviour
 		
 			if(DataManagerScript.FeverUpgradeCount > 0)
 			{
-				string SeldomCountText = string.Format("{0} times", DataManagerScript.FeverUpgradeCount.ToString());
-
-				FeverCountLabel.text = SeldomCountText;
+				FeverCountLabel.text = string.Format("{0} times", DataManagerScript.FeverUpgradeCount.ToString());
 				FeverPriceSprite.enabled = false;
 				FeverCountLabel.enabled = true;
 
@@ -509,16 +507,13 @@ public class UIUpgrade : MonoBehaviour
 			else
 			{
 				UpgradeBuyObject[0].collider.enabled = true;
-				string SeldomCountText = string.Format("1000 Gold", DataManagerScript.FeverUpgradeCount.ToString());
-				FeverCountLabel.text = SeldomCountText;
+				FeverCountLabel.text = string.Format("1000 Gold", DataManagerScript.FeverUpgradeCount.ToString());
 				FeverCountLabel.enabled = true;
 			}
 	
 			if(DataManagerScript.HintUpgradeCount > 0)
 			{
-				string SeldomCountText = string.Format("{0} times", DataManagerScript.HintUpgradeCount.ToString());
-
-				HintCountLabel.text = SeldomCountText;
+				HintCountLabel.text = string.Format("{0} times", DataManagerScript.HintUpgradeCount.ToString());
 				HintPriceSprite.enabled = false;
 				HintCountLabel.enabled = true;
 
@@ -527,16 +522,13 @@ public class UIUpgrade : MonoBehaviour
 			else
 			{
 				UpgradeBuyObject[1].collider.enabled = true;
-				string SeldomCountText = string.Format("1200 Gold", DataManagerScript.HintUpgradeCount.ToString());
-				HintCountLabel.text = SeldomCountText;
+				HintCountLabel.text = string.Format("1200 Gold", DataManagerScript.HintUpgradeCount.ToString());
 				HintCountLabel.enabled = true;
 			}
 		
 			if(DataManagerScript.GoldUpgradeCount > 0)
 			{
-				string SeldomCountText = string.Format("{0} times", DataManagerScript.GoldUpgradeCount.ToString());
-
-				GoldUpgradeCountLabel.text = SeldomCountText;
+				GoldUpgradeCountLabel.text = string.Format("{0} times", DataManagerScript.GoldUpgradeCount.ToString());
 				GoldUpgradePriceSprite.enabled = false;
 				GoldUpgradeCountLabel.enabled = true;
 
@@ -545,16 +537,13 @@ public class UIUpgrade : MonoBehaviour
 			else
 			{
 				UpgradeBuyObject[2].collider.enabled = true;
-				string SeldomCountText = string.Format("1000 Gold", DataManagerScript.GoldUpgradeCount.ToString());
-				GoldUpgradeCountLabel.text = SeldomCountText;
+				GoldUpgradeCountLabel.text = string.Format("1000 Gold", DataManagerScript.GoldUpgradeCount.ToString());
 				GoldUpgradeCountLabel.enabled = true;
 			}
 		
 			if(DataManagerScript.ScoreUpgradeCount > 0)
 			{
-				string SeldomCountText = string.Format("{0} times", DataManagerScript.ScoreUpgradeCount.ToString());
-
-				ScoreCountLabel.text = SeldomCountText;
+				ScoreCountLabel.text = string.Format("{0} times", DataManagerScript.ScoreUpgradeCount.ToString());
 				ScorePriceSprite.enabled = false;
 				ScoreCountLabel.enabled = true;
 
@@ -563,16 +552,13 @@ public class UIUpgrade : MonoBehaviour
 			else
 			{
 				UpgradeBuyObject[3].collider.enabled = true;
-				string SeldomCountText = string.Format("1300 Gold", DataManagerScript.ScoreUpgradeCount.ToString());
-				ScoreCountLabel.text = SeldomCountText;
+				ScoreCountLabel.text = string.Format("1300 Gold", DataManagerScript.ScoreUpgradeCount.ToString());
 				ScoreCountLabel.enabled = true;
 			}
 		
 			if(DataManagerScript.ExpUpgradeCount > 0)
 			{
-				string SeldomCountText = string.Format("{0} times", DataManagerScript.ExpUpgradeCount.ToString());
-
-				ExpCountLabel.text = SeldomCountText;
+				ExpCountLabel.text = string.Format("{0} times", DataManagerScript.ExpUpgradeCount.ToString());
 				ExpPriceSprite.enabled = false;
 				ExpCountLabel.enabled = true;
 
@@ -581,16 +567,13 @@ public class UIUpgrade : MonoBehaviour
 			else
 			{
 				UpgradeBuyObject[6].collider.enabled = true;
-				string SeldomCountText = string.Format("1200 Gold", DataManagerScript.ExpUpgradeCount.ToString());
-				ExpCountLabel.text = SeldomCountText;
+				ExpCountLabel.text = string.Format("1200 Gold", DataManagerScript.ExpUpgradeCount.ToString());
 				ExpCountLabel.enabled = true;
 			}
 	
 			if(DataManagerScript.GameTimeUpgradeCount > 0)
 			{
-				string SeldomCountText = string.Format("{0} times", DataManagerScript.GameTimeUpgradeCount.ToString());
-
-				TimeCountLabel.text = SeldomCountText;
+				TimeCountLabel.text = string.Format("{0} times", DataManagerScript.GameTimeUpgradeCount.ToString());
 				TimePriceSprite.enabled = false;
 				TimeCountLabel.enabled = true;
 
@@ -599,16 +582,13 @@ public class UIUpgrade : MonoBehaviour
 			else
 			{
 				UpgradeBuyObject[4].collider.enabled = true;
-				string SeldomCountText = string.Format("1800 Gold", DataManagerScript.GameTimeUpgradeCount.ToString());
-				TimeCountLabel.text = SeldomCountText;
+				TimeCountLabel.text = string.Format("1800 Gold", DataManagerScript.GameTimeUpgradeCount.ToString());
 				TimeCountLabel.enabled = true;
 			}
 		
 			if(DataManagerScript.ScorePlusUpgradeCount > 0)
 			{
-				string SeldomCountText = string.Format("{0} times", DataManagerScript.ScorePlusUpgradeCount.ToString());
-
-				ScorePlusCountLabel.text = SeldomCountText;
+				ScorePlusCountLabel.text = string.Format("{0} times", DataManagerScript.ScorePlusUpgradeCount.ToString());
 				ScorePlusPriceSprite.enabled = false;
 				ScorePlusCountLabel.enabled = true;
 
@@ -617,8 +597,7 @@ public class UIUpgrade : MonoBehaviour
 			else
 			{
 				UpgradeBuyObject[5].collider.enabled = true;
-				string SeldomCountText = string.Format("2000 Gold", DataManagerScript.ScorePlusUpgradeCount.ToString());
-				ScorePlusCountLabel.text = SeldomCountText;
+				ScorePlusCountLabel.text = string.Format("2000 Gold", DataManagerScript.ScorePlusUpgradeCount.ToString());
 				ScorePlusCountLabel.enabled = true;
 			}
 		}
