@@ -428,8 +428,7 @@ public class UIStartMenu : MonoBehaviour {
 				
 				// The fill is taken from the truncated percentage, so the bar moves in
 				// whole-percent steps that match the label.
-				float _const = (float)nCurExpGauge * 0.01f;
-				CurrentExpSprite.fillAmount = _const;
+				CurrentExpSprite.fillAmount = (float)nCurExpGauge * 0.01f;
 			}
 			
 			
@@ -477,8 +476,7 @@ public class UIStartMenu : MonoBehaviour {
 					CurrentExpLabel.text = nCurExpGauge.ToString() + "%";
 					CurrentLevelLabel.text = PrevDrawCurrentLevel.ToString();
 					
-					float _const = (float)nCurExpGauge * 0.01f;
-					CurrentExpSprite.fillAmount = _const;			
+					CurrentExpSprite.fillAmount = (float)nCurExpGauge * 0.01f;			
 				}
 			
 			}		
@@ -735,8 +733,7 @@ public class UIStartMenu : MonoBehaviour {
 		CurrentExpLabel.text = nCurExpGauge.ToString() + "%";
 		CurrentLevelLabel.text = PrevDrawCurrentLevel.ToString();
 		
-		float _const = ((float)nCurExpGauge) * 0.01f;
-		CurrentExpSprite.fillAmount = _const;		
+		CurrentExpSprite.fillAmount = ((float)nCurExpGauge) * 0.01f;		
 
         // comma
         string tmp = DrawCurrentTotalGold.ToString();
