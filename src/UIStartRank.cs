@@ -234,23 +234,19 @@ public class UIStartRank : MonoBehaviour {
 			{
 				if(nDay > 0)
 				{
-					string totalTime = string.Format("{0}일 {1}시간 {2}분", nDay, nHour, nMinute);
-					RankWeekLabel.text = totalTime;
+					RankWeekLabel.text = string.Format("{0}일 {1}시간 {2}분", nDay, nHour, nMinute);
 				}
 				else if(nHour > 0)
 				{
-					string totalTime = string.Format("{0}시간 {1}분 {2}초", nHour, nMinute, nSecond);
-					RankWeekLabel.text = totalTime;
+					RankWeekLabel.text = string.Format("{0}시간 {1}분 {2}초", nHour, nMinute, nSecond);
 				}
 				else if(nMinute > 0)
 				{
-					string totalTime = string.Format("{0}분 {1}초 남음", nMinute, nSecond);
-					RankWeekLabel.text = totalTime;
+					RankWeekLabel.text = string.Format("{0}분 {1}초 남음", nMinute, nSecond);
 				}
 				else
 				{
-					string totalTime = string.Format("{0}초 남음", nSecond);
-					RankWeekLabel.text = totalTime;
+					RankWeekLabel.text = string.Format("{0}초 남음", nSecond);
 				}
 			}
 			
