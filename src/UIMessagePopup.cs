@@ -95,7 +95,7 @@ public class UIMessagePopup : MonoBehaviour {
         FriendTableScript = Object_DataManager.GetComponent<UserFriendTableScript>();
         ScoreTableScript = Object_DataManager.GetComponent<UserScoreTableScript>();
 
-		GameObject Object_BugerpangGUIManager = GameObject.Find("BugerpangGUIManager") as GameObject;
+		GameObject Object_BugerpangGUIManager = GameObject.Find("BugerpangGUIManager");
         GUIManagerScript = Object_BugerpangGUIManager.GetComponent<GameGUIManager>();
 
         GameObject Object_StartRankGUI = GameObject.Find("StartRankGUI");
@@ -591,13 +591,13 @@ public class UIMessagePopup : MonoBehaviour {
     /// </summary>
     UISprite GetSpriteObjectComponent(string ObjectName)
     {
-        GameObject ObjSprite = GameObject.Find(ObjectName) as GameObject;
+        GameObject ObjSprite = GameObject.Find(ObjectName);
         return ObjSprite.GetComponent<UISprite>();
     }
 
     UILabel GetLabelObjectComponent(string ObjectName)
     {
-        GameObject ObjLabel = GameObject.Find(ObjectName) as GameObject;
+        GameObject ObjLabel = GameObject.Find(ObjectName);
         return ObjLabel.GetComponent<UILabel>();
     }
 
