@@ -159,18 +159,15 @@ public class UIMessagePopup : MonoBehaviour {
                         // and 5 seconds shows 5 seconds.
                         if(Hour > 0 )
                         {
-                            string LeftTime = string.Format("남은 시간 : {0}시간 {1}분 {2}초", Hour, Min, Sec);
-                            MissionLeftTimeLabel.text = LeftTime;
+                            MissionLeftTimeLabel.text = string.Format("남은 시간 : {0}시간 {1}분 {2}초", Hour, Min, Sec);
                         }
                         else if(Min > 0 ) 
                         {
-                            string LeftTime = string.Format("남은 시간 : {0}분 {1}초", Min, Sec);
-                            MissionLeftTimeLabel.text = LeftTime;
+                            MissionLeftTimeLabel.text = string.Format("남은 시간 : {0}분 {1}초", Min, Sec);
                         }
                         else
                         {
-                            string LeftTime = string.Format("남은 시간 : {0}초", Sec);
-                            MissionLeftTimeLabel.text = LeftTime;
+                            MissionLeftTimeLabel.text = string.Format("남은 시간 : {0}초", Sec);
                         }
                     }
                 }
