@@ -74,7 +74,7 @@ public class UIUserFriend : MonoBehaviour {
 			UserImageSprite.mainTexture = UserFriendInfo.UserImageTexture;
 		}
 		
-		UIButtonMessage[] UIButtonArray = GetComponentsInChildren<UIButtonMessage>() as UIButtonMessage[];	
+		UIButtonMessage[] UIButtonArray = GetComponentsInChildren<UIButtonMessage>();	
 		for(int i=0,imax = UIButtonArray.Length ; i < imax ; ++i)
 		{
 			UIButtonArray[i].target = gameObject;

@@ -277,7 +277,7 @@ public class UIUserRank : MonoBehaviour {
 			UserImageSprite.mainTexture = UserScoreInfo.UserImageTexture;
 		}
 		
-		UIButtonMessage[] UIButtonArray = GetComponentsInChildren<UIButtonMessage>() as UIButtonMessage[];	
+		UIButtonMessage[] UIButtonArray = GetComponentsInChildren<UIButtonMessage>();	
 		for(int i=0,imax = UIButtonArray.Length ; i < imax ; ++i)
 		{
 			UIButtonArray[i].target = gameObject;
@@ -466,14 +466,14 @@ public class UIUserRank : MonoBehaviour {
 					if(ScoreTableScript.dicScoreTableList.ContainsKey(MainRootScript.UniqueName) == true)
 					{
 						stUserScoreTable ScoreTable;
-						ScoreTable = (stUserScoreTable)ScoreTableScript.dicScoreTableList[MainRootScript.UniqueName];
+						ScoreTable = ScoreTableScript.dicScoreTableList[MainRootScript.UniqueName];
 						ScoreTable.userMessageYn = "N";
 					}
 					
 					if(ScoreTableScript.dicFriendTableList.ContainsKey(MainRootScript.UniqueName) == true)
 					{
 						stUserScoreTable ScoreTable;
-						ScoreTable = (stUserScoreTable)ScoreTableScript.dicFriendTableList[MainRootScript.UniqueName];
+						ScoreTable = ScoreTableScript.dicFriendTableList[MainRootScript.UniqueName];
 						ScoreTable.userMessageYn = "N";
 					}
 					
@@ -492,14 +492,14 @@ public class UIUserRank : MonoBehaviour {
 					if(ScoreTableScript.dicScoreTableList.ContainsKey(MainRootScript.UniqueName) == true)
 					{
 						stUserScoreTable ScoreTable;
-						ScoreTable = (stUserScoreTable)ScoreTableScript.dicScoreTableList[MainRootScript.UniqueName];
+						ScoreTable = ScoreTableScript.dicScoreTableList[MainRootScript.UniqueName];
 						ScoreTable.userMessageYn = "Y";
 					}
 					
 					if(ScoreTableScript.dicFriendTableList.ContainsKey(MainRootScript.UniqueName) == true)
 					{
 						stUserScoreTable ScoreTable;
-						ScoreTable = (stUserScoreTable)ScoreTableScript.dicFriendTableList[MainRootScript.UniqueName];
+						ScoreTable = ScoreTableScript.dicFriendTableList[MainRootScript.UniqueName];
 						ScoreTable.userMessageYn = "Y";
 					}
 					
