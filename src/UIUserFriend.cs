@@ -31,8 +31,7 @@ public class UIUserFriend : MonoBehaviour {
 			if(LabelArray[i].name == "InviteMessageLabel")
 			{
 				InviteMessageLabel = LabelArray[i];
-				string MessageLabel = string.Format("{0}님\n초대하고 [FE8600]버거[-]받기",UserFriendInfo.userName);
-				InviteMessageLabel.text = MessageLabel;
+				InviteMessageLabel.text = string.Format("{0}님\n초대하고 [FE8600]버거[-]받기",UserFriendInfo.userName);
 			}
 		}
 		
