@@ -33,10 +33,10 @@ public class UIAddFriend : MonoBehaviour {
         }
     }
     void UpdateFriendList() {
-        int nTemp = (int)(UIStartRankScript.DragPanel.transform.localPosition.y / 660f);
-        if (nTemp != nCurrentListPos) {
-            if (nTemp < 0) return;
-            if (nTemp > nCurrentListPos) {
+        int nUpdatePos = (int)(UIStartRankScript.DragPanel.transform.localPosition.y / 660f);
+        if (nUpdatePos != nCurrentListPos) {
+            if (nUpdatePos < 0) return;
+            if (nUpdatePos > nCurrentListPos) {
                 nCurrentListPos++;
                 int nCurrentEnd = 20 + (nCurrentListPos-1) * 10;
                 int nListEnd = nCurrentEnd + 10;
@@ -74,7 +74,7 @@ public class UIAddFriend : MonoBehaviour {
                     }
                 }
             }
-            else if (nTemp < nCurrentListPos) {
+            else if (nUpdatePos < nCurrentListPos) {
                 nCurrentListPos--;
                 int nListStart = nCurrentListPos * 10;
                 int nListEnd = nListStart + 10;
