@@ -38,19 +38,19 @@ public class UIAddFriend : MonoBehaviour {
             if (nUpdatePos < 0) return;
             if (nUpdatePos > nCurrentListPos) {
                 nCurrentListPos++;
-                int nCurrentEnd = 20 + (nCurrentListPos-1) * 10;
-                int nListEnd = nCurrentEnd + 10;
+                int nListStart = 20 + (nCurrentListPos-1) * 10;
+                int nListEnd = nListStart + 10;
                 int nCurrentStart = (nCurrentListPos-1) * 10;
-                int nListStart = nCurrentStart + 10;
+                int nCurrentEnd = nCurrentStart + 10;
                 if (nCurrentStart < 0) nCurrentStart = 0;
 
                 if(nListEnd > TotalInviteFriendList.Count) {
                     nListEnd = TotalInviteFriendList.Count;
-                    nListStart = 0;
+                    nCurrentEnd = 0;
                 }
                 
                 Vector3 objScale = new Vector3(1, 1, 1);
-                for (int i = nCurrentEnd; i < nListEnd; i++) {
+                for (int i = nListStart; i < nListEnd; i++) {
                     if (!CurrentInviteFriendList.ContainsKey(i)) {
                         Vector3 objPos = TotalInviteFriendList[i].ListPos;
                         GameObject InviteFriend = (GameObject)Instantiate(InviteFriendPrefab);
@@ -64,7 +64,7 @@ public class UIAddFriend : MonoBehaviour {
                         CurrentInviteFriendList.Add(i, InviteFriend);
                     }
                 }
-                for (int i = nCurrentStart; i < nListStart; i++) {
+                for (int i = nCurrentStart; i < nCurrentEnd; i++) {
                     if (CurrentInviteFriendList.ContainsKey(i)) {
                         UIUserFriend UIUserInviteFriendScript = CurrentInviteFriendList[i].GetComponent<UIUserFriend>();
                         UIUserInviteFriendScript.Release();
