@@ -131,11 +131,11 @@ public class UIAddFriend : MonoBehaviour {
         if (FriendTableScript.dicFriendTableList.Count > 0) {
             foreach (KeyValuePair<string, UserFriendTable> UserData in FriendTableScript.dicFriendTableList) {
                 Vector3 objPos = new Vector3(0f, offsetPosY, 0f);
-                InviteFriendData temp = new InviteFriendData();
-                temp.nListID = UserPos;
-                temp.ListPos = objPos;
-                temp.FriendTable = UserData.Value;
-                TotalInviteFriendList.Add(temp);
+                InviteFriendData friendData = new InviteFriendData();
+                friendData.nListID = UserPos;
+                friendData.ListPos = objPos;
+                friendData.FriendTable = UserData.Value;
+                TotalInviteFriendList.Add(friendData);
                 UserPos++;
                 offsetPosY -= 66f;
             }
