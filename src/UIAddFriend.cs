@@ -33,24 +33,24 @@ public class UIAddFriend : MonoBehaviour {
         }
     }
     void UpdateFriendList() {
-        int nTemp = (int)(UIStartRankScript.DragPanel.transform.localPosition.y / 660f);
-        if (nTemp != nCurrentListPos) {
-            if (nTemp < 0) return;
-            if (nTemp > nCurrentListPos) {
+        int nUpdatePos = (int)(UIStartRankScript.DragPanel.transform.localPosition.y / 660f);
+        if (nUpdatePos != nCurrentListPos) {
+            if (nUpdatePos < 0) return;
+            if (nUpdatePos > nCurrentListPos) {
                 nCurrentListPos++;
-                int nCurrentEnd = 20 + (nCurrentListPos-1) * 10;
-                int nListEnd = nCurrentEnd + 10;
+                int nListStart = 20 + (nCurrentListPos-1) * 10;
+                int nListEnd = nListStart + 10;
                 int nCurrentStart = (nCurrentListPos-1) * 10;
-                int nListStart = nCurrentStart + 10;
+                int nCurrentEnd = nCurrentStart + 10;
                 if (nCurrentStart < 0) nCurrentStart = 0;
 
                 if(nListEnd > TotalInviteFriendList.Count) {
                     nListEnd = TotalInviteFriendList.Count;
-                    nListStart = 0;
+                    nCurrentEnd = 0;
                 }
                 
                 Vector3 objScale = new Vector3(1, 1, 1);
-                for (int i = nCurrentEnd; i < nListEnd; i++) {
+                for (int i = nListStart; i < nListEnd; i++) {
                     if (!CurrentInviteFriendList.ContainsKey(i)) {
                         Vector3 objPos = TotalInviteFriendList[i].ListPos;
                         GameObject InviteFriend = (GameObject)Instantiate(InviteFriendPrefab);
@@ -64,7 +64,7 @@ public class UIAddFriend : MonoBehaviour {
                         CurrentInviteFriendList.Add(i, InviteFriend);
                     }
                 }
-                for (int i = nCurrentStart; i < nListStart; i++) {
+                for (int i = nCurrentStart; i < nCurrentEnd; i++) {
                     if (CurrentInviteFriendList.ContainsKey(i)) {
                         UIUserFriend UIUserInviteFriendScript = CurrentInviteFriendList[i].GetComponent<UIUserFriend>();
                         UIUserInviteFriendScript.Release();
@@ -74,7 +74,7 @@ public class UIAddFriend : MonoBehaviour {
                     }
                 }
             }
-            else if (nTemp < nCurrentListPos) {
+            else if (nUpdatePos < nCurrentListPos) {
                 nCurrentListPos--;
                 int nListStart = nCurrentListPos * 10;
                 int nListEnd = nListStart + 10;
@@ -131,11 +131,11 @@ public class UIAddFriend : MonoBehaviour {
         if (FriendTableScript.dicFriendTableList.Count > 0) {
             foreach (KeyValuePair<string, UserFriendTable> UserData in FriendTableScript.dicFriendTableList) {
                 Vector3 objPos = new Vector3(0f, offsetPosY, 0f);
-                InviteFriendData temp = new InviteFriendData();
-                temp.nListID = UserPos;
-                temp.ListPos = objPos;
-                temp.FriendTable = UserData.Value;
-                TotalInviteFriendList.Add(temp);
+                InviteFriendData friendData = new InviteFriendData();
+                friendData.nListID = UserPos;
+                friendData.ListPos = objPos;
+                friendData.FriendTable = UserData.Value;
+                TotalInviteFriendList.Add(friendData);
                 UserPos++;
                 offsetPosY -= 66f;
             }

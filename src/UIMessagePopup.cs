@@ -95,7 +95,7 @@ public class UIMessagePopup : MonoBehaviour {
         FriendTableScript = Object_DataManager.GetComponent<UserFriendTableScript>();
         ScoreTableScript = Object_DataManager.GetComponent<UserScoreTableScript>();
 
-		GameObject Object_BugerpangGUIManager = GameObject.Find("BugerpangGUIManager") as GameObject;
+		GameObject Object_BugerpangGUIManager = GameObject.Find("BugerpangGUIManager");
         GUIManagerScript = Object_BugerpangGUIManager.GetComponent<GameGUIManager>();
 
         GameObject Object_StartRankGUI = GameObject.Find("StartRankGUI");
@@ -159,18 +159,15 @@ public class UIMessagePopup : MonoBehaviour {
                         // and 5 seconds shows 5 seconds.
                         if(Hour > 0 )
                         {
-                            string LeftTime = string.Format("남은 시간 : {0}시간 {1}분 {2}초", Hour, Min, Sec);
-                            MissionLeftTimeLabel.text = LeftTime;
+                            MissionLeftTimeLabel.text = string.Format("남은 시간 : {0}시간 {1}분 {2}초", Hour, Min, Sec);
                         }
                         else if(Min > 0 ) 
                         {
-                            string LeftTime = string.Format("남은 시간 : {0}분 {1}초", Min, Sec);
-                            MissionLeftTimeLabel.text = LeftTime;
+                            MissionLeftTimeLabel.text = string.Format("남은 시간 : {0}분 {1}초", Min, Sec);
                         }
                         else
                         {
-                            string LeftTime = string.Format("남은 시간 : {0}초", Sec);
-                            MissionLeftTimeLabel.text = LeftTime;
+                            MissionLeftTimeLabel.text = string.Format("남은 시간 : {0}초", Sec);
                         }
                     }
                 }
@@ -591,13 +588,13 @@ public class UIMessagePopup : MonoBehaviour {
     /// </summary>
     UISprite GetSpriteObjectComponent(string ObjectName)
     {
-        GameObject ObjSprite = GameObject.Find(ObjectName) as GameObject;
+        GameObject ObjSprite = GameObject.Find(ObjectName);
         return ObjSprite.GetComponent<UISprite>();
     }
 
     UILabel GetLabelObjectComponent(string ObjectName)
     {
-        GameObject ObjLabel = GameObject.Find(ObjectName) as GameObject;
+        GameObject ObjLabel = GameObject.Find(ObjectName);
         return ObjLabel.GetComponent<UILabel>();
     }
 
