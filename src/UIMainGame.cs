@@ -983,21 +983,21 @@ public class UIMainGame : MonoBehaviour {
 	{
 		Vector3 vcPos = vcLastPos;
 		
-		if(vcPos.x < (float)-110)
+		if(vcPos.x < -110)
 		{
-			vcPos.x = (float)-110;
+			vcPos.x = -110;
 		}
 		
-		if(vcPos.x > (float)93)
+		if(vcPos.x > 93)
 		{
-			vcPos.x = (float)93;
+			vcPos.x = 93;
 		}
 		
-		vcPos.y += (float)55;
+		vcPos.y += 55;
 		
 		InGameComboObject.transform.localPosition = vcPos;
 
-		vcPos.y -= (float)45.5f;
+		vcPos.y -= 45.5f;
 		
 		EarnScoreObject.transform.localPosition = vcPos;
 		
@@ -1031,7 +1031,7 @@ public class UIMainGame : MonoBehaviour {
 	{
 		Vector3 vcPos = InGameComboObject.transform.localPosition;
 		
-		vcPos.y += (float)65;
+		vcPos.y += 65;
 		TweenPosition tpos = TweenPosition.Begin(InGameComboObject, 0.4f, vcPos);
 		tpos.method = UITweener.Method.EaseOut;
 	}
@@ -1071,7 +1071,7 @@ public class UIMainGame : MonoBehaviour {
 	{
 		Vector3 vcPos = EarnScoreObject.transform.localPosition;
 		
-		vcPos.y += (float)45;
+		vcPos.y += 45;
 		TweenPosition tpos = TweenPosition.Begin(EarnScoreObject, 0.4f, vcPos);
 		tpos.method = UITweener.Method.EaseOut;		
 	}	
@@ -1194,7 +1194,7 @@ public class UIMainGame : MonoBehaviour {
 			bInGameHelp = true;
 			GameDataManagerScript.HelpPage = false;
 			
-			MainRootScript.ModifyXml("/root/GameOption", "HELP", (int)0);
+			MainRootScript.ModifyXml("/root/GameOption", "HELP", 0);
 		}
 		else
 		{
