@@ -40,13 +40,13 @@ public class UIRankChange : MonoBehaviour
 	// Use this for initialization
 	void Start () 
 	{
-		GameObject MainRootObject = GameObject.Find ("MainRoot") as GameObject;
+		GameObject MainRootObject = GameObject.Find ("MainRoot");
 		MainRootScript = MainRootObject.GetComponent<MainRoot>();
 		
-		GameObject GuiManagerObject = GameObject.Find ("BugerpangGUIManager") as GameObject;
+		GameObject GuiManagerObject = GameObject.Find ("BugerpangGUIManager");
 		GUIManagerScript = GuiManagerObject.GetComponent<GameGUIManager>();
 		
-		GameObject DataManagerObject = GameObject.Find ("GameDataManager") as GameObject;
+		GameObject DataManagerObject = GameObject.Find ("GameDataManager");
 		DataManagerScript = DataManagerObject.GetComponent<GameDataManager>();
 		
 		ScoreTableScript = DataManagerObject.GetComponent<UserScoreTableScript>();
@@ -83,7 +83,7 @@ public class UIRankChange : MonoBehaviour
 	
 	public void OnRankChangeClick()
 	{
-		GameObject SoundObject = GameObject.Find ("GUISound") as GameObject;
+		GameObject SoundObject = GameObject.Find ("GUISound");
 		GUISound GuiSoundScript = SoundObject.GetComponent<GUISound>();
 		GuiSoundScript.UIButtonSound();
 		
@@ -114,13 +114,13 @@ public class UIRankChange : MonoBehaviour
 	
 	private UISprite GetSpriteObjectComponent(string ObjectName)
 	{
-		GameObject uiObject = GameObject.Find(ObjectName) as GameObject;
+		GameObject uiObject = GameObject.Find(ObjectName);
 		return uiObject.GetComponent<UISprite>();
 	}
 	
 	private UILabel GetLabelObjectComponent(string ObjectName)
 	{
-		GameObject uiObject = GameObject.Find(ObjectName) as GameObject;
+		GameObject uiObject = GameObject.Find(ObjectName);
 		return uiObject.GetComponent<UILabel>();
 	}
 	
@@ -140,13 +140,13 @@ public class UIRankChange : MonoBehaviour
 	public void SetRankChangePage()
 	{
 		// The bottom menu slides down out of view while the popup is open.
-		GameObject BottomMenuObject = GameObject.Find ("MainSceneBottomObject") as GameObject;
+		GameObject BottomMenuObject = GameObject.Find ("MainSceneBottomObject");
 		TweenPosition TweenPos = TweenPosition.Begin(BottomMenuObject, 0.15f, new Vector3(0, -150.0f, -1.0f));
 		TweenPos.method = UITweener.Method.EaseOut;
 		
-		RankChangeObject		= GameObject.Find ("RankChangeObject") as GameObject;
-		RankChangeObject2		= GameObject.Find ("RankChangeObject2") as GameObject;
-		RankChangePopupObject	= GameObject.Find ("RankChangePopupObject") as GameObject;
+		RankChangeObject		= GameObject.Find ("RankChangeObject");
+		RankChangeObject2		= GameObject.Find ("RankChangeObject2");
+		RankChangePopupObject	= GameObject.Find ("RankChangePopupObject");
 		
 		RankShineSprite = GetSpriteObjectComponent("RankShineSprite");
 		

@@ -68,19 +68,19 @@ public class UIResult : MonoBehaviour
 	// Use this for initialization
 	void Start () 
 	{
-		GameObject MainRootObject = GameObject.Find ("MainRoot") as GameObject;
+		GameObject MainRootObject = GameObject.Find ("MainRoot");
 		MainRootScript = MainRootObject.GetComponent<MainRoot>();
 		
-		GameObject GuiManagerObject = GameObject.Find ("BugerpangGUIManager") as GameObject;
+		GameObject GuiManagerObject = GameObject.Find ("BugerpangGUIManager");
 		GUIManagerScript = GuiManagerObject.GetComponent<GameGUIManager>();
 		
-		GameObject DataManagerObject = GameObject.Find ("GameDataManager") as GameObject;
+		GameObject DataManagerObject = GameObject.Find ("GameDataManager");
 		DataManagerScript = DataManagerObject.GetComponent<GameDataManager>();
 		
-		GameObject StartMenuObject = GameObject.Find ("StartMenuGUI") as GameObject;
+		GameObject StartMenuObject = GameObject.Find ("StartMenuGUI");
 		UIStartMenuScript = StartMenuObject.GetComponent<UIStartMenu>();
 		
-		GameObject PuzzleManagerObject = GameObject.Find ("PuzzleManager") as GameObject;
+		GameObject PuzzleManagerObject = GameObject.Find ("PuzzleManager");
 		PuzzleManagerScript = PuzzleManagerObject.GetComponent<PuzzleManager>();
 	}
 	
@@ -256,11 +256,11 @@ public class UIResult : MonoBehaviour
 				bBestSprite = true;
 				ResultBestSprite.enabled = true;
 				
-				GameObject SoundObject = GameObject.Find("GUIExtraSound") as GameObject;
+				GameObject SoundObject = GameObject.Find("GUIExtraSound");
 				GUIExtraSound ExtraSoundScript = SoundObject.GetComponent<GUIExtraSound>();
 				ExtraSoundScript.BestScoreVoiceSound();
 				
-				SoundObject = GameObject.Find ("GUISound") as GameObject;
+				SoundObject = GameObject.Find ("GUISound");
 				GUISound SoundScript = SoundObject.GetComponent<GUISound>();
 				SoundScript.BestScoreSound();
 			
@@ -366,13 +366,13 @@ public class UIResult : MonoBehaviour
 	
 	private UISprite GetSpriteObjectComponent(string ObjectName)
 	{
-		GameObject uiObject = GameObject.Find(ObjectName) as GameObject;
+		GameObject uiObject = GameObject.Find(ObjectName);
 		return uiObject.GetComponent<UISprite>();
 	}
 	
 	private UILabel GetLabelObjectComponent(string ObjectName)
 	{
-		GameObject uiObject = GameObject.Find(ObjectName) as GameObject;
+		GameObject uiObject = GameObject.Find(ObjectName);
 		return uiObject.GetComponent<UILabel>();
 	}
 
@@ -443,8 +443,8 @@ public class UIResult : MonoBehaviour
 		LevelBonusLabel		= GetLabelObjectComponent("LevelBonusLabel");
 		TotalScoreLabel		= GetLabelObjectComponent("TotalScoreLabel");
 		
-		ResultGoldObject	= GameObject.Find("ResultGoldObject") as GameObject;
-		ResultLevelStarObject = GameObject.Find("ResultLevelStarObject") as GameObject;
+		ResultGoldObject	= GameObject.Find("ResultGoldObject");
+		ResultLevelStarObject = GameObject.Find("ResultLevelStarObject");
 		
 		ResultGoldSprite	= GetSpriteObjectComponent("ResultGoldSprite");
 		ResultLevelStarSprite = GetSpriteObjectComponent("ResultLevelStarSprite");
@@ -456,7 +456,7 @@ public class UIResult : MonoBehaviour
 		ResultLevelStarSprite.enabled = false;
 		
 		bBestSprite = false;
-		ResultBestObject	= GameObject.Find("ResultBestObject") as GameObject;
+		ResultBestObject	= GameObject.Find("ResultBestObject");
 		ResultBestSprite	= GetSpriteObjectComponent("ResultBestSprite");
 		ResultBestSprite.enabled = false;
 		
