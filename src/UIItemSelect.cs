@@ -289,13 +289,13 @@ public class UIItemSelect : MonoBehaviour
 	private UISprite GetSpriteObjectComponent(string ObjectName)
 	{
 		GameObject SpriteTempObject = GameObject.Find(ObjectName);
-		return (UISprite)SpriteTempObject.GetComponent<UISprite>();
+		return SpriteTempObject.GetComponent<UISprite>();
 	}
 	
 	private UILabel GetLabelObjectComponent(string ObjectName)
 	{
 		GameObject LabelTempObject = GameObject.Find(ObjectName);
-		return (UILabel)LabelTempObject.GetComponent<UILabel>();
+		return LabelTempObject.GetComponent<UILabel>();
 	}
 	
 	public void DestroyItemSelectPage()
