@@ -498,13 +498,13 @@ public class UIMainGame : MonoBehaviour {
 				if(fMainGameTimer -GameDealyTimeValue <= 10)
 				{
 					bLeftGameTimeSound = true;
-					GameObject GUIExtraSoundObject 			= GameObject.Find("GUISubSound");
-					GUISubSound GUIExtraSoundScript 		= GUIExtraSoundObject.GetComponent<GUISubSound>();
-					GUIExtraSoundScript.LeftTimeSound();
+					GameObject SoundObject 			= GameObject.Find("GUISubSound");
+					GUISubSound GUISubSoundScript 		= SoundObject.GetComponent<GUISubSound>();
+					GUISubSoundScript.LeftTimeSound();
 					
-					GUIExtraSoundObject 	= GameObject.Find("GUIExtraSound");
-					GUIExtraSound GUIExtraSoundScript1	= GUIExtraSoundObject.GetComponent<GUIExtraSound>();
-					GUIExtraSoundScript1.LeftTimeVoiceSound();
+					SoundObject 	= GameObject.Find("GUIExtraSound");
+					GUIExtraSound GUIExtraSoundScript	= SoundObject.GetComponent<GUIExtraSound>();
+					GUIExtraSoundScript.LeftTimeVoiceSound();
 				
 					
 				}
@@ -514,9 +514,9 @@ public class UIMainGame : MonoBehaviour {
 			// LastPangGame, where the bonus order starts once that pause has run out.
 			if((fMainGameTimer - GameDealyTimeValue) <= 0)
 			{
-				GameObject GUIExtraSoundObject 			= GameObject.Find("GUISubSound");
-				GUISubSound GUIExtraSoundScript 		= GUIExtraSoundObject.GetComponent<GUISubSound>();
-				GUIExtraSoundScript.LeftTimeStopSound();
+				GameObject SoundObject 			= GameObject.Find("GUISubSound");
+				GUISubSound GUISubSoundScript 		= SoundObject.GetComponent<GUISubSound>();
+				GUISubSoundScript.LeftTimeStopSound();
 				
 				fMainGameTimer = 0;
 				DisableFever();
@@ -535,9 +535,9 @@ public class UIMainGame : MonoBehaviour {
 				LastOrderTweenScale.method = UITweener.Method.EaseOut;
 				TweenScale.Begin(InGameLastOrderObject, 0.3f, new Vector3(1, 1, 1));
 				
-				GUIExtraSoundObject 			= GameObject.Find("GUIExtraSound");
-				GUIExtraSound GUIExtraSoundScript1	= GUIExtraSoundObject.GetComponent<GUIExtraSound>();
-				GUIExtraSoundScript1.LastOrderVoiceSound();
+				SoundObject 			= GameObject.Find("GUIExtraSound");
+				GUIExtraSound GUIExtraSoundScript	= SoundObject.GetComponent<GUIExtraSound>();
+				GUIExtraSoundScript.LastOrderVoiceSound();
 				
 				MainRootScript.OnActiveMainGameEventChanged(MainRoot.MainGameEventChangeReason.LastPangGame);
 			}
@@ -592,9 +592,9 @@ public class UIMainGame : MonoBehaviour {
 					// last-order sprite afterwards.
 					if(bLastPangStart == false)
 					{
-						GameObject GUIExtraSoundObject 			= GameObject.Find("GUISubSound");
-						GUISubSound GUIExtraSoundScript 		= GUIExtraSoundObject.GetComponent<GUISubSound>();
-						GUIExtraSoundScript.LeftTimeLoopSound();
+						GameObject GUISubSoundObject 			= GameObject.Find("GUISubSound");
+						GUISubSound GUISubSoundScript 		= GUISubSoundObject.GetComponent<GUISubSound>();
+						GUISubSoundScript.LeftTimeLoopSound();
 						
 						PuzzleManagerScript.SetLastOrder();					
 						bLastPangStart = true;			
@@ -790,9 +790,9 @@ public class UIMainGame : MonoBehaviour {
 	//-------------------------------------------------------------------------------
 	public void SetEndGame()
 	{
-		GameObject GUIExtraSoundObject 			= GameObject.Find("GUISubSound");
-		GUISubSound GUIExtraSoundScript 		= GUIExtraSoundObject.GetComponent<GUISubSound>();
-		GUIExtraSoundScript.LeftTimeStopSound();
+		GameObject GUISubSoundObject 			= GameObject.Find("GUISubSound");
+		GUISubSound GUISubSoundScript 		= GUISubSoundObject.GetComponent<GUISubSound>();
+		GUISubSoundScript.LeftTimeStopSound();
 				
 		InGameTimeOverSprite.enabled = true;
 
