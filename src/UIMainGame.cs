@@ -1275,14 +1275,14 @@ public class UIMainGame : MonoBehaviour {
 			ItemSlotSprite[i].enabled = false;		
 		}		
 		
-		GameObject GameObject2 = GameObject.Find("FeverTimeBarSprite");
-		FeverTimeBarSprite = GameObject2.GetComponent<UIFilledSprite>();			
+		GameObject FeverTimeBarObject = GameObject.Find("FeverTimeBarSprite");
+		FeverTimeBarSprite = FeverTimeBarObject.GetComponent<UIFilledSprite>();			
 		
-		GameObject2 = GameObject.Find("DoubleFeverTimeBarSprite");
-		DoubleFeverTimeBarSprite = GameObject2.GetComponent<UIFilledSprite>();		
+		FeverTimeBarObject = GameObject.Find("DoubleFeverTimeBarSprite");
+		DoubleFeverTimeBarSprite = FeverTimeBarObject.GetComponent<UIFilledSprite>();		
 		
-		GameObject2 = GameObject.Find("TripleFeverTimeBarSprite");
-		TripleFeverTimeBarSprite = GameObject2.GetComponent<UIFilledSprite>();		
+		FeverTimeBarObject = GameObject.Find("TripleFeverTimeBarSprite");
+		TripleFeverTimeBarSprite = FeverTimeBarObject.GetComponent<UIFilledSprite>();		
 				
 		// Render MainGame Extra Puzzle Texture
 		for (int a = 0; a < (int)PuzzleTextureNameList.TotalCount-1;a++)
