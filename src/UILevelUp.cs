@@ -140,9 +140,7 @@ public class UILevelUp : MonoBehaviour {
 		BonusTemp *= 100.0f;
 		int Temp = (int)BonusTemp;
 		
-		string BonusTempString = Temp.ToString();
-		
-		LevelExpBonusLabel.text = BonusTempString;
+		LevelExpBonusLabel.text = Temp.ToString();
 		bResultShine = true;
 		nDrawShine = 0;
 		fShineSec = 0.0f;
