@@ -89,13 +89,13 @@ public class UILevelUp : MonoBehaviour {
 	{
 		// 상단 위치 조정
 		GameObject MainSceneTopObject = GameObject.Find("MainSceneTopObject");
-		TweenPosition Tween1 = TweenPosition.Begin(MainSceneTopObject, 0.15f, new Vector3(0.0f, 0.0f, -1.0f));
-		Tween1.method = UITweener.Method.EaseOut;
+		TweenPosition TopTween = TweenPosition.Begin(MainSceneTopObject, 0.15f, new Vector3(0.0f, 0.0f, -1.0f));
+		TopTween.method = UITweener.Method.EaseOut;
 		
 		// 하단 위치 조정
 		GameObject MainSceneBottomObject = GameObject.Find("MainSceneBottomObject");
-		TweenPosition Tween2 = TweenPosition.Begin(MainSceneBottomObject, 0.15f, new Vector3(0.0f, 0.0f, -1.0f));
-		Tween2.method = UITweener.Method.EaseOut;
+		TweenPosition BottomTween = TweenPosition.Begin(MainSceneBottomObject, 0.15f, new Vector3(0.0f, 0.0f, -1.0f));
+		BottomTween.method = UITweener.Method.EaseOut;
 	
 		LevelUpShineSprite = null;
 		
@@ -109,13 +109,13 @@ public class UILevelUp : MonoBehaviour {
 	{
 		// 상단 위치 조정
 		GameObject MainSceneTopObject = GameObject.Find("MainSceneTopObject");
-		TweenPosition Tween1 = TweenPosition.Begin(MainSceneTopObject, 0.15f, new Vector3(0.0f, 100.0f, -1.0f));
-		Tween1.method = UITweener.Method.EaseOut;
+		TweenPosition TopTween = TweenPosition.Begin(MainSceneTopObject, 0.15f, new Vector3(0.0f, 100.0f, -1.0f));
+		TopTween.method = UITweener.Method.EaseOut;
 		
 		// 하단 위치 조정
 		GameObject MainSceneBottomObject = GameObject.Find("MainSceneBottomObject");
-		TweenPosition Tween2 = TweenPosition.Begin(MainSceneBottomObject, 0.15f, new Vector3(0.0f, -150.0f, -1.0f));
-		Tween2.method = UITweener.Method.EaseOut;
+		TweenPosition BottomTween = TweenPosition.Begin(MainSceneBottomObject, 0.15f, new Vector3(0.0f, -150.0f, -1.0f));
+		BottomTween.method = UITweener.Method.EaseOut;
 		
 		// 레벨업 보상 룰
 		if(MainRootScript.TotalHeart < 5)
@@ -135,12 +135,12 @@ public class UILevelUp : MonoBehaviour {
 		
 		LevelUpUserLabel.text = MainRootScript.CurrentLevel.ToString();
 		
-		float BonusTemp = DataManagerScript.CurrentLevelExpBonus();
+		float fExpBonus = DataManagerScript.CurrentLevelExpBonus();
 		
-		BonusTemp *= 100.0f;
-		int Temp = (int)BonusTemp;
+		fExpBonus *= 100.0f;
+		int nExpBonusPercent = (int)fExpBonus;
 		
-		LevelExpBonusLabel.text = Temp.ToString();
+		LevelExpBonusLabel.text = nExpBonusPercent.ToString();
 		bResultShine = true;
 		nDrawShine = 0;
 		fShineSec = 0.0f;
