@@ -89,10 +89,10 @@ public class UIRankChange : MonoBehaviour
 		
 		// The popup shrinks to zero over 0.15 seconds. The GUI manager is asked to remove it only
 		// in the tween-finished callback, so the close animation can play out first.
-		TweenScale TweenComponent3 = TweenScale.Begin(RankChangePopupObject, 0.15f, new Vector3(0.0f, 0.0f, 1.0f));
-		TweenComponent3.method = UITweener.Method.EaseOut;
-		TweenComponent3.eventReceiver = transform.gameObject;
-		TweenComponent3.callWhenFinished = "OnDestroyRankChange";
+		TweenScale TweenComponent = TweenScale.Begin(RankChangePopupObject, 0.15f, new Vector3(0.0f, 0.0f, 1.0f));
+		TweenComponent.method = UITweener.Method.EaseOut;
+		TweenComponent.eventReceiver = transform.gameObject;
+		TweenComponent.callWhenFinished = "OnDestroyRankChange";
 	}
 	
 	public void OnDestroyRankChange()
