@@ -382,8 +382,7 @@ public class UIItemSelect : MonoBehaviour
 		
 		for(int i = 0; i < 3; i++)
 		{
-			string SetSprite = "ItemSlotSprite" + (i+1).ToString();
-			ItemSlotSprite[i] = GetSpriteObjectComponent(SetSprite);
+			ItemSlotSprite[i] = GetSpriteObjectComponent("ItemSlotSprite" + (i+1).ToString());
 			ItemSlotSprite[i].enabled = false;
 		}
 		
