@@ -211,7 +211,7 @@ public class PuzzleItemEffectScript : MonoBehaviour {
         PosAni.callWhenFinished = "OnPositionMovingDestroy";
 
         // Runs along with the 0.4 s move, so the icon shrinks to 0.6 as it reaches vecLastPos.
-        TweenScale ScaleAni = TweenScale.Begin(PuzzleItemObject, 0.4f, new Vector3(0.6f, 0.6f, 1f));
+        TweenScale.Begin(PuzzleItemObject, 0.4f, new Vector3(0.6f, 0.6f, 1f));
     }
 
     public void OnPositionMovingDestroy()
