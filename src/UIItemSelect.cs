@@ -289,13 +289,13 @@ public class UIItemSelect : MonoBehaviour
 	private UISprite GetSpriteObjectComponent(string ObjectName)
 	{
 		GameObject SpriteTempObject = GameObject.Find(ObjectName);
-		return (UISprite)SpriteTempObject.GetComponent<UISprite>();
+		return SpriteTempObject.GetComponent<UISprite>();
 	}
 	
 	private UILabel GetLabelObjectComponent(string ObjectName)
 	{
 		GameObject LabelTempObject = GameObject.Find(ObjectName);
-		return (UILabel)LabelTempObject.GetComponent<UILabel>();
+		return LabelTempObject.GetComponent<UILabel>();
 	}
 	
 	public void DestroyItemSelectPage()
@@ -382,8 +382,7 @@ public class UIItemSelect : MonoBehaviour
 		
 		for(int i = 0; i < 3; i++)
 		{
-			string SetSprite = "ItemSlotSprite" + (i+1).ToString();
-			ItemSlotSprite[i] = GetSpriteObjectComponent(SetSprite);
+			ItemSlotSprite[i] = GetSpriteObjectComponent("ItemSlotSprite" + (i+1).ToString());
 			ItemSlotSprite[i].enabled = false;
 		}
 		

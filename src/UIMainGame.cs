@@ -498,13 +498,13 @@ public class UIMainGame : MonoBehaviour {
 				if(fMainGameTimer -GameDealyTimeValue <= 10)
 				{
 					bLeftGameTimeSound = true;
-					GameObject GUIExtraSoundObject 			= GameObject.Find("GUISubSound");
-					GUISubSound GUIExtraSoundScript 		= GUIExtraSoundObject.GetComponent<GUISubSound>();
-					GUIExtraSoundScript.LeftTimeSound();
+					GameObject SoundObject 			= GameObject.Find("GUISubSound");
+					GUISubSound GUISubSoundScript 		= SoundObject.GetComponent<GUISubSound>();
+					GUISubSoundScript.LeftTimeSound();
 					
-					GUIExtraSoundObject 	= GameObject.Find("GUIExtraSound");
-					GUIExtraSound GUIExtraSoundScript1	= GUIExtraSoundObject.GetComponent<GUIExtraSound>();
-					GUIExtraSoundScript1.LeftTimeVoiceSound();
+					SoundObject 	= GameObject.Find("GUIExtraSound");
+					GUIExtraSound GUIExtraSoundScript	= SoundObject.GetComponent<GUIExtraSound>();
+					GUIExtraSoundScript.LeftTimeVoiceSound();
 				
 					
 				}
@@ -514,9 +514,9 @@ public class UIMainGame : MonoBehaviour {
 			// LastPangGame, where the bonus order starts once that pause has run out.
 			if((fMainGameTimer - GameDealyTimeValue) <= 0)
 			{
-				GameObject GUIExtraSoundObject 			= GameObject.Find("GUISubSound");
-				GUISubSound GUIExtraSoundScript 		= GUIExtraSoundObject.GetComponent<GUISubSound>();
-				GUIExtraSoundScript.LeftTimeStopSound();
+				GameObject SoundObject 			= GameObject.Find("GUISubSound");
+				GUISubSound GUISubSoundScript 		= SoundObject.GetComponent<GUISubSound>();
+				GUISubSoundScript.LeftTimeStopSound();
 				
 				fMainGameTimer = 0;
 				DisableFever();
@@ -535,9 +535,9 @@ public class UIMainGame : MonoBehaviour {
 				LastOrderTweenScale.method = UITweener.Method.EaseOut;
 				TweenScale.Begin(InGameLastOrderObject, 0.3f, new Vector3(1, 1, 1));
 				
-				GUIExtraSoundObject 			= GameObject.Find("GUIExtraSound");
-				GUIExtraSound GUIExtraSoundScript1	= GUIExtraSoundObject.GetComponent<GUIExtraSound>();
-				GUIExtraSoundScript1.LastOrderVoiceSound();
+				SoundObject 			= GameObject.Find("GUIExtraSound");
+				GUIExtraSound GUIExtraSoundScript	= SoundObject.GetComponent<GUIExtraSound>();
+				GUIExtraSoundScript.LastOrderVoiceSound();
 				
 				MainRootScript.OnActiveMainGameEventChanged(MainRoot.MainGameEventChangeReason.LastPangGame);
 			}
@@ -592,9 +592,9 @@ public class UIMainGame : MonoBehaviour {
 					// last-order sprite afterwards.
 					if(bLastPangStart == false)
 					{
-						GameObject GUIExtraSoundObject 			= GameObject.Find("GUISubSound");
-						GUISubSound GUIExtraSoundScript 		= GUIExtraSoundObject.GetComponent<GUISubSound>();
-						GUIExtraSoundScript.LeftTimeLoopSound();
+						GameObject GUISubSoundObject 			= GameObject.Find("GUISubSound");
+						GUISubSound GUISubSoundScript 		= GUISubSoundObject.GetComponent<GUISubSound>();
+						GUISubSoundScript.LeftTimeLoopSound();
 						
 						PuzzleManagerScript.SetLastOrder();					
 						bLastPangStart = true;			
@@ -790,9 +790,9 @@ public class UIMainGame : MonoBehaviour {
 	//-------------------------------------------------------------------------------
 	public void SetEndGame()
 	{
-		GameObject GUIExtraSoundObject 			= GameObject.Find("GUISubSound");
-		GUISubSound GUIExtraSoundScript 		= GUIExtraSoundObject.GetComponent<GUISubSound>();
-		GUIExtraSoundScript.LeftTimeStopSound();
+		GameObject GUISubSoundObject 			= GameObject.Find("GUISubSound");
+		GUISubSound GUISubSoundScript 		= GUISubSoundObject.GetComponent<GUISubSound>();
+		GUISubSoundScript.LeftTimeStopSound();
 				
 		InGameTimeOverSprite.enabled = true;
 
@@ -983,21 +983,21 @@ public class UIMainGame : MonoBehaviour {
 	{
 		Vector3 vcPos = vcLastPos;
 		
-		if(vcPos.x < (float)-110)
+		if(vcPos.x < -110)
 		{
-			vcPos.x = (float)-110;
+			vcPos.x = -110;
 		}
 		
-		if(vcPos.x > (float)93)
+		if(vcPos.x > 93)
 		{
-			vcPos.x = (float)93;
+			vcPos.x = 93;
 		}
 		
-		vcPos.y += (float)55;
+		vcPos.y += 55;
 		
 		InGameComboObject.transform.localPosition = vcPos;
 
-		vcPos.y -= (float)45.5f;
+		vcPos.y -= 45.5f;
 		
 		EarnScoreObject.transform.localPosition = vcPos;
 		
@@ -1031,7 +1031,7 @@ public class UIMainGame : MonoBehaviour {
 	{
 		Vector3 vcPos = InGameComboObject.transform.localPosition;
 		
-		vcPos.y += (float)65;
+		vcPos.y += 65;
 		TweenPosition tpos = TweenPosition.Begin(InGameComboObject, 0.4f, vcPos);
 		tpos.method = UITweener.Method.EaseOut;
 	}
@@ -1071,7 +1071,7 @@ public class UIMainGame : MonoBehaviour {
 	{
 		Vector3 vcPos = EarnScoreObject.transform.localPosition;
 		
-		vcPos.y += (float)45;
+		vcPos.y += 45;
 		TweenPosition tpos = TweenPosition.Begin(EarnScoreObject, 0.4f, vcPos);
 		tpos.method = UITweener.Method.EaseOut;		
 	}	
@@ -1194,7 +1194,7 @@ public class UIMainGame : MonoBehaviour {
 			bInGameHelp = true;
 			GameDataManagerScript.HelpPage = false;
 			
-			MainRootScript.ModifyXml("/root/GameOption", "HELP", (int)0);
+			MainRootScript.ModifyXml("/root/GameOption", "HELP", 0);
 		}
 		else
 		{
@@ -1275,14 +1275,14 @@ public class UIMainGame : MonoBehaviour {
 			ItemSlotSprite[i].enabled = false;		
 		}		
 		
-		GameObject GameObject2 = GameObject.Find("FeverTimeBarSprite");
-		FeverTimeBarSprite = GameObject2.GetComponent<UIFilledSprite>();			
+		GameObject FeverTimeBarObject = GameObject.Find("FeverTimeBarSprite");
+		FeverTimeBarSprite = FeverTimeBarObject.GetComponent<UIFilledSprite>();			
 		
-		GameObject2 = GameObject.Find("DoubleFeverTimeBarSprite");
-		DoubleFeverTimeBarSprite = GameObject2.GetComponent<UIFilledSprite>();		
+		FeverTimeBarObject = GameObject.Find("DoubleFeverTimeBarSprite");
+		DoubleFeverTimeBarSprite = FeverTimeBarObject.GetComponent<UIFilledSprite>();		
 		
-		GameObject2 = GameObject.Find("TripleFeverTimeBarSprite");
-		TripleFeverTimeBarSprite = GameObject2.GetComponent<UIFilledSprite>();		
+		FeverTimeBarObject = GameObject.Find("TripleFeverTimeBarSprite");
+		TripleFeverTimeBarSprite = FeverTimeBarObject.GetComponent<UIFilledSprite>();		
 				
 		// Render MainGame Extra Puzzle Texture
 		for (int a = 0; a < (int)PuzzleTextureNameList.TotalCount-1;a++)
