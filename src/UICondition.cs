@@ -19,7 +19,7 @@ public class UICondition : MonoBehaviour {
         GUISound GUISoundScript = GUISoundObject.GetComponent<GUISound>();
         GUISoundScript.UIButtonSound();
         DataManagerScript.ConditionPage = false;
-        MainRootScript.ModifyXml((string)"/root/GameOption", (string)"Condition", 0);
+        MainRootScript.ModifyXml("/root/GameOption", "Condition", 0);
         GUIManagerScript.OnDestroyConditionPopup();
     }
 }
