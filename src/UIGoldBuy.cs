@@ -153,7 +153,7 @@ public class UIGoldBuy : MonoBehaviour
     private UILabel GetLabelObjectComponent(string ObjectName)
     {
         GameObject LabelTempObject = GameObject.Find(ObjectName);
-        return (UILabel)LabelTempObject.GetComponent<UILabel>();
+        return LabelTempObject.GetComponent<UILabel>();
     }
     
     public void DestroyGoldBuyPage()
