@@ -20,13 +20,13 @@ public class UIOption : MonoBehaviour
 	{
 		// These objects are located by name once. Renaming any of them in the scene makes Find
 		// return null and the GetComponent call fail.
-		GameObject MainRootObject = GameObject.Find ("MainRoot") as GameObject;
+		GameObject MainRootObject = GameObject.Find ("MainRoot");
 		MainRootScript = MainRootObject.GetComponent<MainRoot>();
 		
-		GameObject GuiManagerObject = GameObject.Find ("BugerpangGUIManager") as GameObject;
+		GameObject GuiManagerObject = GameObject.Find ("BugerpangGUIManager");
 		GUIManagerScript = GuiManagerObject.GetComponent<GameGUIManager>();
 		
-		GameObject DataManagerObject = GameObject.Find ("GameDataManager") as GameObject;
+		GameObject DataManagerObject = GameObject.Find ("GameDataManager");
 		DataManagerScript = DataManagerObject.GetComponent<GameDataManager>();
 	}
 	
@@ -38,7 +38,7 @@ public class UIOption : MonoBehaviour
 
 	public void OnBgmClick()
 	{
-		GameObject SoundObject = GameObject.Find ("GUISound") as GameObject;
+		GameObject SoundObject = GameObject.Find ("GUISound");
 		GUISound GuiSoundScript = SoundObject.GetComponent<GUISound>();
 		GuiSoundScript.UIButtonSound();
 		
@@ -77,7 +77,7 @@ public class UIOption : MonoBehaviour
 	
 	public void OnFxClick()
 	{
-		GameObject SoundObject = GameObject.Find ("GUISound") as GameObject;
+		GameObject SoundObject = GameObject.Find ("GUISound");
 		GUISound GuiSoundScript = SoundObject.GetComponent<GUISound>();
 		GuiSoundScript.UIButtonSound();
 		
@@ -108,7 +108,7 @@ public class UIOption : MonoBehaviour
 	
 	public void OnModifyClick()
 	{
-		GameObject SoundObject = GameObject.Find ("GUISound") as GameObject;
+		GameObject SoundObject = GameObject.Find ("GUISound");
 		GUISound GuiSoundScript = SoundObject.GetComponent<GUISound>();
 		GuiSoundScript.UIButtonSound();
 
@@ -121,7 +121,7 @@ public class UIOption : MonoBehaviour
 
 	public void OnLogoutClick()
 	{
-		GameObject SoundObject = GameObject.Find ("GUISound") as GameObject;
+		GameObject SoundObject = GameObject.Find ("GUISound");
 		GUISound GuiSoundScript = SoundObject.GetComponent<GUISound>();
 		GuiSoundScript.UIButtonSound();
 
@@ -132,7 +132,7 @@ public class UIOption : MonoBehaviour
 	
 	private UISprite GetSpriteObjectComponent(string ObjectName)
 	{
-		GameObject uiObject = GameObject.Find(ObjectName) as GameObject;
+		GameObject uiObject = GameObject.Find(ObjectName);
 		return uiObject.GetComponent<UISprite>();
 	}
 	
