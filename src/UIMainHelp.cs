@@ -41,7 +41,7 @@ public class UIMainHelp : MonoBehaviour
 
 		// Scaling x and y to zero over 0.15 seconds shrinks the popup away. The finished callback
 		// below then tears it down.
-		TweenScale PopupTween = TweenScale.Begin(MainHelpPopupObject, 0.15f, new Vector3(0f, 0f, 1f)) as TweenScale;
+		TweenScale PopupTween = TweenScale.Begin(MainHelpPopupObject, 0.15f, new Vector3(0f, 0f, 1f));
 		PopupTween.method = UITweener.Method.EaseOut;	
 		
 		PopupTween.eventReceiver = transform.gameObject;

@@ -32,12 +32,12 @@ public class UIMainMenu : MonoBehaviour
 	/// </summary>
 	public void OnResumePress()
 	{
-		TweenScale SelectTween = TweenScale.Begin(MainMenuResumeObject, 0.15f, new Vector3(0.6f, 0.8f, 1f)) as TweenScale;
+		TweenScale SelectTween = TweenScale.Begin(MainMenuResumeObject, 0.15f, new Vector3(0.6f, 0.8f, 1f));
 		SelectTween.method = UITweener.Method.EaseOut;	
 	}
 	public void OnResumeRelease()
 	{
-		TweenScale SelectTween = TweenScale.Begin(MainMenuResumeObject, 0.3f, new Vector3(1.0f, 1.0f, 1f)) as TweenScale;
+		TweenScale SelectTween = TweenScale.Begin(MainMenuResumeObject, 0.3f, new Vector3(1.0f, 1.0f, 1f));
 		SelectTween.method = UITweener.Method.BounceIn;	
 		
 	}		
@@ -56,7 +56,7 @@ public class UIMainMenu : MonoBehaviour
 		MainMenuSceneObject.collider.enabled = false;
 		MainMenuHelpObject.collider.enabled = false;
 				
-		TweenScale PopupTween = TweenScale.Begin(MainMenuPopupObject, 0.15f, new Vector3(0f, 0f, 1f)) as TweenScale;
+		TweenScale PopupTween = TweenScale.Begin(MainMenuPopupObject, 0.15f, new Vector3(0f, 0f, 1f));
 		PopupTween.method = UITweener.Method.EaseOut;	
 		
 		PopupTween.eventReceiver = transform.gameObject;
@@ -71,12 +71,12 @@ public class UIMainMenu : MonoBehaviour
 	
 	public void OnScenePress()
 	{
-		TweenScale SelectTween = TweenScale.Begin(MainMenuSceneObject, 0.15f, new Vector3(0.6f, 0.8f, 1f)) as TweenScale;
+		TweenScale SelectTween = TweenScale.Begin(MainMenuSceneObject, 0.15f, new Vector3(0.6f, 0.8f, 1f));
 		SelectTween.method = UITweener.Method.EaseOut;	
 	}
 	public void OnSceneRelease()
 	{
-		TweenScale SelectTween = TweenScale.Begin(MainMenuSceneObject, 0.3f, new Vector3(1.0f, 1.0f, 1f)) as TweenScale;
+		TweenScale SelectTween = TweenScale.Begin(MainMenuSceneObject, 0.3f, new Vector3(1.0f, 1.0f, 1f));
 		SelectTween.method = UITweener.Method.BounceIn;	
 		
 	}		
@@ -94,7 +94,7 @@ public class UIMainMenu : MonoBehaviour
 		MainMenuHelpObject.collider.enabled = false;
 		
 				
-		TweenScale PopupTween = TweenScale.Begin(MainMenuPopupObject, 0.15f, new Vector3(0f, 0f, 1f)) as TweenScale;
+		TweenScale PopupTween = TweenScale.Begin(MainMenuPopupObject, 0.15f, new Vector3(0f, 0f, 1f));
 		PopupTween.method = UITweener.Method.EaseOut;	
 		
 		PopupTween.eventReceiver = transform.gameObject;
@@ -117,12 +117,12 @@ public class UIMainMenu : MonoBehaviour
 
 	public void OnRestartPress()
 	{
-		TweenScale SelectTween = TweenScale.Begin(MainMenuRestartObject, 0.15f, new Vector3(0.6f, 0.8f, 1f)) as TweenScale;
+		TweenScale SelectTween = TweenScale.Begin(MainMenuRestartObject, 0.15f, new Vector3(0.6f, 0.8f, 1f));
 		SelectTween.method = UITweener.Method.EaseOut;	
 	}
 	public void OnRestartRelease()
 	{
-		TweenScale SelectTween = TweenScale.Begin(MainMenuRestartObject, 0.3f, new Vector3(1.0f, 1.0f, 1f)) as TweenScale;
+		TweenScale SelectTween = TweenScale.Begin(MainMenuRestartObject, 0.3f, new Vector3(1.0f, 1.0f, 1f));
 		SelectTween.method = UITweener.Method.BounceIn;	
 		
 	}		
@@ -147,7 +147,7 @@ public class UIMainMenu : MonoBehaviour
 		MainMenuSceneObject.collider.enabled = false;
 		
 				
-		TweenScale PopupTween = TweenScale.Begin(MainMenuPopupObject, 0.15f, new Vector3(0f, 0f, 1f)) as TweenScale;
+		TweenScale PopupTween = TweenScale.Begin(MainMenuPopupObject, 0.15f, new Vector3(0f, 0f, 1f));
 		PopupTween.method = UITweener.Method.EaseOut;	
 		
 		PopupTween.eventReceiver = transform.gameObject;
@@ -161,12 +161,12 @@ public class UIMainMenu : MonoBehaviour
 	
 	public void OnHelpPress()
 	{
-		TweenScale SelectTween = TweenScale.Begin(MainMenuHelpObject, 0.15f, new Vector3(0.6f, 0.8f, 1f)) as TweenScale;
+		TweenScale SelectTween = TweenScale.Begin(MainMenuHelpObject, 0.15f, new Vector3(0.6f, 0.8f, 1f));
 		SelectTween.method = UITweener.Method.EaseOut;	
 	}
 	public void OnHelpRelease()
 	{
-		TweenScale SelectTween = TweenScale.Begin(MainMenuHelpObject, 0.3f, new Vector3(1.0f, 1.0f, 1f)) as TweenScale;
+		TweenScale SelectTween = TweenScale.Begin(MainMenuHelpObject, 0.3f, new Vector3(1.0f, 1.0f, 1f));
 		SelectTween.method = UITweener.Method.BounceIn;	
 		
 	}		
@@ -185,7 +185,7 @@ public class UIMainMenu : MonoBehaviour
 				
 		// Unlike the other buttons, this tween shrinks only the Help button, not the whole popup.
 		// Its finish still calls the popup teardown.
-		TweenScale PopupTween = TweenScale.Begin(MainMenuHelpObject, 0.15f, new Vector3(0f, 0f, 1f)) as TweenScale;
+		TweenScale PopupTween = TweenScale.Begin(MainMenuHelpObject, 0.15f, new Vector3(0f, 0f, 1f));
 		PopupTween.method = UITweener.Method.EaseOut;	
 		
 		PopupTween.eventReceiver = transform.gameObject;
