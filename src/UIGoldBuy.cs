@@ -178,26 +178,26 @@ public class UIGoldBuy : MonoBehaviour
             string SetLabel = "GoldBuyLabel" + (i + 1).ToString();
             GoldBuyLabel[i] = GetLabelObjectComponent(SetLabel);
 
-            string CvtStr = PriceTableDataScript.GoldDataList[i].PurchaseGold.ToString();
-            int length = CvtStr.Length;
-            int length2 = length;
+            string strGold = PriceTableDataScript.GoldDataList[i].PurchaseGold.ToString();
+            int length = strGold.Length;
+            int nCommaPos = length;
 
 			// Inserts thousands separators from the right, every three digits. Example: "1234567"
-			// gives "1234,567" with length2 4, then "1,234,567" with length2 1, then stops at -2.
+			// gives "1234,567" with nCommaPos 4, then "1,234,567" with nCommaPos 1, then stops at -2.
 			// Inserting from the right keeps earlier positions valid.
-			while(length2 > 0)
+			while(nCommaPos > 0)
 			{
-				length2 -= 3;
+				nCommaPos -= 3;
 
 				// Stops at zero so that a length that is a multiple of three, like "123456", gets
 				// no leading comma.
-				if(length2 > 0)
+				if(nCommaPos > 0)
  				{
-					CvtStr = CvtStr.Insert(length2, ","); 
+					strGold = strGold.Insert(nCommaPos, ","); 
  				}
 			} 
 
-            GoldBuyLabel[i].text = "x " + CvtStr;
+            GoldBuyLabel[i].text = "x " + strGold;
             
             SetLabel = "GoldPriceLabel" + (i + 1).ToString();
             GoldPriceLabel[i] = GetLabelObjectComponent(SetLabel);
