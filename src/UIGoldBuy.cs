@@ -179,8 +179,7 @@ public class UIGoldBuy : MonoBehaviour
             GoldBuyLabel[i] = GetLabelObjectComponent(SetLabel);
 
             string strGold = PriceTableDataScript.GoldDataList[i].PurchaseGold.ToString();
-            int length = strGold.Length;
-            int nCommaPos = length;
+            int nCommaPos = strGold.Length;
 
 			// Inserts thousands separators from the right, every three digits. Example: "1234567"
 			// gives "1234,567" with nCommaPos 4, then "1,234,567" with nCommaPos 1, then stops at -2.
