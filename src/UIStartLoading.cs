@@ -160,7 +160,7 @@ public class UIStartLoading : MonoBehaviour {
 		bStartLoading = true;
 		fDrawDealySec = 0.0f;
 		// Starting at None means the first tick, after 0.2 s, shows loading_burger01.
-		nDrawTexture = 0;
+		nDrawTexture = (int)StartLoadingTextureList.None;
 		fStartLoadingSec = 0.5f;
 	}
 	
@@ -222,7 +222,7 @@ public class UIStartLoading : MonoBehaviour {
 		bStartLoading = false;
 		fStartLoadingSec = 0.0f;
 		bStartConnect = false;
-		nDrawTexture = 0;
+		nDrawTexture = (int)StartLoadingTextureList.None;
 		fDrawDealySec = 0.0f;
 	}
 }
