@@ -56,18 +56,18 @@ public class UIMailbox : MonoBehaviour {
 		HeartMessageTableScript = DataManagerObject.GetComponent<UserHeartMessageTableScript>();	
 		
 		// 메인루트 스크립트를 가져온다.
-		GameObject TempObject1 = GameObject.Find("MainRoot");
-		MainRootScript = TempObject1.GetComponent<MainRoot>();
+		GameObject MainRootObject = GameObject.Find("MainRoot");
+		MainRootScript = MainRootObject.GetComponent<MainRoot>();
 		
 		// Find Link Script
-		GameObject TempObject2 = GameObject.Find("GameDataManager");
-		DataManagerScript = TempObject2.GetComponent<GameDataManager>();
+		GameObject GameDataManagerObject = GameObject.Find("GameDataManager");
+		DataManagerScript = GameDataManagerObject.GetComponent<GameDataManager>();
 		
-		GameObject TempObject3 = GameObject.Find("BugerpangGUIManager");
-		GUIManagerScript = TempObject3.GetComponent<GameGUIManager>();
+		GameObject GUIManagerObject = GameObject.Find("BugerpangGUIManager");
+		GUIManagerScript = GUIManagerObject.GetComponent<GameGUIManager>();
 		
-		GameObject TempObject4 = GameObject.Find("StartRankGUI");
-		UIStartRankScript = TempObject4.GetComponent<UIStartRank>();
+		GameObject StartRankObject = GameObject.Find("StartRankGUI");
+		UIStartRankScript = StartRankObject.GetComponent<UIStartRank>();
 	}
 	
 	public void MailboxAddHeart(int nPos, long nInviteID, int GiftType, int InviteType)
