@@ -50,8 +50,8 @@ public class UIAttendance : MonoBehaviour {
     }
     public void OnCheckScale() {
         bUpdateGold = true;
-        int nCash = DataManagerScript.EarnGoldbyAttendance(DataManagerScript.AttendanceCount);
-        MainRootScript.TotalGold += nCash;
+        int nGold = DataManagerScript.EarnGoldbyAttendance(DataManagerScript.AttendanceCount);
+        MainRootScript.TotalGold += nGold;
     }
     public void OnAttendanceClick() {
         GameObject GUISoundObject = GameObject.Find("GUISound");
@@ -74,8 +74,8 @@ public class UIAttendance : MonoBehaviour {
         }
         bLoading = false;
         if(!bUpdateGold) {
-            int nCash = DataManagerScript.EarnGoldbyAttendance(DataManagerScript.AttendanceCount);
-            MainRootScript.TotalGold += nCash;
+            int nGold = DataManagerScript.EarnGoldbyAttendance(DataManagerScript.AttendanceCount);
+            MainRootScript.TotalGold += nGold;
         }
     }
     public void SetAttendancePage() {
@@ -100,8 +100,8 @@ public class UIAttendance : MonoBehaviour {
             }
         }
         AttendanceCheckLabel = GetLabelObjectComponent("AttendanceCheckLabel");
-        int nCash = DataManagerScript.EarnGoldbyAttendance(DataManagerScript.AttendanceCount);
-        AttendanceCheckLabel.text = nCash.ToString();
+        int nGold = DataManagerScript.EarnGoldbyAttendance(DataManagerScript.AttendanceCount);
+        AttendanceCheckLabel.text = nGold.ToString();
 
         bLoading = true;
         bAttendance = false;
