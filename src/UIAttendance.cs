@@ -40,10 +40,10 @@ public class UIAttendance : MonoBehaviour {
                         case 5: AttendanceSprite[DataManagerScript.AttendanceCount-1].spriteName = "Attendance_day06"; AttendanceSprite[DataManagerScript.AttendanceCount-1].MakePixelPerfect(); break;
                         case 6: AttendanceSprite[DataManagerScript.AttendanceCount-1].spriteName = "Attendance_day07"; AttendanceSprite[DataManagerScript.AttendanceCount-1].MakePixelPerfect(); break;
                     }
-                    TweenScale TweenScale_ = TweenScale.Begin(AttendanceCheckSprite[DataManagerScript.AttendanceCount-1].transform.gameObject, 0.2f, new Vector3(87, 70, 1));
-                    TweenScale_.method = UITweener.Method.EaseOut;
-                    TweenScale_.eventReceiver = this.transform.gameObject;
-                    TweenScale_.callWhenFinished = "OnCheckScale";
+                    TweenScale CheckTween = TweenScale.Begin(AttendanceCheckSprite[DataManagerScript.AttendanceCount-1].transform.gameObject, 0.2f, new Vector3(87, 70, 1));
+                    CheckTween.method = UITweener.Method.EaseOut;
+                    CheckTween.eventReceiver = this.transform.gameObject;
+                    CheckTween.callWhenFinished = "OnCheckScale";
                 }
             }
         }
