@@ -28,8 +28,7 @@ public class UIAttendance : MonoBehaviour {
                 if(fDealySec >= 0.5f) {
                     fDealySec = 0f;
                     bAttendance = true;
-                    Vector3 SpriteScale = new Vector3(121.8f, 98f, 1.0f);
-                    AttendanceCheckSprite[DataManagerScript.AttendanceCount-1].transform.localScale = SpriteScale;
+                    AttendanceCheckSprite[DataManagerScript.AttendanceCount-1].transform.localScale = new Vector3(121.8f, 98f, 1.0f);
                     AttendanceCheckSprite[DataManagerScript.AttendanceCount-1].enabled = true;
                     switch (DataManagerScript.AttendanceCount-1) {
                         case 0: AttendanceSprite[DataManagerScript.AttendanceCount-1].spriteName = "Attendance_day01"; AttendanceSprite[DataManagerScript.AttendanceCount-1].MakePixelPerfect(); break;
