@@ -97,19 +97,16 @@ public class MailboxAddHeart : MonoBehaviour
 					else if( ScoreTableScript.dicFriendTableList.ContainsKey(UserTableInfo.SendUniqueName))
 					{
 						stUserScoreTable	scoreTableInfo	= ScoreTableScript.dicFriendTableList[UserTableInfo.SendUniqueName];
-						string	message	= string.Format("{0}님이 선물한 버거가 도착했습니다.", scoreTableInfo.userName);
-						heartMessageLabel.text		= message;
+						heartMessageLabel.text		= string.Format("{0}님이 선물한 버거가 도착했습니다.", scoreTableInfo.userName);
 					}
 					else if( ScoreTableScript.dicScoreTableList.ContainsKey(UserTableInfo.SendUniqueName) )
 					{
 						stUserScoreTable	scoreTableInfo	= ScoreTableScript.dicScoreTableList[UserTableInfo.SendUniqueName];
-						string	message	= string.Format("{0}님이 선물한 버거가 도착했습니다.", scoreTableInfo.userNickName);
-						heartMessageLabel.text		= message;
+						heartMessageLabel.text		= string.Format("{0}님이 선물한 버거가 도착했습니다.", scoreTableInfo.userNickName);
 					}
 					else 
 					{
-						string	message	= string.Format("{0}님이 선물한 버거가 도착했습니다.", UserTableInfo.SendUniqueName);
-						heartMessageLabel.text		= message;
+						heartMessageLabel.text		= string.Format("{0}님이 선물한 버거가 도착했습니다.", UserTableInfo.SendUniqueName);
 					}
 				}
 			}
