@@ -28,12 +28,12 @@ public class MailboxAddHeart : MonoBehaviour
 
 		// The label is found by object name among all child labels, so renaming
 		// "heartMessageLabel" in the prefab leaves the text unset.
-		UILabel[]	buttonlist			= GetComponentsInChildren<UILabel>();
-		for (int i = 0; i < buttonlist.Length; i++)
+		UILabel[]	labelList			= GetComponentsInChildren<UILabel>();
+		for (int i = 0; i < labelList.Length; i++)
 		{	
-			if (buttonlist[i].name == "heartMessageLabel")
+			if (labelList[i].name == "heartMessageLabel")
 			{
-				heartMessageLabel = buttonlist[i];
+				heartMessageLabel = labelList[i];
 
 				if( bTestHeart )
 					heartMessageLabel.text = "테스트 하트 받기";
