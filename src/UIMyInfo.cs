@@ -437,8 +437,7 @@ public class UIMyInfo : MonoBehaviour {
 		
 		for(int i=0; i<9; ++i)
 		{
-			string strTemp = "DefaultImage"+i;
-			DefaultImage[i] = GetTextureObjectComponent(strTemp);
+			DefaultImage[i] = GetTextureObjectComponent("DefaultImage"+i);
 			if(ImageListScript.dicImageTableList.ContainsKey(i))
 			{
 				if(ImageListScript.dicImageTableList[i].DefaultImageTexture != null)
