@@ -258,11 +258,9 @@ public class UILastWeek : MonoBehaviour {
 			int nLastWeekCount = ScoreTableScript.GroupRankLastWeekScoreTableList.Count;
 			for(int i = 0; i < nLastWeekCount; i++)
 			{
-				Vector3 TempList = new Vector3(0.0f, LocalPosY, 0.0f);
-			
 				RankObjectData tempObjectData = new RankObjectData();
 				tempObjectData.nListID = i;
-				tempObjectData.ListPos = TempList;
+				tempObjectData.ListPos = new Vector3(0.0f, LocalPosY, 0.0f);
 				tempObjectData.ScoreTable = ScoreTableScript.GroupRankLastWeekScoreTableList[i];
 				TotalUserRankObjectList.Add(tempObjectData); // 전체 리스트에 Add
 				
@@ -274,11 +272,9 @@ public class UILastWeek : MonoBehaviour {
 			int nLastWeekCount = ScoreTableScript.FriendLastWeekScoreTableList.Count;
 			for(int i = 0; i < nLastWeekCount; i++)
 			{
-				Vector3 TempList = new Vector3(0.0f, LocalPosY, 0.0f);
-			
 				RankObjectData tempObjectData = new RankObjectData();
 				tempObjectData.nListID = i;
-				tempObjectData.ListPos = TempList;
+				tempObjectData.ListPos = new Vector3(0.0f, LocalPosY, 0.0f);
 				tempObjectData.ScoreTable = ScoreTableScript.FriendLastWeekScoreTableList[i];
 				TotalUserRankObjectList.Add(tempObjectData); // 전체 리스트에 Add
 				
