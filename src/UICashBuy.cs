@@ -117,20 +117,20 @@ public class UICashBuy : MonoBehaviour {
 
             TempName = "CashPriceLabel" + (i + 1).ToString();
             CashPriceLabel[i] = GetLabelObjectComponent(TempName);
-            string Temp = PriceTableDataScript.CashDataList[i].CashPrice.ToString();
-            int nCount = Temp.IndexOf("-");
-            if(nCount < 0){
-                int nPrice = Temp.Length;
-                int nSet = nPrice;
-                while (nSet > 0)
+            string strPrice = PriceTableDataScript.CashDataList[i].CashPrice.ToString();
+            int nMinusPos = strPrice.IndexOf("-");
+            if(nMinusPos < 0){
+                int nLength = strPrice.Length;
+                int nDotPos = nLength;
+                while (nDotPos > 0)
                 {
-                    nSet -= 2;
-                    if (nSet > 0)
-                        Temp = Temp.Insert(nSet, ".");
-                    if (nPrice < 3) Temp = Temp.Insert(nSet, "0.");
+                    nDotPos -= 2;
+                    if (nDotPos > 0)
+                        strPrice = strPrice.Insert(nDotPos, ".");
+                    if (nLength < 3) strPrice = strPrice.Insert(nDotPos, "0.");
                 }
             }
-            CashPriceLabel[i].text = Temp;
+            CashPriceLabel[i].text = strPrice;
         }
     }
 }
