@@ -28,12 +28,12 @@ public class MailboxAddHeart : MonoBehaviour
 
 		// The label is found by object name among all child labels, so renaming
 		// "heartMessageLabel" in the prefab leaves the text unset.
-		UILabel[]	buttonlist			= GetComponentsInChildren<UILabel>();
-		for (int i = 0; i < buttonlist.Length; i++)
+		UILabel[]	labelList			= GetComponentsInChildren<UILabel>();
+		for (int i = 0; i < labelList.Length; i++)
 		{	
-			if (buttonlist[i].name == "heartMessageLabel")
+			if (labelList[i].name == "heartMessageLabel")
 			{
-				heartMessageLabel = buttonlist[i];
+				heartMessageLabel = labelList[i];
 
 				if( bTestHeart )
 					heartMessageLabel.text = "테스트 하트 받기";
@@ -97,19 +97,16 @@ public class MailboxAddHeart : MonoBehaviour
 					else if( ScoreTableScript.dicFriendTableList.ContainsKey(UserTableInfo.SendUniqueName))
 					{
 						stUserScoreTable	scoreTableInfo	= ScoreTableScript.dicFriendTableList[UserTableInfo.SendUniqueName];
-						string	message	= string.Format("{0}님이 선물한 버거가 도착했습니다.", scoreTableInfo.userName);
-						heartMessageLabel.text		= message;
+						heartMessageLabel.text		= string.Format("{0}님이 선물한 버거가 도착했습니다.", scoreTableInfo.userName);
 					}
 					else if( ScoreTableScript.dicScoreTableList.ContainsKey(UserTableInfo.SendUniqueName) )
 					{
 						stUserScoreTable	scoreTableInfo	= ScoreTableScript.dicScoreTableList[UserTableInfo.SendUniqueName];
-						string	message	= string.Format("{0}님이 선물한 버거가 도착했습니다.", scoreTableInfo.userNickName);
-						heartMessageLabel.text		= message;
+						heartMessageLabel.text		= string.Format("{0}님이 선물한 버거가 도착했습니다.", scoreTableInfo.userNickName);
 					}
 					else 
 					{
-						string	message	= string.Format("{0}님이 선물한 버거가 도착했습니다.", UserTableInfo.SendUniqueName);
-						heartMessageLabel.text		= message;
+						heartMessageLabel.text		= string.Format("{0}님이 선물한 버거가 도착했습니다.", UserTableInfo.SendUniqueName);
 					}
 				}
 			}

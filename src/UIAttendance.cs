@@ -28,8 +28,7 @@ public class UIAttendance : MonoBehaviour {
                 if(fDealySec >= 0.5f) {
                     fDealySec = 0f;
                     bAttendance = true;
-                    Vector3 SpriteScale = new Vector3(121.8f, 98f, 1.0f);
-                    AttendanceCheckSprite[DataManagerScript.AttendanceCount-1].transform.localScale = SpriteScale;
+                    AttendanceCheckSprite[DataManagerScript.AttendanceCount-1].transform.localScale = new Vector3(121.8f, 98f, 1.0f);
                     AttendanceCheckSprite[DataManagerScript.AttendanceCount-1].enabled = true;
                     switch (DataManagerScript.AttendanceCount-1) {
                         case 0: AttendanceSprite[DataManagerScript.AttendanceCount-1].spriteName = "Attendance_day01"; AttendanceSprite[DataManagerScript.AttendanceCount-1].MakePixelPerfect(); break;
@@ -40,18 +39,18 @@ public class UIAttendance : MonoBehaviour {
                         case 5: AttendanceSprite[DataManagerScript.AttendanceCount-1].spriteName = "Attendance_day06"; AttendanceSprite[DataManagerScript.AttendanceCount-1].MakePixelPerfect(); break;
                         case 6: AttendanceSprite[DataManagerScript.AttendanceCount-1].spriteName = "Attendance_day07"; AttendanceSprite[DataManagerScript.AttendanceCount-1].MakePixelPerfect(); break;
                     }
-                    TweenScale TweenScale_ = TweenScale.Begin(AttendanceCheckSprite[DataManagerScript.AttendanceCount-1].transform.gameObject, 0.2f, new Vector3(87, 70, 1));
-                    TweenScale_.method = UITweener.Method.EaseOut;
-                    TweenScale_.eventReceiver = this.transform.gameObject;
-                    TweenScale_.callWhenFinished = "OnCheckScale";
+                    TweenScale CheckTween = TweenScale.Begin(AttendanceCheckSprite[DataManagerScript.AttendanceCount-1].transform.gameObject, 0.2f, new Vector3(87, 70, 1));
+                    CheckTween.method = UITweener.Method.EaseOut;
+                    CheckTween.eventReceiver = this.transform.gameObject;
+                    CheckTween.callWhenFinished = "OnCheckScale";
                 }
             }
         }
     }
     public void OnCheckScale() {
         bUpdateGold = true;
-        int nCash = DataManagerScript.EarnGoldbyAttendance(DataManagerScript.AttendanceCount);
-        MainRootScript.TotalGold += nCash;
+        int nGold = DataManagerScript.EarnGoldbyAttendance(DataManagerScript.AttendanceCount);
+        MainRootScript.TotalGold += nGold;
     }
     public void OnAttendanceClick() {
         GameObject GUISoundObject = GameObject.Find("GUISound");
@@ -74,8 +73,8 @@ public class UIAttendance : MonoBehaviour {
         }
         bLoading = false;
         if(!bUpdateGold) {
-            int nCash = DataManagerScript.EarnGoldbyAttendance(DataManagerScript.AttendanceCount);
-            MainRootScript.TotalGold += nCash;
+            int nGold = DataManagerScript.EarnGoldbyAttendance(DataManagerScript.AttendanceCount);
+            MainRootScript.TotalGold += nGold;
         }
     }
     public void SetAttendancePage() {
@@ -100,8 +99,8 @@ public class UIAttendance : MonoBehaviour {
             }
         }
         AttendanceCheckLabel = GetLabelObjectComponent("AttendanceCheckLabel");
-        int nCash = DataManagerScript.EarnGoldbyAttendance(DataManagerScript.AttendanceCount);
-        AttendanceCheckLabel.text = nCash.ToString();
+        int nGold = DataManagerScript.EarnGoldbyAttendance(DataManagerScript.AttendanceCount);
+        AttendanceCheckLabel.text = nGold.ToString();
 
         bLoading = true;
         bAttendance = false;
