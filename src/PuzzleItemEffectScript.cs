@@ -11,9 +11,9 @@ public class PuzzleItemEffectScript : MonoBehaviour {
 
     private Vector3 vecLastPos;
 
-    public bool SetGold;
-    public bool SetTime;
-    public bool SetFever;
+    public bool bGold;
+    public bool bTime;
+    public bool bFever;
 
     private bool bUpFever;
     private int nCurrentFeverType;
@@ -48,19 +48,19 @@ public class PuzzleItemEffectScript : MonoBehaviour {
         // returns.
         PuzzleItemObject.transform.localScale = new Vector3 (0.6f, 0.6f, 1.0f);
 
-        if(SetGold == true)
+        if(bGold == true)
         {
             SetGoldItem();
         }
 
-        if(SetTime == true)
+        if(bTime == true)
         {
             SetTimeItem();
         }
 
         // The flags are only read here in Start, so SetFeverStar(int, int, bool) has to be called
         // before Start for the star to show.
-        if(SetFever == true)
+        if(bFever == true)
         {
             SetFeverStar();
         }
@@ -190,11 +190,11 @@ public class PuzzleItemEffectScript : MonoBehaviour {
 
 
     /// <summary>
-    /// This only stores the values; the star is set up later in Start because SetFever is now true.
+    /// This only stores the values; the star is set up later in Start because bFever is now true.
     /// </summary>
     public void SetFeverStar(int nFeverType, int nFeverCount, bool bUpStar)
     {
-        SetFever = true;
+        bFever = true;
         nCurrentFeverType = nFeverType;
         nCurrentFeverCount = nFeverCount;
         bUpFever = bUpStar;

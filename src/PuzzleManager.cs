@@ -799,8 +799,8 @@ public class PuzzleManager : MonoBehaviour
 		EffectObject.transform.localPosition = PuzzleScript.transform.localPosition;
 		
 		PuzzleItemEffectScript EffectScript = EffectObject.GetComponent<PuzzleItemEffectScript>();
-		EffectScript.SetGold = bGold;
-		EffectScript.SetTime = !bGold;
+		EffectScript.bGold = bGold;
+		EffectScript.bTime = !bGold;
 	}
 	
 	/// <summary>

@@ -513,7 +513,7 @@ public class SqlTableEditor : MonoBehaviour
 						if(bMyRank == true)
 						{
 							UIStartRankScript.bRankChanged = true;
-							UIRankChangeScript.nFriendUserID = dicvalue.Value.userAccountID;
+							UIRankChangeScript.strFriendUserID = dicvalue.Value.userAccountID;
 							UIRankChangeScript.nFriendRank = UIRankChangeScript.nMyRank + 1;
 							break;
 						}
@@ -527,7 +527,7 @@ public class SqlTableEditor : MonoBehaviour
 							}
 							else
 							{
-								UIRankChangeScript.nMyUserID = dicvalue.Value.userAccountID;
+								UIRankChangeScript.strMyUserID = dicvalue.Value.userAccountID;
 								UIRankChangeScript.nMyRank = i + 1;
 								bMyRank = true;
 							}

@@ -11,8 +11,8 @@ public class UIRankChange : MonoBehaviour
 	/// Both IDs must be keys in ScoreTableScript.dicFriendTableList. A missing key makes the
 	/// dictionary lookup throw while the page is being filled.
 	/// </summary>
-	public string				nMyUserID			= string.Empty;
-	public string				nFriendUserID		= string.Empty;
+	public string				strMyUserID			= string.Empty;
+	public string				strFriendUserID		= string.Empty;
 	/// <summary>
 	/// A rank of -1 means the caller has not set it yet, and it would be shown as "-1".
 	/// </summary>
@@ -167,7 +167,7 @@ public class UIRankChange : MonoBehaviour
 		    	UILabel uiLabel = UiLabelArray[i];
 				if( "UserNameLabel" == uiLabel.name )
 				{
-					uiLabel.text = ScoreTableScript.dicFriendTableList[nMyUserID].userName;
+					uiLabel.text = ScoreTableScript.dicFriendTableList[strMyUserID].userName;
 				}
 				if( "UserScoreLabel" == uiLabel.name )
 				{
@@ -175,7 +175,7 @@ public class UIRankChange : MonoBehaviour
 					// example, 1234567 gets a comma at index 4 and then at index 1, giving
 					// "1,234,567". Inserting at lower indices never shifts the positions already
 					// handled.
-					StringBuilder BuilderString = new StringBuilder(ScoreTableScript.dicFriendTableList[nMyUserID].TotalScore.ToString());
+					StringBuilder BuilderString = new StringBuilder(ScoreTableScript.dicFriendTableList[strMyUserID].TotalScore.ToString());
 					
 					int nLength = BuilderString.Length;
 					for( int j = nLength - 3 ; j > 0 ; j = j - 3)
@@ -199,8 +199,8 @@ public class UIRankChange : MonoBehaviour
 				{
 					// Without a loaded picture the texture is left as it is, so the prefab's
 					// default image stays.
-					if( ScoreTableScript.dicFriendTableList[nMyUserID].UserImageTexture != null )
-						uiTexture.mainTexture = ScoreTableScript.dicFriendTableList[nMyUserID].UserImageTexture;
+					if( ScoreTableScript.dicFriendTableList[strMyUserID].UserImageTexture != null )
+						uiTexture.mainTexture = ScoreTableScript.dicFriendTableList[strMyUserID].UserImageTexture;
 				}
 			}
 		}
@@ -215,11 +215,11 @@ public class UIRankChange : MonoBehaviour
 		    	UILabel uiLabel = UiLabelArray[i];
 				if( "UserNameLabel" == uiLabel.name )
 				{
-					uiLabel.text = ScoreTableScript.dicFriendTableList[nFriendUserID].userName;
+					uiLabel.text = ScoreTableScript.dicFriendTableList[strFriendUserID].userName;
 				}
 				if( "UserScoreLabel" == uiLabel.name )
 				{
-					StringBuilder BuilderString = new StringBuilder(ScoreTableScript.dicFriendTableList[nFriendUserID].TotalScore.ToString());
+					StringBuilder BuilderString = new StringBuilder(ScoreTableScript.dicFriendTableList[strFriendUserID].TotalScore.ToString());
 					
 					int nLength = BuilderString.Length;
 					for( int j = nLength - 3 ; j > 0 ; j = j - 3)
@@ -241,8 +241,8 @@ public class UIRankChange : MonoBehaviour
 		    	UITexture uiTexture = UiTextureArray[i];
 				if( "UserImageSprite" == uiTexture.name )
 				{
-					if( ScoreTableScript.dicFriendTableList[nFriendUserID].UserImageTexture != null )
-						uiTexture.mainTexture = ScoreTableScript.dicFriendTableList[nFriendUserID].UserImageTexture;
+					if( ScoreTableScript.dicFriendTableList[strFriendUserID].UserImageTexture != null )
+						uiTexture.mainTexture = ScoreTableScript.dicFriendTableList[strFriendUserID].UserImageTexture;
 				}
 			}
 		}

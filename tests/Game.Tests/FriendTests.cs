@@ -200,7 +200,7 @@ public class FriendTests
 			game.Type("StartRankGUI OnResultCloseClick");
 		// The popup's rows show the player above the passed friend; its shine blinks while it is open.
 		UIRankChange popup = GameSession.Script<UIRankChange>("RankChangeGUI");
-		Assert.Equal((me, 1, friend, 2), (popup.nMyUserID, popup.nMyRank, popup.nFriendUserID, popup.nFriendRank));
+		Assert.Equal((me, 1, friend, 2), (popup.strMyUserID, popup.nMyRank, popup.strFriendUserID, popup.nFriendRank));
 		Func<string, string> name = row => GameObject.Find(row).transform.Find("UserNameLabel").GetComponent<UILabel>().text;
 		Assert.Equal(("Kim", "Lee"), (name("RankChangeObject"), name("RankChangeObject2")));
 		game.Type("wait 0.5");
